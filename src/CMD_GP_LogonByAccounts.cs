@@ -1,0 +1,53 @@
+using OGDF.NET;
+
+/// <summary>
+/// Account logon request; the field order in ToArray is the wire layout.
+/// </summary>
+public class CMD_GP_LogonByAccounts : StructBase
+{
+
+  public uint dwLabbyVersion;	
+
+  public string szAccounts;	
+
+  public string szPassWord;	
+  public uint[] dwGameVersion;	
+
+  public string szUserEntryPoint;	
+
+  public uint dwDeviceType;	
+
+  public string strComputerID;	
+
+  public byte cbChannelID;	
+  private tagDataDescribe tagDescribe = new tagDataDescribe();	
+
+  public static int Size
+  {
+    get
+    {
+        return (int)158;
+    }
+  }
+
+  public override byte[] ToArray()
+  {
+    WriteDWord(dwLabbyVersion);
+    WriteString(szAccounts, 32);
+    WriteString(szPassWord, 33);
+    foreach (uint value in dwGameVersion)
+    {
+        WriteDWord(value);
+    }
+    WriteString(szUserEntryPoint, 16);
+    WriteDWord(dwDeviceType);
+    WriteString(strComputerID, 33);
+    // A 4-byte record header (size 1, tag 1004 = DTP_CHANNEL_ID) framing the one-byte channel ID
+    // written next.
+    tagDescribe.wDataSize = 1;
+    tagDescribe.wDataDescribe = 1004;
+    WriteBytes(tagDescribe.ToArray(), 4);
+    WriteByte(cbChannelID);
+    return base.ToArray(); 
+  }
+}

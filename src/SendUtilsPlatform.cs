@@ -1,0 +1,162 @@
+using UnityEngine;
+using com.velroren.UI;
+using com.velroren.Http;
+using OGDF.NET;
+using System.Text;
+using System;
+
+class SendUtilsPlatform
+{
+    #region 登陆服务器
+    /// <summary>
+    /// Requests the room list with kind 0; the reply comes back through OnMainServerList.
+    /// </summary>
+    public static void SendRequestGamelist()
+    {
+        Log.Debug("请求列表");
+        CMD_GP_ReqList req = new CMD_GP_ReqList();
+        req.dwUserID = DataManager.Instance.UserData.userID;
+        req.cUserClassLevel = DataManager.Instance.UserData.userClassLevel;
+        req.szUserEntryPoint = "www";
+        req.wKindID = 0;
+         
+        SocketManage.Instance.SendData(SocketCode.LoginSever, CmdPlatform.MDM_GP_SERVER_LIST, CmdPlatform.SUB_GP_LIST_SERVER, req.ToArray(), true);  //发送数据
+    }
+
+
+    public static void SendSitRequest()
+    {
+        CMD_GR_UserSitReq req = new CMD_GR_UserSitReq();
+        int index = 0;
+        byte[] bytes = null;
+        // 65535 is the all-ones ushort, used for both table and chair in this sit request.
+        req.wChairID = 65535;
+        req.wTableID = 65535;
+        // An empty password gives a zero-length byte array, so cbPassLen is 0.
+        req.szTablePass = Encoding.GetEncoding((int)GameEncoding.GB_2312).GetBytes(string.Empty);
+        req.cbPassLen = (byte)req.szTablePass.Length;
+        byte[] bData = req.ToArray();
+        // Drops the last 33 bytes of the struct, the fixed password area, so only the header part
+        // is sent.
+        index = CMD_GR_UserSitReq.Size - 33;
+        bytes = new byte[index];
+        Memory.CopyMemory(bData, 0, bytes, 0, index);
+
+        SocketManage.Instance.SendData(SocketCode.GameServer, 202,
+            101, bytes, true);
+    }
+    #endregion
+
+    #region 用户服务
+
+ 
+    #endregion
+
+    #region 登录服务器
+    //登录请求
+    public static void SendLoginCmd(string username, string passwd)
+    {
+        Log.Debug("SendLoginCmd username = " + username);
+
+        CMD_GP_LogonByAccounts cmd = new CMD_GP_LogonByAccounts();
+        // Global.Version must be a decimal string that fits uint, or Convert throws before
+        // anything is sent.
+        cmd.dwLabbyVersion = Convert.ToUInt32(Global.Version);
+
+        cmd.szAccounts = username;
+        cmd.szPassWord = passwd;
+        // Nine zero entries; the struct writes every element, so its length sets the packet size.
+        cmd.dwGameVersion = new uint[9];
+        cmd.szUserEntryPoint = "www";
+        cmd.dwDeviceType = (uint)DeviceType.Android;
+        cmd.strComputerID = Device.GetDeviceUniqueIdentifier();
+        cmd.cbChannelID = (byte)Global.ChannelID;
+
+        byte[] loginPacket = cmd.ToArray();
+        Log.Debug("loginPacket" + loginPacket.Length);
+        SocketManage.Instance.SendData(SocketCode.LoginSever, CmdPlatform.MDM_GP_LOGON, CmdPlatform.SUB_GP_LOGON_ACCOUNTS, loginPacket, true);//登录大厅
+    }
+
+    #endregion
+
+ 
+    /// <summary>
+    /// 获取个人钻石
+    /// </summary>
+    public static void SendRequestUserInfo()
+    {
+        CMD_Diamond_Req req = new CMD_Diamond_Req();
+        req.dwUserID = DataManager.Instance.UserData.userID;
+        // The stored login password is sent again as GBK bytes so the server can verify the
+        // diamond request.
+        req.szLoginPsw = Utility.UTF8ToGBKBytes(DataManager.Instance.UserData.dtp_user_pass);
+        req.wGameKind = 0;
+
+        SocketManage.Instance.SendData(SocketCode.LoginSever, CmdPlatform.MDM_GP_BANK,
+            CmdPlatform.SUB_GP_USER_DIAMOND_REQ, req.ToArray(), true);
+    }
+
+
+    #region 聊天服务
+
+    public static void SendChat(string content)
+    {
+        CMD_GR_UserChat req = new CMD_GR_UserChat();
+
+        req.dwSendUserID = DataManager.Instance.UserData.userID;
+        req.dwTargetUserID = 0;
+        req.crFontColor = 0;
+        req.szChatMessage = Utility.UTF8ToGBKBytes(content);
+        // Text longer than 65535 bytes would wrap in the ushort cast and no longer match the sent
+        // length.
+        req.wChatLength = (ushort)req.szChatMessage.Length;
+
+        // The struct's 128-byte message buffer is cut down to the real text length; e.g. 10 GBK
+        // bytes send Size - 118 bytes.
+        var bytes = new byte[CMD_GR_UserChat.Size - 128 + req.wChatLength];
+        Memory.CopyMemory(req.ToArray(), 0, bytes, 0, CMD_GR_UserChat.Size - 128 + req.wChatLength);
+
+        SocketManage.Instance.SendData(SocketCode.LoginSever, 202, 120, bytes, true);
+    }
+
+    public static void SendGameChat(string content)
+    {
+        CMD_GR_UserChat req = new CMD_GR_UserChat();
+
+        req.dwSendUserID = DataManager.Instance.UserData.userID;
+        req.dwTargetUserID = 0;
+        req.crFontColor = 0;
+        req.szChatMessage = Utility.UTF8ToGBKBytes(content);
+        req.wChatLength = (ushort)req.szChatMessage.Length;
+
+        var bytes = new byte[CMD_GR_UserChat.Size - 128 + req.wChatLength];
+        Memory.CopyMemory(req.ToArray(), 0, bytes, 0, CMD_GR_UserChat.Size - 128 + req.wChatLength);
+
+        // The same chat layout as SendChat, but sent to the game server under 401/200 instead of
+        // the lobby.
+        SocketManage.Instance.SendData(SocketCode.GameServer, 401,
+                200, bytes, true);
+    }
+    #endregion
+
+    public static void SendUserOffline(uint UserID)
+    {
+        CmdElretor.CMD_GP_OfflineUser req = new CmdElretor.CMD_GP_OfflineUser();
+        req.dwUserID = UserID;
+        byte[] bytes = req.ToArray();
+        SocketManage.Instance.SendData(SocketCode.LoginSever, CmdPlatform.MDM_GP_USER, 151, bytes, true);
+    }
+    public static void SendCheckUpdate()
+    {
+        CMD_GP_CheckUpdate cmd = new CMD_GP_CheckUpdate();
+
+        cmd.cbChannelID = (byte)Global.ChannelID;
+        // uint.Parse throws on a non-numeric or out-of-range version, unlike Convert.ToUInt32,
+        // which accepts null as zero.
+        cmd.dwLabbyVersion = uint.Parse(Global.Version);
+        cmd.dwDeviceType = (uint)DeviceType.Android;
+        cmd.strComputerID = Device.GetDeviceUniqueIdentifier();
+        cmd.wGameKind = 0;
+        SocketManage.Instance.SendData(SocketCode.LoginSever, CmdPlatform.MDM_GP_UPDATE, CmdPlatform.SUB_GP_CHECK_UPDATE_REQ, cmd.ToArray(), true);
+    }
+}
