@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using CmdBaofang;
+using static CmdBaofang;
 
 /// <summary>
 /// Listens for room-level server messages and keeps the round, room-number and player state in

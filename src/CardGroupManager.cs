@@ -1213,7 +1213,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
         MessageEvent.Instance.SendMessage("Game_Event_Set_Zhuang_User", zhuangUser);
 
         //全部桌面的胡牌
-        for (int i = 0; i < GameLogic.GAME_PLAYER; ++i)
+        for (int i = 0; i < Global.GAME_PLAYER; ++i)
         {
             int count = statu.wUserHuCount[i];
             if (count <= 0)

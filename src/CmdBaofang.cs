@@ -5,7 +5,7 @@ using OGDF.NET;
 /// Command codes and packet layouts for private-room play: table creation, round totals, dismissal
 /// votes, share codes, offline-opened rooms, player attributes and positions.
 /// </summary>
-public class CmdBaofang
+public partial class CmdBaofang
 {
     //单局及解散
     public const int SUB_GR_USER_HOST_SIT_REQ = 105;//创建桌子

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using com.velroren.UI;
 using System.Linq;
-using com.velroren.Http;
 using OGDF.NET;
 
 /// <summary>

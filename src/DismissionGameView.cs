@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Assets.Scripts.Sfs2X.Util;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,4 @@
 using UnityEngine;
-using RF;
-using v7.cmd;
 
 /// <summary>
 /// Round-end score board for four seats; it closes when the player readies up.

@@ -77,7 +77,7 @@ public class GetRewardItem : MonoBehaviour
                 UIManage.Instance.ShowMessageBox(
                        string.Empty,
                            "你当前等级是" + UserLevel[i] + "级，可领取的奖励数量是：" + GetRewardCount[i],
-                           GetRewardCountEvent);
+                           GetRewardCountEvent, null);
             }
 
         }

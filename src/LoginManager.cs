@@ -4,7 +4,6 @@ using UnityEngine;
 using System;
 using System.Text;
 using LitJson;
-using galbeto;
 
 public class LoginManager : MonoBehaviour, DFICommand
 {

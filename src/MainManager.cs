@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using CmdBaofang;
+using static CmdBaofang;
 
 /// <summary>
 /// Lobby screen controller: binds the lobby buttons, shows the player's name, ID, diamonds and

@@ -1,8 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
-using CmdXueLiu;
-using CmdBaofang;
+using static CmdXueLiu;
+using static CmdBaofang;
 
 /// <summary>
 /// 操作按钮交互管理

@@ -1,6 +1,6 @@
 using UnityEngine;
-using CmdXueLiu;
-using CmdBaofang;
+using static CmdXueLiu;
+using static CmdBaofang;
 
 /// <summary>
 /// 玩家信息管理

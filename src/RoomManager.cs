@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using CmdBaofang;
+using static CmdBaofang;
 
 /// <summary>
 /// Tracks the players in the current game room by user ID and forwards status changes that concern

@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections;
-using GameBasic;
-using CmdBaofang;
+using static CmdBaofang;
 using System;
 using System.Collections.Generic;
-using galbeto;
 
 public class RoomOperateManager : MonoBehaviour, DFICommand
 {
@@ -302,7 +300,7 @@ public class RoomOperateManager : MonoBehaviour, DFICommand
 
         cmd.szComputerID = Device.GetDeviceUniqueIdentifier();
         cmd.dwUserID = DataManager.Instance.UserData.userID;
-        cmd.szPassWord = CmdBaofang.MD5Tool.Encrypt(DataManager.Instance.UserData.password).ToString();
+        cmd.szPassWord = MD5Tool.Encrypt(DataManager.Instance.UserData.password).ToString();
         cmd.cbChannelID = (byte)Global.ChannelID;
         Log.Debug("DataManager.Instance.UserData.userID:" + DataManager.Instance.UserData.userID);
         return cmd.ToArray();

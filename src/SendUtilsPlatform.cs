@@ -1,6 +1,4 @@
 using UnityEngine;
-using com.velroren.UI;
-using com.velroren.Http;
 using OGDF.NET;
 using System.Text;
 using System;
@@ -141,7 +139,7 @@ class SendUtilsPlatform
 
     public static void SendUserOffline(uint UserID)
     {
-        CmdElretor.CMD_GP_OfflineUser req = new CmdElretor.CMD_GP_OfflineUser();
+        CmdBaofang.CMD_GP_OfflineUser req = new CmdBaofang.CMD_GP_OfflineUser();
         req.dwUserID = UserID;
         byte[] bytes = req.ToArray();
         SocketManage.Instance.SendData(SocketCode.LoginSever, CmdPlatform.MDM_GP_USER, 151, bytes, true);

@@ -349,7 +349,7 @@ public class UIManage :MonoBehaviour
             // DestroyOnTime component.
             if (outtime != 0)
             {
-                loadingPanel.GetComponent<DestroyOnTime>().time = outtime;                
+                loadingPanel.GetComponent<TimeOutDestroy>().Time = outtime;                
             }
 
         }

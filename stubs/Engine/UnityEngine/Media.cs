@@ -1,0 +1,72 @@
+// Stands in for the Unity engine: textures, audio, camera, colliders and the immediate-mode GUI (blank, silent, inert).
+namespace UnityEngine
+{
+    public class Texture : Object
+    {
+        public virtual int width { get; set; }
+        public virtual int height { get; set; }
+    }
+
+    public class Texture2D : Texture
+    {
+        internal byte[] data;
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        // Keeps the bytes; a PNG's size is read from its header, nothing is decoded.
+        public bool LoadImage(byte[] data)
+        {
+            this.data = data;
+            if (data != null && data.Length >= 24 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
+            {
+                width = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];
+                height = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
+            }
+            return true;
+        }
+    }
+
+    public class AudioClip : Object
+    {
+        public float length { get { return 0f; } }
+    }
+
+    public class AudioListener : Behaviour { }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip { get; set; }
+        public bool loop { get; set; }
+        public bool mute { get; set; }
+        public float volume { get; set; } = 1f;
+        public bool isPlaying { get; private set; }
+        public void Play() { isPlaying = clip != null; }
+        public void Stop() { isPlaying = false; }
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
+    }
+
+    public class Camera : Behaviour
+    {
+        public static Camera main { get { return FindObjectOfType<Camera>(); } }
+        public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
+    }
+
+    public class Collider : Component
+    {
+        public bool enabled { get; set; } = true;
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; }
+    }
+
+    public static class GUI
+    {
+        public static bool Button(Rect position, string text) { return false; }
+    }
+
+    public static class GUILayout
+    {
+        public static string TextArea(string text) { return text; }
+    }
+}

@@ -1,0 +1,59 @@
+// Stands in for the game's servers: starts the stand-in login, game and web servers on 127.0.0.1
+// and keeps them up until stdin closes or Ctrl-C.
+//   dotnet run --project stubs/Servers [--login-port N] [--game-port N] [--web-port N]
+//       [--account NAME:PASSWORD]... [--agent NAME]... [--allow-connect 0|1|2]
+using System;
+using System.Collections.Generic;
+using System.Threading;
+
+namespace Servers
+{
+    public static class Program
+    {
+        public const int DefaultGamePort = 8400;
+
+        public static int Main(string[] args)
+        {
+            int loginPort = Define.LOGIN_SERVER_PORT, gamePort = DefaultGamePort, webPort = new Uri(Define.Web_server).Port;
+            List<string> accounts = new List<string>(), agents = new List<string>();
+            byte allow = 0;
+            for (int i = 0; i < args.Length; i++)
+            {
+                string value = i + 1 < args.Length ? args[i + 1] : null;
+                switch (args[i])
+                {
+                    case "--login-port": loginPort = int.Parse(value); i++; break;
+                    case "--game-port": gamePort = int.Parse(value); i++; break;
+                    case "--web-port": webPort = int.Parse(value); i++; break;
+                    case "--account": accounts.Add(value); i++; break;
+                    case "--agent": agents.Add(value); i++; break;
+                    case "--allow-connect": allow = byte.Parse(value); i++; break;
+                    default:
+                        Console.Error.WriteLine("usage: Servers [--login-port N] [--game-port N] [--web-port N] [--account NAME:PASSWORD]... [--agent NAME]... [--allow-connect 0|1|2]");
+                        return 2;
+                }
+            }
+
+            StandInServers servers = new StandInServers();
+            servers.State.AllowConnect = allow;
+            servers.State.AgentNames.UnionWith(agents);
+            foreach (string a in accounts)
+            {
+                int colon = a.IndexOf(':');
+                if (colon <= 0) { Console.Error.WriteLine("--account wants NAME:PASSWORD, got " + a); return 2; }
+                servers.State.AddAccount(a.Substring(0, colon), ServerState.Md5(a.Substring(colon + 1)));
+            }
+            servers.Start(loginPort, gamePort, webPort);
+            Console.WriteLine("login server listening on 127.0.0.1:" + servers.LoginPort);
+            Console.WriteLine("game server listening on 127.0.0.1:" + servers.GamePort);
+            Console.WriteLine("web server listening on " + servers.WebBase + "/");
+
+            ManualResetEvent done = new ManualResetEvent(false);
+            Console.CancelKeyPress += (s, e) => { e.Cancel = true; done.Set(); };
+            new Thread(() => { while (Console.ReadLine() != null) { } done.Set(); }) { IsBackground = true }.Start();
+            done.WaitOne();
+            servers.Stop();
+            return 0;
+        }
+    }
+}
