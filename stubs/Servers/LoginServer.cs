@@ -2,6 +2,7 @@
 // accounts, the server lists (one private-room server of kind 501 pointing at the stand-in game
 // server), diamonds and the offline check. Replies are laid out the way the client's Init reads them.
 using System;
+using System.Net;
 using OGDF.NET;
 
 namespace Servers
@@ -35,7 +36,7 @@ namespace Servers
                     {
                         uint share;
                         lock (State) State.OfflineRooms.TryGetValue(r.ReadDWord(), out share);
-                        c.Send(CmdPlatform.MDM_GP_USER, 152, Wire.Build(w => { w.WriteBoolean(share != 0); w.WriteDWord(share); }));
+                        c.Send(CmdPlatform.MDM_GP_USER, 152, Wire.Struct(w => { w.WriteBoolean(share != 0); w.WriteDWord(share); }));
                     }
                     break;
                 case CmdPlatform.MDM_GP_SERVER_LIST * 1000 + CmdPlatform.SUB_GP_LIST_SERVER:
@@ -48,7 +49,7 @@ namespace Servers
         byte[] Version()
         {
             string url = State.WebBase + "/download/lorlelix.apk";
-            return Wire.Build(w =>
+            return Wire.Struct(w =>
             {
                 w.WriteByte(0);                           // bNewVersion
                 w.WriteByte(State.AllowConnect);
@@ -66,7 +67,7 @@ namespace Servers
             if (a == null || !string.Equals(a.PasswordMd5, passwordMd5, StringComparison.OrdinalIgnoreCase))
             {
                 // 101/111 CMD_GP_LogonError: i32 code, char[128] text
-                c.Send(CmdPlatform.MDM_GP_LOGON, CmdPlatform.SUB_GP_LOGON_ERROR, Wire.Build(w =>
+                c.Send(CmdPlatform.MDM_GP_LOGON, CmdPlatform.SUB_GP_LOGON_ERROR, Wire.Struct(w =>
                 {
                     w.WriteINT(a == null ? CmdPlatform.ERC_GP_ACCOUNTS_NOT_EXIST : CmdPlatform.ERC_GP_PASSWORD_ERCOR);
                     w.WriteString("帐号或密码错误", 128);
@@ -76,11 +77,11 @@ namespace Servers
             c.User = a;
             c.Send(CmdPlatform.MDM_GP_LOGON, CmdPlatform.SUB_GP_LOGON_SUCCESS, LogonSuccess(a));
             c.Send(CmdPlatform.MDM_GP_SERVER_LIST, CmdPlatform.SUB_GP_LIST_CONFIG, new byte[CMD_GP_ListConfig.Size]);
-            c.Send(CmdPlatform.MDM_GP_SERVER_LIST, CmdPlatform.SUB_GP_LIST_TYPE, Wire.Build(w =>
+            c.Send(CmdPlatform.MDM_GP_SERVER_LIST, CmdPlatform.SUB_GP_LIST_TYPE, Wire.Struct(w =>
             {
                 w.WriteWord(1); w.WriteWord(1); w.WriteString("麻将", 32);              // tagGameType, 36 B
             }));
-            c.Send(CmdPlatform.MDM_GP_SERVER_LIST, CmdPlatform.SUB_GP_LIST_KIND, Wire.Build(w =>
+            c.Send(CmdPlatform.MDM_GP_SERVER_LIST, CmdPlatform.SUB_GP_LIST_KIND, Wire.Struct(w =>
             {
                 // tagGameKind, 210 B
                 w.WriteWord(1); w.WriteWord(1); w.WriteWord(ServerState.KindId);
@@ -88,7 +89,7 @@ namespace Servers
                 w.WriteString("血流成河", 32); w.WriteString("xueliu", 32); w.WriteString("", 128);
                 w.WriteDWord(0);
             }));
-            c.Send(CmdPlatform.MDM_GP_SERVER_LIST, CmdPlatform.SUB_GP_LIST_STATION, Wire.Build(w =>
+            c.Send(CmdPlatform.MDM_GP_SERVER_LIST, CmdPlatform.SUB_GP_LIST_STATION, Wire.Struct(w =>
             {
                 // tagGameStation, 40 B
                 w.WriteWord(1); w.WriteWord(ServerState.KindId); w.WriteWord(0); w.WriteWord(ServerState.StationId);
@@ -103,7 +104,7 @@ namespace Servers
         byte[] LogonSuccess(Account a)
         {
             lock (State)
-                return Wire.Build(w =>
+                return Wire.Struct(w =>
                 {
                     w.WriteWord(0);                           // wFaceID
                     w.WriteByte(1);                           // cbGender
@@ -132,26 +133,23 @@ namespace Servers
         /// <summary>102/123: every game server in one packet (the client clears its list on each).</summary>
         byte[] ServerList()
         {
-            return Wire.Build(w =>
+            tagGameServer server = new tagGameServer
             {
-                // tagGameServer
-                w.WriteWord(1);                               // wSortID
-                w.WriteWord(ServerState.KindId);
-                w.WriteWord(ServerState.ServerId);
-                w.WriteWord(ServerState.StationId);
-                w.WriteWord((ushort)State.GamePort);
-                w.WriteBytes(new byte[] { 127, 0, 0, 1 }, 4);  // dwServerAddr
-                w.WriteDWord(0);                              // dwOnLineCount
-                w.WriteString("127.0.0.1", 32);                 // szServerName
-                w.WriteWord(CMD.GAME_GENRE_PRIVATE_ROOM);     // wServerType 64
-                w.WriteByte(0);                               // cbRoomLev
-            });
+                wKindID = ServerState.KindId,
+                wServerID = ServerState.ServerId,
+                wStationID = ServerState.StationId,
+                wServerPort = (ushort)State.GamePort,
+                dwServerAddr = BitConverter.ToUInt32(IPAddress.Loopback.GetAddressBytes(), 0),  // as Utility.Int2IP reads it
+                szServerName = Wire.Gbk.GetBytes("127.0.0.1"),
+                wServerType = CMD.GAME_GENRE_PRIVATE_ROOM,
+            };
+            return server.ToArray();
         }
 
         /// <summary>110/141 CMD_GP_UserScore.</summary>
         static byte[] UserScore(long diamonds)
         {
-            return Wire.Build(w => w.WriteScore(diamonds));
+            return new CMD_GP_UserScore { lDiamond = diamonds }.ToArray();
         }
     }
 }

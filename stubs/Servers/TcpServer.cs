@@ -10,18 +10,40 @@ using OGDF.NET;
 
 namespace Servers
 {
-    /// <summary>Packet bodies built and read with the client's own StructBase (packed, little-endian, GB2312).</summary>
+    /// <summary>
+    /// Packet bodies: packed little-endian, strings GB2312 in fixed lengths NUL padded, as the
+    /// client's StructBase reads and writes them.
+    /// </summary>
     public static class Wire
     {
         public static readonly System.Text.Encoding Gbk = System.Text.Encoding.GetEncoding(936);
 
-        public static byte[] Build(Action<StructBase> write)
+        public static void Str(BinaryWriter w, string s, int n)
+        {
+            byte[] b = new byte[n];
+            byte[] t = Gbk.GetBytes(s ?? "");
+            Array.Copy(t, b, Math.Min(t.Length, n - 1));
+            w.Write(b);
+        }
+
+        public static byte[] Build(Action<BinaryWriter> write)
+        {
+            MemoryStream m = new MemoryStream();
+            BinaryWriter w = new BinaryWriter(m);
+            write(w);
+            w.Flush();
+            return m.ToArray();
+        }
+
+        /// <summary>A body written with the client's own StructBase writers.</summary>
+        public static byte[] Struct(Action<StructBase> write)
         {
             StructBase w = new StructBase();
             write(w);
             return w.ToArray();
         }
 
+        /// <summary>The client's StructBase reader over a body (reads past the end give zeros).</summary>
         public static StructBase Reader(byte[] data)
         {
             StructBase r = new StructBase();

@@ -122,6 +122,8 @@ namespace UnityEngine
             Input.SetTouch(null);
             Resources.cache.Clear();
             Application.quitRequested = false;
+            UICamera.hoveredObject = null; UIToggle.current = null; UIProgressBar.current = null;
+            gotye.GotyeAPI.Reset();
         }
 
         static int FrameRate { get { return Application.targetFrameRate > 0 ? Application.targetFrameRate : 60; } }
