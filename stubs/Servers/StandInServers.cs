@@ -103,11 +103,6 @@ namespace Servers
         public int WebPort { get { return Web.Port; } }
         public string WebBase { get { return State.WebBase; } }
 
-        static StandInServers()
-        {
-            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
-        }
-
         public void Start(int loginPort, int gamePort, int webPort)
         {
             Web = new WebServer(State);

@@ -16,7 +16,13 @@ namespace Servers
     /// </summary>
     public static class Wire
     {
-        public static readonly System.Text.Encoding Gbk = System.Text.Encoding.GetEncoding(936);
+        public static readonly System.Text.Encoding Gbk;
+
+        static Wire()
+        {
+            System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
+            Gbk = System.Text.Encoding.GetEncoding(936);
+        }
 
         public static void Str(BinaryWriter w, string s, int n)
         {
