@@ -320,6 +320,8 @@ public class LoginManager : MonoBehaviour, DFICommand
     /* 处理登陆失败 */
     void OnLogonFail(string msh)
     {
+        UIManage.Instance.HideLoading();
+        UIManage.Instance.ShowAlert("错误", msh, true, "确定", null);
     }
 
 

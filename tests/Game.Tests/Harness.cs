@@ -34,7 +34,13 @@ public sealed class Harness : IDisposable
 
     public bool Until(Func<bool> condition, float seconds = 10) { return EngineLoop.RunUntil(condition, seconds); }
 
-    public bool Shows(string path) { return Until(() => Scene.Find(path) != null); }
+    /// <summary>Waits for the object, then one more frame, so that what opened it has started.</summary>
+    public bool Shows(string path)
+    {
+        bool shown = Until(() => Scene.Find(path) != null);
+        EngineLoop.Tick();
+        return shown;
+    }
 
     public bool Gone(string path) { return Until(() => Scene.Find(path) == null); }
 
