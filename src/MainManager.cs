@@ -190,7 +190,7 @@ public class MainManager : MonoBehaviour,DFICommand
         SocketManage.Instance.ConnectLoginServer();
         SendUtilsPlatform.SendRequestUserInfo();
         SoundManager.Instance.PlayButtonSound();
-        UIManage.Instance.ShowPrefabs("Prefabs/UI/Userinfo/UserPanel", "PCRegisterPanel", null);
+        UIManage.Instance.ShowPrefabs("Prefabs/UI/Userinfo/UserPanel", "UserPanel", null);
     }
     void OnBtnSettingClick(GameObject button)
     {

@@ -7,7 +7,7 @@ using UnityEngine;
 
 public static class Program
 {
-    const string Help = "commands: show | click PATH | type PATH TEXT | touch PATH began|ended | focus on|off | wait SECONDS | quit";
+    const string Help = "commands: show | click PATH | type PATH TEXT (or a slider's value) | touch PATH began|ended | focus on|off | wait SECONDS | quit";
 
     public static void Main(string[] args)
     {
@@ -38,6 +38,7 @@ public static class Program
                         GameObject go = p.Length > 1 ? Scene.Find(p[1]) : null;
                         if (go == null) { Console.WriteLine(p.Length > 1 ? "no active object " + p[1] : Help); break; }
                         if (p[0] == "click") UICamera.Click(go);
+                        else if (p[0] == "type" && go.GetComponent<UISlider>() != null) go.GetComponent<UISlider>().value = float.Parse(p[2]);
                         else if (p[0] == "type") go.GetComponent<UIInput>().value = p.Length > 2 ? p[2] : "";
                         else if (p[0] == "touch") Input.SetTouch(go, p.Length > 2 && p[2] == "ended" ? TouchPhase.Ended : TouchPhase.Began);
                         else Console.WriteLine(Help);

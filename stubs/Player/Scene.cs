@@ -57,6 +57,8 @@ public static class Scene
         if (label != null && !string.IsNullOrEmpty(label.text)) sb.Append(" \"").Append(label.text).Append('"');
         UIInput input = t.GetComponent<UIInput>();
         if (input != null) sb.Append(" [").Append(input.value).Append(']');
+        UISlider slider = t.GetComponent<UISlider>();
+        if (slider != null) sb.Append(" <").Append(slider.value).Append('>');
         UITextList list = t.GetComponent<UITextList>();
         if (list != null) sb.Append(" {").Append(list.Lines.Count).Append(" lines}");
         sb.AppendLine();
