@@ -438,7 +438,7 @@ namespace Servers
                 w.Write(1L); w.Write(r.Sice); w.Write((ushort)r.Banker); w.Write(r.Turn >= 0 ? (ushort)r.Turn : none);
                 w.Write(offered ? r.Card : turn ? r.Drawn : (byte)0); w.Write(offered ? (byte)r.Offer[c] : turn ? OwnMask(t, c) : (byte)0);
                 w.Write((byte)r.Wall.Count); w.Write(r.Won[c]);
-                w.Write(r.Drawn); w.Write((ushort)(r.Drawn != 0 && r.Turn >= 0 ? r.Turn : (c + 1) % 4)); w.Write(new byte[4]);
+                w.Write(turn ? r.Drawn : (byte)0); w.Write((ushort)(turn && r.Drawn != 0 ? c : (c + 1) % 4)); w.Write(new byte[4]);   // drawer must be a chair
                 w.Write(r.From >= 0 ? (ushort)r.From : none); w.Write(r.From >= 0 ? r.Card : (byte)0);
                 for (int twice = 0; twice < 2; twice++)
                 {

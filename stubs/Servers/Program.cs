@@ -1,7 +1,8 @@
 // Stands in for the game's servers: starts the stand-in login, game and web servers on 127.0.0.1
-// and keeps them up until stdin closes or Ctrl-C.
 //   dotnet run --project stubs/Servers [--login-port N] [--game-port N] [--web-port N]
-//       [--account NAME:PASSWORD]... [--agent NAME]... [--allow-connect 0|1|2]
+//       [--account NAME:PASSWORD]... [--agent NAME]... [--allow-connect 0|1|2] [--fill]
+// and keeps them up until Ctrl-C. Console commands: `fill [CODE]` seats stand-in players in the
+// empty chairs of a room (of every room without a code), `rooms` lists the open rooms.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -17,6 +18,7 @@ namespace Servers
             int loginPort = Define.LOGIN_SERVER_PORT, gamePort = DefaultGamePort, webPort = new Uri(Define.Web_server).Port;
             List<string> accounts = new List<string>(), agents = new List<string>();
             byte allow = 0;
+            bool fill = false;
             for (int i = 0; i < args.Length; i++)
             {
                 string value = i + 1 < args.Length ? args[i + 1] : null;
@@ -28,8 +30,9 @@ namespace Servers
                     case "--account": accounts.Add(value); i++; break;
                     case "--agent": agents.Add(value); i++; break;
                     case "--allow-connect": allow = byte.Parse(value); i++; break;
+                    case "--fill": fill = true; break;
                     default:
-                        Console.Error.WriteLine("usage: Servers [--login-port N] [--game-port N] [--web-port N] [--account NAME:PASSWORD]... [--agent NAME]... [--allow-connect 0|1|2]");
+                        Console.Error.WriteLine("usage: Servers [--login-port N] [--game-port N] [--web-port N] [--account NAME:PASSWORD]... [--agent NAME]... [--allow-connect 0|1|2] [--fill]");
                         return 2;
                 }
             }
@@ -44,13 +47,25 @@ namespace Servers
                 servers.State.AddAccount(a.Substring(0, colon), ServerState.Md5(a.Substring(colon + 1)));
             }
             servers.Start(loginPort, gamePort, webPort);
+            servers.Game.FillEmptyChairs = fill;
             Console.WriteLine("login server listening on 127.0.0.1:" + servers.LoginPort);
             Console.WriteLine("game server listening on 127.0.0.1:" + servers.GamePort);
             Console.WriteLine("web server listening on " + servers.WebBase + "/");
 
             ManualResetEvent done = new ManualResetEvent(false);
             Console.CancelKeyPress += (s, e) => { e.Cancel = true; done.Set(); };
-            new Thread(() => { while (Console.ReadLine() != null) { } done.Set(); }) { IsBackground = true }.Start();
+            new Thread(() =>
+            {
+                string line;
+                while ((line = Console.ReadLine()) != null)
+                {
+                    string[] p = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    if (p.Length == 0) continue;
+                    if (p[0] == "fill") Console.WriteLine("filled " + servers.Game.FillTables(p.Length > 1 ? uint.Parse(p[1]) : 0) + " chairs");
+                    else if (p[0] == "rooms") Console.Write(servers.Game.Describe());
+                    else Console.WriteLine("commands: fill [CODE] | rooms");
+                }
+            }) { IsBackground = true }.Start();
             done.WaitOne();
             servers.Stop();
             return 0;
