@@ -135,10 +135,10 @@ public class DaimondLog : MonoBehaviour
         if (MaxSaidString == 0)
         {
             UIManage.Instance.ShowAlert(string.Empty, "没有转出记录", true, "确定");
+            return;
         }
 
-        // Ceiling of count/10: 25 gives 3 pages, 20 gives 2, 0 gives 0, so the label then reads
-        // "1/0".
+        // Ceiling of count/10: 25 gives 3 pages, 20 gives 2.
         allNum = MaxSaidString / 10 + 1;
 
         if (MaxSaidString % 10 == 0)
@@ -187,7 +187,8 @@ public class DaimondLog : MonoBehaviour
 
         if (MaxSaidString == 0)
         {
-            UIManage.Instance.ShowAlert(string.Empty, "没有转出记录", true, "确定");
+            UIManage.Instance.ShowAlert(string.Empty, "没有转入记录", true, "确定");
+            return;
         }
 
         allNum2 = MaxSaidString / 10 + 1;

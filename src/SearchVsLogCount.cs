@@ -42,6 +42,7 @@ public class SearchVsLogCount : MonoBehaviour {
 		string url = Define.Web_server + "/webservice/TodayDZJL.aspx";
 		Dictionary<string, string>param = new Dictionary<string, string>();
 		param.Add("userid",DataManager.Instance.UserData.userID.ToString());
+		param.Add("chaUserid",UserID.value);
 		param.Add("dttime",Time.value);
 		param.Add("FromToken",DataManager.Instance.UserData.token);
 		HttpManage.Instance.Get(url, param, HttpFinishVsLog);

@@ -36,6 +36,7 @@ namespace Servers
             routes["/webservice/applepay.aspx"] = q => Json(Obj("code", 1, "msg", "支付未完成"));
             routes["/oss/DiamondTip.txt"] = q => new Reply { ContentType = "text/plain; charset=gb2312", Body = Wire.Gbk.GetBytes("钻石请联系群主或代理购买。\n创建房间时扣除钻石，房间解散未开局不扣钻石。") };
             routes["/download/lorlelix.apk"] = q => new Reply { ContentType = "application/octet-stream", Body = Encoding.ASCII.GetBytes("stand-in apk") };
+            AddRecordsRoutes();
             AddLobbyRoutes();
         }
 
