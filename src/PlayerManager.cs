@@ -328,7 +328,7 @@ public class PlayerManager : MonoBehaviour, DFICommand
     {
         if (userid == this.m_ID)
         {
-            StartCoroutine(DownLoadManager.Instance.WaitLoadByID(userid, this.gameObject));
+            StartCoroutine(DownLoadManager.Instance.WaitLoadByID(userid, tx_Head));
         }
     }
 

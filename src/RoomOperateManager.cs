@@ -110,6 +110,7 @@ public class RoomOperateManager : MonoBehaviour, DFICommand
         m_JoinGamePanel = UIManage.Instance.ShowPrefabs("Prefabs/UI/Main/JoinRoomPanel", "JoinRoomPanel");
     }
     public void RepeatGameServer(string RoomID) {
+        type = 2; m_roomid = RoomID;
         int serverid = int.Parse(RoomID[0].ToString() + RoomID[1].ToString());
         Debug.Log("断线重连进来服务器前2位:" + serverid);
         SoundManager.Instance.PlayButtonSound();

@@ -1,6 +1,7 @@
 // Stand-in for the Unity player's scene: the root objects the scene file holds ("UI Root",
 // "Manager" with AppManager, and the objects the native plugins call by name). The player and the
 // tests build the scene through this one class.
+using System.Linq;
 using UnityEngine;
 
 public static class Scene
@@ -24,10 +25,13 @@ public static class Scene
         }
     }
 
-    /// <summary>Finds an active object by name, or by a path from UI Root.</summary>
+    /// <summary>Finds an active object by name, or by a path from UI Root; NAME#N (PATH#N) is the N-th (from 0) of those of that name.</summary>
     public static GameObject Find(string path)
     {
         GameObject root = GameObject.Find("UI Root");
+        int hash = path.LastIndexOf('#'), nth;
+        if (root != null && hash > 0 && int.TryParse(path.Substring(hash + 1), out nth))
+            return root.GetComponentsInChildren<Transform>().Where(c => c.gameObject.activeInHierarchy && Ends(c, path.Substring(0, hash).Split('/'))).Select(c => c.gameObject).ElementAtOrDefault(nth);
         Transform t = root == null ? null : root.transform.Find(path);
         if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
         if (root != null)
@@ -38,6 +42,12 @@ public static class Scene
             }
         }
         return GameObject.Find(path);
+    }
+
+    static bool Ends(Transform t, string[] parts)
+    {
+        for (int i = parts.Length - 1; i >= 0; i--, t = t.parent) if (t == null || t.name != parts[i]) return false;
+        return true;
     }
 
     /// <summary>The active UI under UI Root, one object a line, with label texts and input values.</summary>
@@ -55,6 +65,8 @@ public static class Scene
         sb.Append(' ', depth * 2).Append(t.name);
         UILabel label = t.GetComponent<UILabel>();
         if (label != null && !string.IsNullOrEmpty(label.text)) sb.Append(" \"").Append(label.text).Append('"');
+        UISprite sprite = t.GetComponent<UISprite>();
+        if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) sb.Append(" <").Append(sprite.spriteName).Append('>');
         UIInput input = t.GetComponent<UIInput>();
         if (input != null) sb.Append(" [").Append(input.value).Append(']');
         UISlider slider = t.GetComponent<UISlider>();

@@ -55,7 +55,7 @@ namespace UnityEngine
         /// <summary>Exceptions thrown by game code called from the engine (logged as Unity does, and kept here).</summary>
         public static readonly List<Exception> Exceptions = new List<Exception>();
 
-        /// <summary>Runs one frame: Start, FixedUpdate, Update, Invokes, coroutines, LateUpdate, end of frame, destroys.</summary>
+        /// <summary>Runs one frame: Start, FixedUpdate, Update, Invokes, coroutines, LateUpdate, Start of what the frame created, end of frame, destroys.</summary>
         public static void Tick()
         {
             double now = clock.Elapsed.TotalSeconds;
@@ -66,8 +66,7 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             Time.frameCount++;
             behaviours.RemoveAll(b => b.destroyed);
-            foreach (var b in behaviours.ToArray())
-                if (!b.started && Ready(b)) { b.started = true; b.Message("Start"); }
+            StartPending();
             Each("FixedUpdate");
             Each("Update");
             foreach (var i in invokes.ToArray())
@@ -83,11 +82,18 @@ namespace UnityEngine
                 if (Time.time >= t.Item2) { timedDestroy.Remove(t); toDestroy.Add(t.Item1); }
             RunCoroutines(false);
             Each("LateUpdate");
+            StartPending();   // what this frame created has started before the frame ends
             RunCoroutines(true);
             Input.EndFrame();
             var dead = toDestroy.ToArray();
             toDestroy.Clear();
             foreach (var o in dead) o.DestroyNow();
+        }
+
+        static void StartPending()
+        {
+            foreach (var b in behaviours.ToArray())
+                if (!b.started && Ready(b)) { b.started = true; b.Message("Start"); }
         }
 
         /// <summary>Ticks for that many real seconds, sleeping about 1/targetFrameRate between frames.</summary>

@@ -55,6 +55,7 @@ namespace UnityEngine
         internal static GameObject ParseView(string[] lines, string file)
         {
             var stack = new List<GameObject>();
+            var named = new List<Tuple<Component, string, string[], string>>();
             for (int n = 0; n < lines.Length; n++)
             {
                 string line = lines[n].TrimEnd(), text = line.Trim();
@@ -80,7 +81,9 @@ namespace UnityEngine
                     {
                         int eq = a.IndexOf('=');
                         if (eq < 0) throw new FormatException(file + ":" + (n + 1) + ": expected field=value in " + a);
-                        SetMember(c, a.Substring(0, eq).Trim(), a.Substring(eq + 1).Trim(), file + ":" + (n + 1));
+                        string value = a.Substring(eq + 1).Trim();
+                        if (value.StartsWith("@")) named.Add(Tuple.Create(c, a.Substring(0, eq).Trim(), value.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(x => x.TrimStart('@')).ToArray(), file + ":" + (n + 1)));
+                        else SetMember(c, a.Substring(0, eq).Trim(), value, file + ":" + (n + 1));
                     }
                 }
             }
@@ -91,6 +94,7 @@ namespace UnityEngine
             foreach (var g in all)
                 foreach (var c in g.comps.Where(c => !(c is Transform)))
                     Bind(c, root);
+            foreach (var r in named) BindNamed(r.Item1, root, r.Item2, r.Item3, r.Item4);
             return root;
         }
 
@@ -176,6 +180,18 @@ namespace UnityEngine
                         f.SetValue(c, arr);
                     }
                 }
+        }
+
+        // A field written field=@name (an array: field=@name0 @name1 ...) is bound to the objects of those names, as a prefab's inspector references are.
+        static void BindNamed(Component c, GameObject root, string member, string[] names, string where)
+        {
+            FieldInfo f = null;
+            for (var t = c.GetType(); f == null && t != null; t = t.BaseType) f = t.GetField(member, Fields);
+            if (f == null) throw new FormatException(where + ": " + c.GetType().Name + " has no field " + member);
+            var et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+            var arr = Array.CreateInstance(et, names.Length);
+            for (int i = 0; i < names.Length; i++) arr.SetValue(Lookup(c.gameObject, root, names[i], et) ?? throw new FormatException(where + ": no " + names[i] + " for " + member), i);
+            f.SetValue(c, f.FieldType.IsArray ? arr : arr.GetValue(0));
         }
 
         static object Lookup(GameObject self, GameObject root, string name, Type type)
