@@ -88,7 +88,7 @@ public class AndroidBridge : MonoBehaviour
                 }
                 else
                 {
-                    string code = (string)Dic["code"];
+                    string code = Dic["code"].ToString();
                     UIManage.Instance.ShowAlert("提示", "微信登录异常，请稍候再试！code:" + code + ",unionid:" + (string)Dic["unionid"], true, "确定", null);
                 }
             }

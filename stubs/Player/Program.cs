@@ -7,7 +7,7 @@ using UnityEngine;
 
 public static class Program
 {
-    const string Help = "commands: show | click PATH | type PATH TEXT (or a slider's value) | touch PATH began|ended | focus on|off | wait SECONDS | quit";
+    const string Help = "commands: show | click PATH | type PATH TEXT (or a slider's value) | touch PATH began|ended | focus on|off | native OBJECT METHOD TEXT | wait SECONDS | quit";
 
     public static void Main(string[] args)
     {
@@ -34,6 +34,7 @@ public static class Program
                     case "wait": waitUntil = Time.realtimeSinceStartup + float.Parse(p[1]); break;
                     case "quit": return;
                     case "focus": Scene.Focus(p[1] == "on"); break;
+                    case "native": GameObject.Find(p[1]).SendMessage(p[2].Split(' ')[0], p[2].Substring(p[2].IndexOf(' ') + 1)); break;
                     default:
                         GameObject go = p.Length > 1 ? Scene.Find(p[1]) : null;
                         if (go == null) { Console.WriteLine(p.Length > 1 ? "no active object " + p[1] : Help); break; }

@@ -12,6 +12,7 @@ public static class Scene
         uiRoot.AddComponent<UIRoot>();
         new GameObject("AndroidBridge").AddComponent<AndroidBridge>();
         new GameObject("AndroidCallback").AddComponent<AndroidCallback>();
+        new GameObject("PayObject").AddComponent<UnityInteractive>();
         new GameObject("Manager").AddComponent<AppManager>();
         return uiRoot;
     }
