@@ -486,8 +486,8 @@ public class GameInfoManager : MonoBehaviour, DFICommand
         for (int i = 0; i < 4; i++)
         {
             // Convert.ToUInt32 is called on every loop pass and throws on non-numeric text. The
-            // loop assumes all four seats are filled; an empty slot would throw.
-            if (mplayer[i].UserID == Convert.ToUInt32(UserID))
+            // loop skips an empty seat.
+            if (mplayer[i] != null && mplayer[i].UserID == Convert.ToUInt32(UserID))
             {
                 GameObject parentBubble = GameUIManager.Instance.getParentPoc((ushort)i);
 
@@ -560,7 +560,7 @@ public class GameInfoManager : MonoBehaviour, DFICommand
         TablePlayer[] mplayer = GameManager.Instance.GetTableUser();
         for (int i = 0; i < 4; i++)
         {
-            if (mplayer[i].UserID == chat.dwSendUserID)
+            if (mplayer[i] != null && mplayer[i].UserID == chat.dwSendUserID)
             {
                 GameObject parentBubble = GameUIManager.Instance.getParentPoc((ushort)i);
                 if (parentBubble == null)
@@ -586,7 +586,7 @@ public class GameInfoManager : MonoBehaviour, DFICommand
         TablePlayer[] mplayer = GameManager.Instance.GetTableUser();
         for (int i = 0; i < 4; i++)
         {
-            if (mplayer[i].UserID == userid)
+            if (mplayer[i] != null && mplayer[i].UserID == userid)
             {
                 GameObject bubble = GameUIManager.Instance.getParentPoc((ushort)i);
 
@@ -607,7 +607,7 @@ public class GameInfoManager : MonoBehaviour, DFICommand
         TablePlayer[] mplayer = GameManager.Instance.GetTableUser();
         for (int i = 0; i < 4; i++)
         {
-            if (mplayer[i].UserID == UserID)
+            if (mplayer[i] != null && mplayer[i].UserID == UserID)
             {
                 MessageEvent.Instance.SendMessage("Show_User_Left_Mask", i);
             }
@@ -621,7 +621,7 @@ public class GameInfoManager : MonoBehaviour, DFICommand
         TablePlayer[] mplayer = GameManager.Instance.GetTableUser();
         for (int i = 0; i < 4; i++)
         {
-            if (mplayer[i].UserID == UserID)
+            if (mplayer[i] != null && mplayer[i].UserID == UserID)
             {
                 MessageEvent.Instance.SendMessage("Show_User_Back_Mask", i);
             }

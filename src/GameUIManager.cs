@@ -439,6 +439,7 @@ public class GameUIManager : MonoBehaviour, DFICommand
         // set while the panel is being added.
         NGUITools.AddChild(GameObject.Find("GamePanel(Clone)"), prefab);
         GameEndManager.Instance.SetInfo(GameEnd, LookOnlyuser);
+        GameEndManager.Instance.GetComponent<GameEndView>().SetInfo(GameEnd, LookOnlyuser);
         
         Debug.LogWarning("------------------游戏结束--------------");
         List<Int64> LxUserScore = new List<Int64>();

@@ -45,10 +45,14 @@ namespace Servers
     {
         const byte PENG = GameRules.PENG, GANG = GameRules.GANG, HU = GameRules.HU;
 
+        /// <summary>For tests: the wall of round n (dealt and drawn from its end; it may be short) and the dice, else a shuffled wall and random dice.</summary>
+        public Func<int, List<byte>> Walls;
+        public ushort Sice;
+
         void StartRound(Table t)
         {
-            Round r = t.Cur = new Round { No = t.Played + 1, Banker = t.Banker, Wall = GameRules.NewWall() };
-            r.Sice = (ushort)(Random.Shared.Next(1, 7) << 8 | Random.Shared.Next(1, 7));   // the high byte is the face shown
+            Round r = t.Cur = new Round { No = t.Played + 1, Banker = t.Banker, Wall = Walls != null ? new List<byte>(Walls(t.Played + 1)) : GameRules.NewWall() };
+            r.Sice = Sice != 0 ? Sice : (ushort)(Random.Shared.Next(1, 7) << 8 | Random.Shared.Next(1, 7));   // the high byte is the face shown
             for (int i = 0; i < 4; i++)
             {
                 for (int k = i == r.Banker ? 14 : 13; k > 0; k--) Take(r, i);
@@ -60,14 +64,18 @@ namespace Servers
             {
                 w.Write(1L); w.Write((ushort)r.Banker); w.Write((ushort)r.Banker); w.Write(r.Sice); w.Write((byte)15); w.Write((ushort)0); w.Write(new byte[4]);
             }));
-            // 109 HuanSanZhang, each its own hand: i64 cell, u16 sice, u16 banker, u16 current, u8 cards[14], u8 count, u8 send, u8 trustee[4]
-            for (int i = 0; i < 4; i++)
-                SendTo(t, i, GF_GAME, CmdXueLiu.SUB_S_HUAN_SAN_ZHANG, Wire.Build(w =>
-                {
-                    w.Write(1L); w.Write(r.Sice); w.Write((ushort)r.Banker); w.Write((ushort)r.Banker);
-                    Tiles(w, r.Hands[i], 14); w.Write((byte)r.Hands[i].Count); w.Write((byte)0); w.Write(new byte[4]);
-                }));
-            Poke(t);
+            // 109 HuanSanZhang, each its own hand: i64 cell, u16 sice, u16 banker, u16 current, u8 cards[14], u8 count, u8 send, u8 trustee[4];
+            // after the dice, in a later frame than 111 (which starts the client's timer, whose Start would fire a callback set at once)
+            After(t, 500, () =>
+            {
+                for (int i = 0; i < 4; i++)
+                    SendTo(t, i, GF_GAME, CmdXueLiu.SUB_S_HUAN_SAN_ZHANG, Wire.Build(w =>
+                    {
+                        w.Write(1L); w.Write(r.Sice); w.Write((ushort)r.Banker); w.Write((ushort)r.Banker);
+                        Tiles(w, r.Hands[i], 14); w.Write((byte)r.Hands[i].Count); w.Write((byte)0); w.Write(new byte[4]);
+                    }));
+                Poke(t);
+            });
         }
 
         static byte Take(Round r, int chair)

@@ -262,9 +262,12 @@ namespace UnityEngine
         {
             for (var t = src.GetType(); !Engine(t); t = t.BaseType)
                 foreach (var f in t.GetFields(Fields))
-                    if (!f.IsInitOnly && (f.Attributes & FieldAttributes.NotSerialized) == 0 && !typeof(Delegate).IsAssignableFrom(f.FieldType))
+                    if (!f.IsInitOnly && (f.Attributes & FieldAttributes.NotSerialized) == 0 && !typeof(Delegate).IsAssignableFrom(f.FieldType) && !Own(f, f.GetValue(src)))
                         f.SetValue(dst, Remap(f.GetValue(src), map));
         }
+
+        // A private, unserialized collection or object (a Dictionary, an ArrayList...) is not copied, as Unity does not: the copy keeps the one its constructor made rather than sharing the original's.
+        static bool Own(FieldInfo f, object v) { return !f.IsPublic && !f.IsDefined(typeof(SerializeField)) && v != null && !(v is Object) && !(v is string) && !v.GetType().IsValueType; }
 
         static object Remap(object v, Dictionary<object, object> map)
         {
