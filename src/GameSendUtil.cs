@@ -237,6 +237,7 @@ public class GameSendUtil : MonoBehaviour, DFICommand
 		pData.cbCardData[0] = cards[0];
 		pData.cbCardData[1] = cards[1];
 		pData.cbCardData[2] = cards[2];
+		PlayerPrefs.SetString("Change3CardData", cards[0] + "&" + cards[1] + "&" + cards[2]);
 		SocketManage.Instance.SendData(SocketCode.GameServer, 400, 5,pData.ToArray() ,true);
 	}
 

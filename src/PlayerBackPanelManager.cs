@@ -387,22 +387,23 @@ public class PlayerBackPanelManager : MonoBehaviour
             }
         }
 
-        // This list is built but never sent.
         ArrayList data = new ArrayList();
         data.Add(PlayInfo);
         data.Add(PlayCenter);
         data.Add(cbCenterCardData);
         data.Add(wAction);
         data.Add(false);
+        MessageEvent.Instance.SendMessage("Game_Event_Card_Operate", data);
     }
     //胡牌
     void SetUserHu(string[] logs)
     {
         int i = 1;
-        // logs[1] is the provider chair, logs[2] the winning chair, logs[3] the card, logs[4..7]
-        // one win flag per chair, logs[8] the gang flag.
-        int PlayProvideChairID = GameLogic.GetPlayerNum(Convert.ToUInt16(logs[i++]));
-        int PlayInfoChairID = GameLogic.GetPlayerNum(Convert.ToUInt16(logs[i++]));
+        // logs[1] is the winning seat and logs[2] the providing seat, both already mapped by the
+        // recorder, so PlayInfoChairID holds the provider; logs[3] the card, logs[4..7] one win
+        // flag per chair, logs[8] the gang flag.
+        int PlayProvideChairID = Convert.ToUInt16(logs[i++]);
+        int PlayInfoChairID = Convert.ToUInt16(logs[i++]);
         byte cbCenterCardData = Convert.ToByte(logs[i++]);
         bool[] bWin = new bool[4]; 
         for (int j = 0; j < 4; ++j)
@@ -459,7 +460,7 @@ public class PlayerBackPanelManager : MonoBehaviour
             }
         }
         // On a win from another seat, the card is only removed when the gang flag is set, and then
-        // from the seat whose index equals the mapped winner index.
+        // from the providing seat.
         if (PlayProvideChairID != PlayInfoChairID)
         {
             //出牌位置的人删除牌

@@ -1,0 +1,97 @@
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The components that only their views put to work: the update's loading bar (LoadingPanelManager on
+/// Common/LoadBar), the table's dice (SaiZiAnima) and the heads moving to their seats (HeadimageAnim) on GamePanel.</summary>
+public class ComponentTests
+{
+    /// <summary>Logs alice in, creates a room that stand-in players fill and readies: the round starts.</summary>
+    static Harness Table(ushort sice)
+    {
+        Harness h = new Harness("alice:secret");
+        h.Servers.Game.FillEmptyChairs = true;
+        h.Servers.Game.Sice = sice;
+        h.Start();
+        Assert.True(h.Shows("btnWeChatLogin"));
+        h.Type("iptLoginUsername", "alice");
+        h.Type("iptLoginPassword", "secret");
+        h.Click("btnLogin");
+        Assert.True(h.Shows("MainPanel(Clone)"));
+        h.Click("btn_Create");
+        Assert.True(h.Shows("CreateRoomPanel(Clone)"));
+        h.Click("btn_OK");
+        Assert.True(h.Shows("btn_Ready"));
+        return h;
+    }
+
+    [Fact]
+    public void UpdateBarFillsThenClosesAfterTenSeconds()
+    {
+        TcpListener silent = new TcpListener(IPAddress.Loopback, 0);   // a download that never finishes
+        silent.Start();
+        try
+        {
+            using (Harness h = new Harness())
+            {
+                h.Servers.State.AllowConnect = 2;
+                h.Servers.State.WebBase = "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port;
+                h.Start();
+                Assert.True(h.Shows("UpdateVer1(Clone)"));
+                h.Click("UpdateNow");
+                Assert.True(h.Shows("LoadBar(Clone)"));
+                UIWidget bar = Scene.Find("LoadBar(Clone)/bar").GetComponent<UIWidget>();
+                Assert.True(h.Until(() => bar.width > 300));
+                EngineLoop.RunFor(0.5f);
+                Assert.Equal(302, bar.width);
+                Assert.NotNull(Scene.Find("LoadBar(Clone)"));
+                Assert.True(h.Gone("LoadBar(Clone)"));
+                Assert.Null(Scene.Find("Mask(Clone)"));
+                Assert.Empty(EngineLoop.Exceptions);
+            }
+        }
+        finally { silent.Stop(); }
+    }
+
+    [Fact]
+    public void DiceRollsThenStopsOnTheServersFaceAndGoes()
+    {
+        using (Harness h = Table(0x0305))
+        {
+            UISprite die = Scene.Find("Saizi/Saizi1").GetComponent<UISprite>();
+            HashSet<string> rolled = new HashSet<string>();
+            for (int i = 0; i < 6; i++, EngineLoop.Tick()) rolled.Add(die.spriteName);
+            Assert.True(rolled.Count > 1);
+            h.Click("btn_Ready");
+            Assert.True(h.Until(() => GameManager.Instance.GetGameStatu() == 103));
+            for (int i = 0; i < 5; i++, EngineLoop.Tick()) Assert.Equal("dice_3", die.spriteName);
+            Assert.True(h.Gone("Saizi"));
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void HeadsMoveToTheirSeatsWhenTheRoundStarts()
+    {
+        using (Harness h = Table(0x0101))
+        {
+            Transform[] heads = new Transform[4], seats = new Transform[4];
+            for (int i = 0; i < 4; i++)
+            {
+                Assert.True(h.Shows("Players" + i));
+                heads[i] = Scene.Find("Players" + i).transform;
+                seats[i] = Scene.Find("HeadPoc" + i).transform;
+                Assert.NotEqual(seats[i].localPosition, heads[i].localPosition);
+            }
+            h.Click("btn_Ready");
+            for (int i = 0; i < 4; i++)
+            {
+                Transform head = heads[i], seat = seats[i];
+                Assert.True(h.Until(() => head.localPosition == seat.localPosition), "Players" + i);
+            }
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+}
