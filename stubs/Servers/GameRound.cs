@@ -19,7 +19,7 @@ namespace Servers
         public byte Drawn, Card;
         public bool MustDiscard;
         public List<byte> Wall;
-        public readonly List<byte>[] Hands = new List<byte>[4], Discards = new List<byte>[4];
+        public readonly List<byte>[] Hands = new List<byte>[4], Discards = new List<byte>[4], Dealt = new List<byte>[4];
         public readonly List<Meld>[] Melds = new List<Meld>[4];
         public readonly List<KeyValuePair<int, byte>>[] Wins = new List<KeyValuePair<int, byte>>[4];   // provider, tile
         public readonly byte[][] Out = new byte[4][], In = new byte[4][];
@@ -56,6 +56,7 @@ namespace Servers
             for (int i = 0; i < 4; i++)
             {
                 for (int k = i == r.Banker ? 14 : 13; k > 0; k--) Take(r, i);
+                r.Dealt[i] = new List<byte>(r.Hands[i]);
                 t.Seats[i].Status = US_PLAY;
                 Tell(t, GR_USER, CmdGame.SUB_GR_USER_STATUS, StatusOf(t, i));
             }
@@ -182,7 +183,7 @@ namespace Servers
             return (byte)((GameRules.WinKind(r.Hands[c], r.Melds[c]) != 0 ? HU : 0) | (r.Wall.Count > 0 && GameRules.OwnGangs(r.Hands[c], r.Melds[c]).Count > 0 ? GANG : 0));
         }
 
-        /// <summary>102 SendCard {u8 card, u8 mask, u16 current, bool gang}: the tile and mask only to the drawer. An empty wall ends the round.</summary>
+        /// <summary>102 SendCard {u8 card, u8 mask, u16 current, bool gang}: the tile to all (each client records every draw for its replay), the mask only to the drawer. An empty wall ends the round.</summary>
         void Draw(Table t, int c, bool gang)
         {
             Round r = t.Cur;
@@ -194,7 +195,7 @@ namespace Servers
             r.Step++;
             byte mask = OwnMask(t, c);
             for (int i = 0; i < 4; i++)
-                SendTo(t, i, GF_GAME, CmdXueLiu.SUB_S_SEND_CARD, Wire.Build(w => { w.Write(i == c ? tile : (byte)0); w.Write(i == c ? mask : (byte)0); w.Write((ushort)c); w.Write(gang); }));
+                SendTo(t, i, GF_GAME, CmdXueLiu.SUB_S_SEND_CARD, Wire.Build(w => { w.Write(tile); w.Write(i == c ? mask : (byte)0); w.Write((ushort)c); w.Write(gang); }));
             AutoTurn(t);
         }
 
@@ -400,7 +401,7 @@ namespace Servers
                 for (int i = 0; i < 4; i++) Tiles(w, r.Hands[i], 14);
                 w.Write(new byte[400]);
                 w.Write(0L); w.Write(false); w.Write(r.FirstWinner < 0);
-                for (int i = 0; i < 4; i++) Tiles(w, r.Hands[i], 14);
+                for (int i = 0; i < 4; i++) Tiles(w, r.Dealt[i], 14);
                 for (int i = 0; i < 4; i++) Tiles(w, r.Out[i], 3);
                 w.Write(new byte[64]);
             }));
