@@ -77,12 +77,7 @@ public class ChatTests
 
     static void LogIn(Harness h)
     {
-        h.Start();
-        Assert.True(h.Shows("btnWeChatLogin"));
-        h.Type("iptLoginUsername", "alice");
-        h.Type("iptLoginPassword", "secret");
-        h.Click("btnLogin");
-        Assert.True(h.Shows("MainPanel(Clone)"));
+        h.LogIn("alice", "secret");
         h.Click("btn_Create");
         Assert.True(h.Shows("CreateRoomPanel(Clone)"));
         h.Click("btn_OK");

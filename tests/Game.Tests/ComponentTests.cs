@@ -14,12 +14,7 @@ public class ComponentTests
         Harness h = new Harness("alice:secret");
         h.Servers.Game.FillEmptyChairs = true;
         h.Servers.Game.Sice = sice;
-        h.Start();
-        Assert.True(h.Shows("btnWeChatLogin"));
-        h.Type("iptLoginUsername", "alice");
-        h.Type("iptLoginPassword", "secret");
-        h.Click("btnLogin");
-        Assert.True(h.Shows("MainPanel(Clone)"));
+        h.LogIn("alice", "secret");
         h.Click("btn_Create");
         Assert.True(h.Shows("CreateRoomPanel(Clone)"));
         h.Click("btn_OK");

@@ -32,6 +32,17 @@ public sealed class Harness : IDisposable
 
     public void Start() { Scene.Build(); }
 
+    /// <summary>Starts the client and logs in through the login panel, into the lobby.</summary>
+    public void LogIn(string name, string password)
+    {
+        Start();
+        Assert.True(Shows("btnWeChatLogin"));
+        Type("iptLoginUsername", name);
+        Type("iptLoginPassword", password);
+        Click("btnLogin");
+        Assert.True(Shows("MainPanel(Clone)"));
+    }
+
     public bool Until(Func<bool> condition, float seconds = 10) { return EngineLoop.RunUntil(condition, seconds); }
 
     /// <summary>Waits for the object, then one more frame, so that what opened it has started.</summary>

@@ -11,12 +11,7 @@ public class LobbyTests
 {
     static void LogIn(Harness h)
     {
-        h.Start();
-        Assert.True(h.Shows("btnWeChatLogin"));
-        h.Type("iptLoginUsername", "alice");
-        h.Type("iptLoginPassword", "secret");
-        h.Click("btnLogin");
-        Assert.True(h.Shows("MainPanel(Clone)"));
+        h.LogIn("alice", "secret");
     }
 
     static GameObject[] Root(string name) { return GameObject.Find("UI Root").GetComponentsInChildren<Transform>().Where(t => t.name == name).Select(t => t.gameObject).ToArray(); }

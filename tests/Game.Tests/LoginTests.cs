@@ -10,12 +10,7 @@ public class LoginTests
         using (Harness h = new Harness("alice:secret"))
         {
             h.Servers.State.Find("alice").Diamonds = 42;
-            h.Start();
-            Assert.True(h.Shows("btnWeChatLogin"));
-            h.Type("iptLoginUsername", "alice");
-            h.Type("iptLoginPassword", "secret");
-            h.Click("btnLogin");
-            Assert.True(h.Shows("MainPanel(Clone)"));
+            h.LogIn("alice", "secret");
             Assert.Equal("alice", h.Text("uiPlayerName"));
             Assert.Equal("ID:" + h.Servers.State.Find("alice").UserId, h.Text("uiPlayerID"));
             Assert.True(h.Until(() => h.Text("uiPlayerDiamond") == "42"));

@@ -28,12 +28,7 @@ public class PlayTests
         h.Servers.Game.FillEmptyChairs = true;
         h.Servers.Game.Walls = walls;
         h.Servers.Game.Sice = 0x0101;
-        h.Start();
-        Assert.True(h.Shows("btnWeChatLogin"));
-        h.Type("iptLoginUsername", "alice");
-        h.Type("iptLoginPassword", "secret");
-        h.Click("btnLogin");
-        Assert.True(h.Shows("MainPanel(Clone)"));
+        h.LogIn("alice", "secret");
         h.Click("btn_Create");
         Assert.True(h.Shows("CreateRoomPanel(Clone)"));
         h.Click("btn_OK");

@@ -12,12 +12,7 @@ public class RecordTests
 {
     static void LogIn(Harness h, string name, string password)
     {
-        h.Start();
-        Assert.True(h.Shows("btnWeChatLogin"));
-        h.Type("iptLoginUsername", name);
-        h.Type("iptLoginPassword", password);
-        h.Click("btnLogin");
-        Assert.True(h.Shows("MainPanel(Clone)"));
+        h.LogIn(name, password);
         Assert.True(h.Until(() => h.Text("MainPanel(Clone)/LabelDiamond/uiPlayerDiamond") == h.Servers.State.Find(name).Diamonds.ToString()));
     }
 

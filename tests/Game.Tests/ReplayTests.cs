@@ -35,12 +35,7 @@ public class ReplayTests
 
     static void LogIn(Harness h)
     {
-        h.Start();
-        Assert.True(h.Shows("btnWeChatLogin"));
-        h.Type("iptLoginUsername", "alice");
-        h.Type("iptLoginPassword", "secret");
-        h.Click("btnLogin");
-        Assert.True(h.Shows("MainPanel(Clone)"));
+        h.LogIn("alice", "secret");
     }
 
     /// <summary>The discards, melds, won tiles (with their tags) of every seat and the local hand.</summary>

@@ -55,12 +55,7 @@ public class RoomTests
 
     static void LogIn(Harness h)
     {
-        h.Start();
-        Assert.True(h.Shows("btnWeChatLogin"));
-        h.Type("iptLoginUsername", "alice");
-        h.Type("iptLoginPassword", "secret");
-        h.Click("btnLogin");
-        Assert.True(h.Shows("MainPanel(Clone)"));
+        h.LogIn("alice", "secret");
     }
 
     static void Create(Harness h, string round = "Round3")
