@@ -9,11 +9,6 @@ using Xunit;
 /// system messages, diamond tip, avatar, share.</summary>
 public class LobbyTests
 {
-    static void LogIn(Harness h)
-    {
-        h.LogIn("alice", "secret");
-    }
-
     static GameObject[] Root(string name) { return GameObject.Find("UI Root").GetComponentsInChildren<Transform>().Where(t => t.name == name).Select(t => t.gameObject).ToArray(); }
 
     static float[] Volumes() { return GameObject.Find("Manager").GetComponents<AudioSource>().Select(s => s.volume).ToArray(); }
@@ -27,7 +22,7 @@ public class LobbyTests
         {
             Account alice = h.Servers.State.Find("alice"), bob = h.Servers.State.Find("bob");
             alice.IsAgent = bob.IsAgent = true;
-            LogIn(h);
+            h.LogIn("alice", "secret");
             h.Click("MainPanel(Clone)/HeadImg");
             Assert.True(h.Shows("UserPanel(Clone)"));
             h.Click("MainPanel(Clone)/HeadImg");
@@ -79,7 +74,7 @@ public class LobbyTests
         {
             Account alice = h.Servers.State.Find("alice");
             alice.BoundOwner = h.Servers.State.Find("bob").UserId;
-            LogIn(h);
+            h.LogIn("alice", "secret");
             Assert.True(h.Until(() => h.Text("uiPlayerDiamond") == "100"));
             h.Click("MainPanel(Clone)/HeadImg");
             Assert.True(h.Shows("UserPanel(Clone)"));
@@ -111,7 +106,7 @@ public class LobbyTests
     {
         using (Harness h = new Harness("alice:secret"))
         {
-            LogIn(h);
+            h.LogIn("alice", "secret");
             h.Click("btnSetting");
             Assert.True(h.Shows("SettingPanel(Clone)"));
             Assert.Equal(new[] { 1f, 1f }, Volumes());
@@ -139,7 +134,7 @@ public class LobbyTests
     {
         using (Harness h = new Harness("alice:secret"))
         {
-            LogIn(h);
+            h.LogIn("alice", "secret");
             h.Click("btnSetting");
             Assert.True(h.Shows("SettingPanel(Clone)"));
             h.Click("btn_ExitGame");
@@ -160,7 +155,7 @@ public class LobbyTests
     {
         using (Harness h = new Harness("alice:secret"))
         {
-            LogIn(h);
+            h.LogIn("alice", "secret");
             h.Click("btnHelp");
             Assert.True(h.Shows("TeachUserPlayPanel(Clone)"));
             Assert.Equal("一、游戏特色术语", Scene.Find("problem_textlist").GetComponent<UITextList>().Lines[0]);
@@ -186,7 +181,7 @@ public class LobbyTests
     {
         using (Harness h = new Harness("alice:secret"))
         {
-            LogIn(h);
+            h.LogIn("alice", "secret");
             h.Click("btnGetDia");
             Assert.True(h.Shows("getDiamondPanel(Clone)"));
             Assert.True(h.Until(() => h.Text("lb_Content").StartsWith("钻石请联系群主或代理购买。")));
@@ -201,7 +196,7 @@ public class LobbyTests
     {
         using (Harness h = new Harness("alice:secret"))
         {
-            LogIn(h);
+            h.LogIn("alice", "secret");
             string cache = Path.Combine(Application.persistentDataPath, "head" + h.Servers.State.Find("alice").UserId + ".jpg");
             Assert.True(h.Until(() => Scene.Find("MainPanel(Clone)/HeadImg").GetComponent<UITexture>().mainTexture != null));
             Assert.True(File.Exists(cache));
@@ -221,7 +216,7 @@ public class LobbyTests
     {
         using (Harness h = new Harness("alice:secret"))
         {
-            LogIn(h);
+            h.LogIn("alice", "secret");
             TextWriter console = Console.Out;
             StringWriter seen = new StringWriter();
             Console.SetOut(seen);

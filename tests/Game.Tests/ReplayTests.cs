@@ -33,11 +33,6 @@ public class ReplayTests
     static byte[] Cards(string group = "HandCard0") { return Tiles(group).Select(c => c.CardData).ToArray(); }
     static void Tap(byte card) { EngineLoop.Tick(); Assert.True(UICamera.Click(Tiles("HandCard0").First(c => c.CardData == card).gameObject)); }
 
-    static void LogIn(Harness h)
-    {
-        h.LogIn("alice", "secret");
-    }
-
     /// <summary>The discards, melds, won tiles (with their tags) of every seat and the local hand.</summary>
     static string Table()
     {
@@ -56,7 +51,7 @@ public class ReplayTests
             h.Servers.Game.FillEmptyChairs = true;
             h.Servers.Game.Walls = n => Wall();
             h.Servers.Game.Sice = 0x0101;
-            LogIn(h);
+            h.LogIn("alice", "secret");
             h.Click("btn_Create");
             Assert.True(h.Shows("CreateRoomPanel(Clone)"));
             h.Click("btn_OK");
@@ -117,7 +112,7 @@ public class ReplayTests
             lock (h.Servers.State) h.Servers.State.GameRecords.Add(r);
             // code 8 as the recorder writes it in chair 1: winner and provider seats (0: alice, 3: chair 0), the tile, a win flag a chair
             File.WriteAllText(Path.Combine(Application.persistentDataPath, "log0_101234_90001" + alice + "9000290003_1"), "8&0&3&9&0&1&0&0&0#\n7#\n");
-            LogIn(h);
+            h.LogIn("alice", "secret");
             h.Click("btnVslog");
             Assert.True(h.Shows("VsLogItem(Clone)"));
             h.Click("btn_PlayBack");
