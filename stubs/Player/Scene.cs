@@ -70,7 +70,7 @@ public static class Scene
         if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) sb.Append(" <").Append(sprite.spriteName).Append('>');
         UIInput input = t.GetComponent<UIInput>();
         if (input != null) sb.Append(" [").Append(input.value).Append(']');
-        UISlider slider = t.GetComponent<UISlider>();
+        UIProgressBar slider = t.GetComponent<UIProgressBar>();
         if (slider != null) sb.Append(" <").Append(slider.value).Append('>');
         UITextList list = t.GetComponent<UITextList>();
         if (list != null) sb.Append(" {").Append(list.Lines.Count).Append(" lines}");

@@ -1,6 +1,6 @@
 // Stands in for the game's servers: starts the stand-in login, game and web servers on 127.0.0.1
 //   dotnet run --project stubs/Servers [--login-port N] [--game-port N] [--web-port N]
-//       [--account NAME:PASSWORD]... [--agent NAME]... [--allow-connect 0|1|2] [--fill]
+//       [--account NAME:PASSWORD]... [--agent NAME]... [--allow-connect 0|1|2] [--fill] [--apk-seconds N]
 // and keeps them up until Ctrl-C. Console commands: `fill [CODE]` seats stand-in players in the
 // empty chairs of a room (of every room without a code), `rooms` lists the open rooms.
 using System;
@@ -19,6 +19,7 @@ namespace Servers
             List<string> accounts = new List<string>(), agents = new List<string>();
             byte allow = 0;
             bool fill = false;
+            float apkSeconds = 0;
             for (int i = 0; i < args.Length; i++)
             {
                 string value = i + 1 < args.Length ? args[i + 1] : null;
@@ -31,14 +32,16 @@ namespace Servers
                     case "--agent": agents.Add(value); i++; break;
                     case "--allow-connect": allow = byte.Parse(value); i++; break;
                     case "--fill": fill = true; break;
+                    case "--apk-seconds": apkSeconds = float.Parse(value); i++; break;
                     default:
-                        Console.Error.WriteLine("usage: Servers [--login-port N] [--game-port N] [--web-port N] [--account NAME:PASSWORD]... [--agent NAME]... [--allow-connect 0|1|2] [--fill]");
+                        Console.Error.WriteLine("usage: Servers [--login-port N] [--game-port N] [--web-port N] [--account NAME:PASSWORD]... [--agent NAME]... [--allow-connect 0|1|2] [--fill] [--apk-seconds N]");
                         return 2;
                 }
             }
 
             StandInServers servers = new StandInServers();
             servers.State.AllowConnect = allow;
+            servers.State.ApkSeconds = apkSeconds;
             servers.State.AgentNames.UnionWith(agents);
             foreach (string a in accounts)
             {

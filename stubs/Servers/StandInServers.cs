@@ -37,6 +37,7 @@ namespace Servers
         public readonly HashSet<string> AgentNames = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         public readonly List<object> GameRecords = new List<object>();
         public byte AllowConnect;                       // 0 log in, 1 suggest update, 2 force update
+        public float ApkSeconds;                        // how long the update download takes (--apk-seconds)
         public uint ServerContral = (uint)Math.Max(0, Global.ClientContral);   // not below ClientContral: review mode off
         public uint KindVersion = 1;                    // dwMaxVersion of kind 501
         public long InitialDiamonds = 100;

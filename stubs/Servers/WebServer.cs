@@ -20,6 +20,7 @@ namespace Servers
             public int Status = 200;
             public string ContentType = "application/json; charset=utf-8";
             public byte[] Body;
+            public float Seconds;   // the body is sent a byte at a time over this long
         }
 
         readonly ServerState state;
@@ -35,7 +36,7 @@ namespace Servers
             routes["/webservice/weixinLogin.aspx"] = WeixinLogin;
             routes["/webservice/applepay.aspx"] = q => Json(Obj("code", 1, "msg", "支付未完成"));
             routes["/oss/DiamondTip.txt"] = q => new Reply { ContentType = "text/plain; charset=gb2312", Body = Wire.Gbk.GetBytes("钻石请联系群主或代理购买。\n创建房间时扣除钻石，房间解散未开局不扣钻石。") };
-            routes["/download/lorlelix.apk"] = q => new Reply { ContentType = "application/octet-stream", Body = Encoding.ASCII.GetBytes("stand-in apk") };
+            routes["/download/lorlelix.apk"] = q => new Reply { ContentType = "application/octet-stream", Body = Encoding.ASCII.GetBytes("stand-in apk"), Seconds = state.ApkSeconds };
             AddRecordsRoutes();
             AddLobbyRoutes();
         }
@@ -81,7 +82,12 @@ namespace Servers
                 ctx.Response.StatusCode = reply.Status;
                 ctx.Response.ContentType = reply.ContentType;
                 ctx.Response.ContentLength64 = reply.Body.Length;
-                ctx.Response.OutputStream.Write(reply.Body, 0, reply.Body.Length);
+                if (reply.Seconds <= 0) ctx.Response.OutputStream.Write(reply.Body, 0, reply.Body.Length);
+                else for (int i = 0; i < reply.Body.Length; i++)
+                    {
+                        ctx.Response.OutputStream.Write(reply.Body, i, 1);
+                        Thread.Sleep((int)(reply.Seconds * 1000 / reply.Body.Length));
+                    }
             }
             catch (Exception e) { Console.WriteLine("[web] " + e.Message); }
             try { ctx.Response.Close(); } catch (Exception) { }

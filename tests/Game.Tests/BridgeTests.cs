@@ -60,10 +60,12 @@ public class BridgeTests
         using (Harness h = new Harness("alice:secret"))
         {
             h.Servers.State.AllowConnect = 2;
+            h.Servers.State.ApkSeconds = 1.2f;
             h.Start();
             Assert.True(h.Shows("UpdateVer1(Clone)"));
             h.Click("UpdateNow");
-            Assert.NotNull(Scene.Find("LoadBar(Clone)"));
+            UIProgressBar bar = Scene.Find("LoadBar(Clone)/Bar").GetComponent<UIProgressBar>();
+            Assert.True(h.Until(() => bar.value > 0 && bar.value < 1));   // the bar follows the download
             Assert.True(h.Until(() => Application.quitRequested));
             Assert.Equal("stand-in apk", File.ReadAllText(Path.Combine(Application.persistentDataPath, "lorlelix.apk")));
             Assert.Null(Scene.Find("LoadBar(Clone)"));

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The components that only their views put to work: the update's loading bar (LoadingPanelManager on
-/// Common/LoadBar), the table's dice (SaiZiAnima) and the heads moving to their seats (HeadimageAnim) on GamePanel.</summary>
+/// <summary>The components that only their views put to work: the table's dice (SaiZiAnima) and the heads moving to
+/// their seats (HeadimageAnim) on GamePanel.</summary>
 public class ComponentTests
 {
     /// <summary>Logs alice in, creates a room that stand-in players fill and readies: the round starts.</summary>
@@ -20,34 +18,6 @@ public class ComponentTests
         h.Click("btn_OK");
         Assert.True(h.Shows("btn_Ready"));
         return h;
-    }
-
-    [Fact]
-    public void UpdateBarFillsThenClosesAfterTenSeconds()
-    {
-        TcpListener silent = new TcpListener(IPAddress.Loopback, 0);   // a download that never finishes
-        silent.Start();
-        try
-        {
-            using (Harness h = new Harness())
-            {
-                h.Servers.State.AllowConnect = 2;
-                h.Servers.State.WebBase = "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port;
-                h.Start();
-                Assert.True(h.Shows("UpdateVer1(Clone)"));
-                h.Click("UpdateNow");
-                Assert.True(h.Shows("LoadBar(Clone)"));
-                UIWidget bar = Scene.Find("LoadBar(Clone)/bar").GetComponent<UIWidget>();
-                Assert.True(h.Until(() => bar.width > 300));
-                EngineLoop.RunFor(0.5f);
-                Assert.Equal(302, bar.width);
-                Assert.NotNull(Scene.Find("LoadBar(Clone)"));
-                Assert.True(h.Gone("LoadBar(Clone)"));
-                Assert.Null(Scene.Find("Mask(Clone)"));
-                Assert.Empty(EngineLoop.Exceptions);
-            }
-        }
-        finally { silent.Stop(); }
     }
 
     [Fact]

@@ -110,6 +110,38 @@ public class RoomTests
     }
 
     [Fact]
+    public void PlayersOnOneAddressAreWarnedOfAndDistancesComeFromThePositions()
+    {
+        Environment.SetEnvironmentVariable("UNITY_LOCATION", "30.6586,104.0648");   // this device's position
+        try
+        {
+            using (Harness h = new Harness("alice:secret", "bob:pw", "carol:pw"))
+            using (Peer bob = new Peer(h, "bob"))
+            using (Peer carol = new Peer(h, "carol"))                                // on bob's address, 127.0.0.1
+            {
+                uint code = bob.Sit();
+                bob.Send(400, CmdBaofang.SUB_C_SEND_PLAYER_POSITION, new CmdBaofang.CMD_C_Position { fx = 104.0648f, fy = 30.6676f }.ToArray());
+                carol.Sit(code);
+                h.LogIn("alice", "secret");
+                Join(h, code);                                                       // chair 2: bob opposite, carol on the right
+                Assert.True(h.Shows("UserLocationView(Clone)"));
+                h.Servers.Game.FillTables(code);
+                Assert.True(h.Shows("ShowUserIP(Clone)"));
+                Assert.Equal("玩家[bob]、[carol]在同一IP下，是否继续游戏？", h.Text("UI_Content"));
+                float km = float.Parse(h.Text("UserDistance4").Replace("公里", ""));
+                Assert.InRange(km, 0.99f, 1.01f);
+                Assert.Equal("?", h.Text("UserDistance0"));                          // carol has no position
+                Assert.Empty(EngineLoop.Exceptions);
+            }
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("UNITY_LOCATION", null);
+            Global.UserLocationInfo = new LocationInfo();
+        }
+    }
+
+    [Fact]
     public void JoinByTheCodeSitsAtThatTableAndBothSeeEachOther()
     {
         using (Harness h = new Harness("alice:secret", "bob:pw"))

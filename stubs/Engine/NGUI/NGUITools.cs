@@ -41,5 +41,9 @@ public static class NGUITools
     public static void SetActive(GameObject go, bool state) { if (go != null) go.SetActive(state); }
 
     /// <summary>No sound here: always null.</summary>
-    public static AudioSource PlaySound(AudioClip clip, float volume = 1f) { return null; }
+    public static AudioSource PlaySound(AudioClip clip, float volume = 1f)
+    {
+        if (clip != null) Debug.Log("sound " + clip.path + " volume " + volume);
+        return null;
+    }
 }

@@ -93,7 +93,15 @@ namespace UnityEngine
         static void StartPending()
         {
             foreach (var b in behaviours.ToArray())
-                if (!b.started && Ready(b)) { b.started = true; b.Message("Start"); }
+                if (!b.started && Ready(b) && !Doomed(b)) { b.started = true; b.Message("Start"); }
+        }
+
+        // Unity starts no behaviour whose object (or an ancestor) was destroyed before its Start.
+        static bool Doomed(MonoBehaviour b)
+        {
+            if (toDestroy.Contains(b)) return true;
+            for (var t = b.go.transform; t != null; t = t.parentT) if (toDestroy.Contains(t.go)) return true;
+            return false;
         }
 
         /// <summary>Ticks for that many real seconds, sleeping about 1/targetFrameRate between frames.</summary>

@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: Input (touches given by the player, no location service on this device).
+// Stands in for the Unity engine: Input (touches given by the player; the location service's position from a setting).
 namespace UnityEngine
 {
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -17,12 +17,21 @@ namespace UnityEngine
         public double timestamp;
     }
 
+    // The device's position is the setting UNITY_LOCATION=LAT,LON (decimal degrees); without it the service is off.
     public class LocationService
     {
-        public bool isEnabledByUser { get { return false; } }
+        static string Setting { get { return System.Environment.GetEnvironmentVariable("UNITY_LOCATION"); } }
+        public bool isEnabledByUser { get { return Setting != null; } }
         public LocationServiceStatus status { get; private set; }
-        public LocationInfo lastData { get { return new LocationInfo(); } }
-        public void Start(float desiredAccuracyInMeters = 10f, float updateDistanceInMeters = 10f) { status = LocationServiceStatus.Failed; }
+        public LocationInfo lastData { get; private set; }
+        public void Start(float desiredAccuracyInMeters = 10f, float updateDistanceInMeters = 10f)
+        {
+            if (Setting == null) { status = LocationServiceStatus.Failed; return; }
+            string[] p = Setting.Split(',');
+            var inv = System.Globalization.CultureInfo.InvariantCulture;
+            lastData = new LocationInfo { latitude = float.Parse(p[0], inv), longitude = float.Parse(p[1], inv), timestamp = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() };
+            status = LocationServiceStatus.Running;
+        }
         public void Stop() { status = LocationServiceStatus.Stopped; }
     }
 

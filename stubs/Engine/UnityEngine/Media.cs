@@ -1,4 +1,5 @@
-// Stands in for the Unity engine: textures, audio, camera, colliders and the immediate-mode GUI (blank, silent, inert).
+// Stands in for the Unity engine: textures, audio, camera, colliders and the immediate-mode GUI (blank, silent, inert;
+// a sound played prints one line).
 namespace UnityEngine
 {
     public class Texture : Object
@@ -26,6 +27,7 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
+        internal string path;   // the Resources path the code loaded it by, printed when it plays
         public float length { get { return 0f; } }
     }
 
@@ -38,7 +40,12 @@ namespace UnityEngine
         public bool mute { get; set; }
         public float volume { get; set; } = 1f;
         public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = clip != null; }
+        // Nothing sounds here: a play prints the clip and the volume it would sound at.
+        public void Play()
+        {
+            isPlaying = clip != null;
+            if (isPlaying) Debug.Log("sound " + clip.path + " volume " + volume + (mute ? " muted" : ""));
+        }
         public void Stop() { isPlaying = false; }
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
     }

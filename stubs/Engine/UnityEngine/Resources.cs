@@ -23,7 +23,7 @@ namespace UnityEngine
         public static Object Load(string path, Type type)
         {
             if (type.IsAssignableFrom(typeof(Texture2D))) return new Texture2D(2, 2) { name = Path.GetFileName(path) };
-            if (type.IsAssignableFrom(typeof(AudioClip))) return new AudioClip { name = Path.GetFileName(path) };
+            if (type.IsAssignableFrom(typeof(AudioClip))) return new AudioClip { name = Path.GetFileName(path), path = path };
             var view = View(path);
             if (view == null || type.IsAssignableFrom(typeof(GameObject))) return view;
             return typeof(Component).IsAssignableFrom(type) ? view.GetComponent(type) : null;

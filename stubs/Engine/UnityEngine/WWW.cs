@@ -1,5 +1,7 @@
-// Stands in for the Unity engine: WWW (real HTTP GET through HttpClient, in the background).
+// Stands in for the Unity engine: WWW (real HTTP GET through HttpClient, in the background; progress is the
+// fraction of the body received against its Content-Length).
 using System;
+using System.IO;
 using System.Net.Http;
 using System.Text;
 using System.Threading;
@@ -12,6 +14,7 @@ namespace UnityEngine
         static readonly HttpClient client = new HttpClient();
         readonly CancellationTokenSource cts = new CancellationTokenSource();
         volatile bool done;
+        volatile float fraction;
         byte[] data = new byte[0];
         string err;
 
@@ -23,9 +26,19 @@ namespace UnityEngine
             {
                 try
                 {
-                    using (var resp = await client.GetAsync(url, cts.Token))
+                    using (var resp = await client.GetAsync(url, HttpCompletionOption.ResponseHeadersRead, cts.Token))
+                    using (var body = await resp.Content.ReadAsStreamAsync(cts.Token))
                     {
-                        data = await resp.Content.ReadAsByteArrayAsync();
+                        long total = resp.Content.Headers.ContentLength ?? 0;
+                        var received = new MemoryStream();
+                        var buffer = new byte[8192];
+                        int n;
+                        while ((n = await body.ReadAsync(buffer, 0, buffer.Length, cts.Token)) > 0)
+                        {
+                            received.Write(buffer, 0, n);
+                            if (total > 0) fraction = (float)received.Length / total;
+                        }
+                        data = received.ToArray();
                         if (!resp.IsSuccessStatusCode) err = (int)resp.StatusCode + " " + resp.ReasonPhrase;
                     }
                 }
@@ -35,7 +48,7 @@ namespace UnityEngine
         }
 
         public bool isDone { get { return done; } }
-        public float progress { get { return done ? 1f : 0f; } }
+        public float progress { get { return done ? 1f : fraction; } }
         public string error { get { return done ? err : null; } }
         public byte[] bytes { get { return done ? data : new byte[0]; } }
         public string text
