@@ -319,12 +319,10 @@ class CmdFrame
         // Pads to the full 1028-byte layout so the fixed-length content read cannot run short.
         data = CmdStruct.PolishingStruct(data, CMD_GF_Message.Size);
         CMD_GF_Message subScenc = new CMD_GF_Message();
-
-        // wMessageType is tested on a freshly built object before Init runs. It is therefore still
-        // its default of 0 and never equals SMT_GLOBAL (4), so Init is never reached.
+        subScenc.Init(data);
         if (subScenc.wMessageType == CmdFrame.SMT_GLOBAL)
         {
-            subScenc.Init(data);
+            UIManage.Instance.ShowSysMsg(Utility.GetPlatfromEncodingString(subScenc.szContent));
         }
     }
 }

@@ -81,6 +81,7 @@ public class SettingPanelManager : MonoBehaviour
         {
             UIEventListener.Get(soundbtnonoff).onClick = SoundBtnOnOff;
         }
+        SetSoundButtonState();
     }
 
     //背景音乐调节
@@ -179,6 +180,7 @@ public class SettingPanelManager : MonoBehaviour
     {
         SoundManager.Instance.PlayButtonSound();
         UIOnOffSwitchButton state = soundbtnonoff.GetComponent<UIOnOffSwitchButton>();
+        SoundManager.Instance.SetSoundOn(state.State == UIOnOffSwitchButtonState.ON);
         if (state.State == UIOnOffSwitchButtonState.OFF)
         {
             Debug.Log("关闭音效");
@@ -190,6 +192,7 @@ public class SettingPanelManager : MonoBehaviour
     {
         SoundManager.Instance.PlayButtonSound();
         UIOnOffSwitchButton state = musicbtnonoff.GetComponent<UIOnOffSwitchButton>();
+        SoundManager.Instance.SetMusicOn(state.State == UIOnOffSwitchButtonState.ON);
         if (state.State == UIOnOffSwitchButtonState.OFF)
         {
             Debug.Log("关闭音乐");

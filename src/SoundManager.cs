@@ -79,6 +79,7 @@ public class SoundManager : MonoBehaviour
     {
         m_MusicSoure = music;
         m_SoundSoure = sound;
+        EfSound = PlayerPrefs.GetInt("EfSound", 1);
         try
         {
             float musicvolume;
@@ -131,7 +132,7 @@ public class SoundManager : MonoBehaviour
         m_MusicSoure.Stop();
         m_MusicSoure.clip = music;
         m_MusicSoure.loop = true;
-        m_MusicSoure.Play();
+        if (PlayerPrefs.GetInt("BgSound") != -1) m_MusicSoure.Play();
     }
 
     /// <summary>
@@ -152,9 +153,28 @@ public class SoundManager : MonoBehaviour
             return;
         }
         m_SoundSoure.Stop();
+        if (EfSound == -1) return;
         m_SoundSoure.clip = sound;
         m_SoundSoure.loop = false;
         m_SoundSoure.Play();
+    }
+
+    /// <summary>
+    /// 音乐开关：存 BgSound（关 -1，开 1），关则停止背景音乐，开则再播放
+    /// </summary>
+    public void SetMusicOn(bool on)
+    {
+        PlayerPrefs.SetInt("BgSound", on ? 1 : -1);
+        if (on) m_MusicSoure.Play(); else m_MusicSoure.Stop();
+    }
+
+    /// <summary>
+    /// 音效开关：存 EfSound（关 -1，开 1），关则不再播放音效
+    /// </summary>
+    public void SetSoundOn(bool on)
+    {
+        EfSound = on ? 1 : -1;
+        PlayerPrefs.SetInt("EfSound", EfSound);
     }
 
     private void ChangeMusicVolume(float volume)
@@ -181,7 +201,7 @@ public class SoundManager : MonoBehaviour
     public void PlayMoPaiSound(string sound)
     {
         AudioClip audio = Resources.Load<AudioClip>("Sound/" + sound);
-        if (audio != null)
+        if (audio != null && EfSound != -1)
         {
             NGUITools.PlaySound(audio);
         }

@@ -80,6 +80,15 @@ namespace Servers
                     + string.Join(", ", t.Seats.Select(s => s == null ? "-" : s.Name + (s.Bot ? "(stand-in)" : s.Conn == null ? "(offline)" : "") + (s.Status == US_READY ? " ready" : "")))));
         }
 
+        /// <summary>401/300 {u16 type SMT_GLOBAL, u16 length, text}: a system message to every connected client; how many got it.</summary>
+        public int SendMessage(string text)
+        {
+            byte[] body = Wire.Build(w => { w.Write((ushort)CmdFrame.SMT_GLOBAL); w.Write((ushort)Wire.Gbk.GetByteCount(text)); Wire.Str(w, text, 1024); });
+            List<Connection> all = Connections;
+            foreach (Connection c in all) c.Send(GF_FRAME, CmdFrame.SUB_GF_MESSAGE, body);
+            return all.Count;
+        }
+
         protected override void Handle(Connection c, int main, int sub, byte[] data)
         {
             lock (gate)

@@ -2,7 +2,8 @@
 //   dotnet run --project stubs/Servers [--login-port N] [--game-port N] [--web-port N]
 //       [--account NAME:PASSWORD]... [--agent NAME]... [--allow-connect 0|1|2] [--fill]
 // and keeps them up until Ctrl-C. Console commands: `fill [CODE]` seats stand-in players in the
-// empty chairs of a room (of every room without a code), `rooms` lists the open rooms.
+// empty chairs of a room (of every room without a code), `rooms` lists the open rooms, `msg TEXT`
+// sends a system message to every client connected to the game server.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -63,7 +64,8 @@ namespace Servers
                     if (p.Length == 0) continue;
                     if (p[0] == "fill") Console.WriteLine("filled " + servers.Game.FillTables(p.Length > 1 ? uint.Parse(p[1]) : 0) + " chairs");
                     else if (p[0] == "rooms") Console.Write(servers.Game.Describe());
-                    else Console.WriteLine("commands: fill [CODE] | rooms");
+                    else if (p[0] == "msg") Console.WriteLine(p.Length > 1 ? "sent to " + servers.Game.SendMessage(line.Trim().Substring(3).Trim()) + " clients" : "usage: msg TEXT");
+                    else Console.WriteLine("commands: fill [CODE] | rooms | msg TEXT");
                 }
             }) { IsBackground = true }.Start();
             done.WaitOne();

@@ -130,6 +130,37 @@ public class LobbyTests
     }
 
     [Fact]
+    public void SettingsSwitchesOffSilenceTheirSoundsAreKeptAndShownAtTheNextOpening()
+    {
+        using (Harness h = new Harness("alice:secret"))
+        {
+            h.LogIn("alice", "secret");
+            AudioSource[] sources = GameObject.Find("Manager").GetComponents<AudioSource>();   // music, sound
+            h.Click("btnSetting");
+            Assert.True(h.Shows("SettingPanel(Clone)"));
+            h.Click("musicbtnonoff");
+            h.Click("soundbtnonoff");
+            Assert.False(sources[0].isPlaying);
+            h.Click("SettingPanel(Clone)/btn_exit");
+            Assert.False(sources[1].isPlaying);                                         // no click sound
+            Assert.Equal(new[] { -1, -1 }, new[] { PlayerPrefs.GetInt("BgSound"), PlayerPrefs.GetInt("EfSound") });
+
+            EngineLoop.Reset();
+            h.Start();
+            Assert.True(h.Shows("MainPanel(Clone)"));
+            sources = GameObject.Find("Manager").GetComponents<AudioSource>();
+            Assert.False(sources[0].isPlaying);
+            h.Click("btnSetting");
+            Assert.True(h.Shows("SettingPanel(Clone)"));
+            Assert.Equal(new[] { "关", "关" }, new[] { h.Text("musicbtnonoff/font_label"), h.Text("soundbtnonoff/font_label") });
+            h.Click("musicbtnonoff");
+            Assert.True(sources[0].isPlaying);
+            Assert.Equal(1, PlayerPrefs.GetInt("BgSound"));
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
     public void SettingsSwitchAccountGoesBackToLoginWithoutAutoLoginAndQuitQuits()
     {
         using (Harness h = new Harness("alice:secret"))

@@ -110,6 +110,21 @@ public class RoomTests
     }
 
     [Fact]
+    public void GlobalMessagesOfTheGameServerShowOneAfterTheOtherInTheMessagePanel()
+    {
+        using (Harness h = new Harness("alice:secret"))
+        {
+            LogIn(h);                                                        // opens the message panel with the lobby
+            Create(h);
+            Assert.Equal(1, h.Servers.Game.SendMessage("系统维护通知"));
+            h.Servers.Game.SendMessage("今晚十点停服");
+            Assert.True(h.Until(() => Scene.Find("curMsg") != null && h.Text("curMsg") == "系统维护通知"));
+            Assert.True(h.Until(() => h.Text("curMsg") == "今晚十点停服"));
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
     public void JoinByTheCodeSitsAtThatTableAndBothSeeEachOther()
     {
         using (Harness h = new Harness("alice:secret", "bob:pw"))
