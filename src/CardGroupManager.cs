@@ -1293,7 +1293,8 @@ public class CardGroupManager : MonoBehaviour, DFICommand
             MessageEvent.Instance.SendMessage("Game_Event_Card_Update_HandCard", HandCardData);
         }
 
-        Timer.Instance.StartTimer(0, GameLogic.OutTime_Huan3Z, TimeOut_Huan3Z);
+        if (!statu.bHaveExchangeCard[GameLogic.GetPlayerChair((ushort)0)])
+            Timer.Instance.StartTimer(0, GameLogic.OutTime_Huan3Z, TimeOut_Huan3Z);
 
         for (int i = 1; i < 4; i++)
         {

@@ -52,6 +52,7 @@ namespace Servers
         void StartRound(Table t)
         {
             Round r = t.Cur = new Round { No = t.Played + 1, Banker = t.Banker, Wall = Walls != null ? new List<byte>(Walls(t.Played + 1)) : GameRules.NewWall() };
+            if (t.Played == 0) lock (State) State.FindById(t.Seats[0].UserId).Diamonds -= t.Cost;   // the owner pays as the first round starts
             r.Sice = Sice != 0 ? Sice : (ushort)(Random.Shared.Next(1, 7) << 8 | Random.Shared.Next(1, 7));   // the high byte is the face shown
             for (int i = 0; i < 4; i++)
             {

@@ -1,6 +1,7 @@
 // Stands in for the game's game server: log-on, private rooms (create with a six-digit share code,
-// join by the code, stand up, ready, dismiss vote, same-IP notice, positions, chat echo, offline
-// and re-seat) and stand-in players for empty chairs. The play of a round is in GameRound.cs.
+// refused to an owner short of the room's diamonds, which are taken as its first round starts; join
+// by the code, stand up, ready, dismiss vote, same-IP notice, positions, chat echo, offline and
+// re-seat) and stand-in players for empty chairs. The play of a round is in GameRound.cs.
 // Replies are laid out the way the client's structs (CmdGame, CMD_GR_UserStatus, CmdBaofang) read them.
 using System;
 using System.Collections.Generic;
@@ -39,6 +40,8 @@ namespace Servers
         public readonly uint[] Hu = new uint[4], Pao = new uint[4], MingGang = new uint[4], AnGang = new uint[4];
         public readonly byte[] WinRounds = new byte[4];
         public readonly bool[] Agree = new bool[4];
+        /// <summary>The diamonds the owner (chair 0) pays when the first round starts: 2 for 3 or 4 rounds, 4 for 6 or 8.</summary>
+        public int Cost { get { return Rounds <= 4 ? 2 : 4; } }
     }
 
     /// <summary>One round played, kept in ServerState.GameRecords for the web server's history.</summary>
@@ -189,6 +192,9 @@ namespace Servers
             int id = Enumerable.Range(1, 99).FirstOrDefault(i => !tables.ContainsKey(i));
             if (InRoom(c) || id == 0) { SitFailed(c, id == 0 ? "没有空闲的桌子" : "您已经在房间中"); return; }
             Table t = new Table { Id = id, Rounds = data.Length > 5 && data[5] > 0 ? data[5] : (byte)4, Piao = data.Length > 6 ? data[6] : (byte)0 };
+            long diamonds;
+            lock (State) diamonds = c.User.Diamonds;
+            if (diamonds < t.Cost) { SitFailed(c, "钻石不足，创建" + t.Rounds + "局的房间需要" + t.Cost + "颗钻石"); return; }
             t.ShareId = (uint)((ServerState.ServerId - 50100) * 10000 + id * 100 + Random.Shared.Next(100));
             tables[id] = t;
             Sit(t, 0, NewSeat(c));

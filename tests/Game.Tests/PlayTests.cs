@@ -9,13 +9,13 @@ public class PlayTests
 {
     // The server deals chair 0 (alice, the banker) 14 tiles, chairs 1-3 13 each, then the draws, from the wall's end.
     // Alice gives her three tong; with the dice on 1 chair 1 gives her its three 0x11; chair 3 draws first.
-    static readonly byte[] Alice = { 1, 1, 1, 2, 3, 4, 5, 6, 7, 8, 8, 0x21, 0x22, 0x23 }, Gangs = { 1, 1, 1, 1, 2, 2, 2, 2, 3, 4, 5, 0x21, 0x22, 0x23 },
+    internal static readonly byte[] Alice = { 1, 1, 1, 2, 3, 4, 5, 6, 7, 8, 8, 0x21, 0x22, 0x23 }, Gangs = { 1, 1, 1, 1, 2, 2, 2, 2, 3, 4, 5, 0x21, 0x22, 0x23 },
         Pair8 = { 1, 1, 3, 3, 5, 5, 7, 8, 8, 9, 9, 0x21, 0x22, 0x23 },
         Others = { 0x11, 0x11, 0x11, 0x24, 0x24, 0x25, 0x25, 0x26, 0x26, 0x27, 0x27, 0x28, 0x28,
                    0x12, 0x12, 0x12, 0x13, 0x13, 0x13, 0x14, 0x14, 0x14, 0x29, 0x29, 0x29, 0x16,
                    0x15, 0x15, 0x15, 0x17, 0x17, 0x17, 0x18, 0x18, 0x18, 0x19, 0x19, 0x19, 0x16 };
 
-    static List<byte> Wall(byte[] alice, params byte[] draws)
+    internal static List<byte> Wall(byte[] alice, params byte[] draws)
     {
         List<byte> wall = alice.Concat(Others).Concat(draws).ToList();
         wall.Reverse();
@@ -38,10 +38,10 @@ public class PlayTests
     }
 
     static CardManager[] Tiles(string group = "HandCard0") { return Scene.Find(group).GetComponentsInChildren<CardManager>().Where(c => c.transform.parent.name == group).ToArray(); }
-    static byte[] Cards(string group = "HandCard0") { return Tiles(group).Select(c => c.CardData).ToArray(); }
-    static CardManager Tile(byte card, int nth = 0) { return Tiles().Where(c => c.CardData == card).ElementAt(nth); }
-    static void Tap(Component c) { EngineLoop.Tick(); Assert.True(UICamera.Click(c.gameObject)); }
-    static byte[] Sorted(IEnumerable<byte> cards) { return cards.OrderByDescending(x => x).ToArray(); }
+    internal static byte[] Cards(string group = "HandCard0") { return Tiles(group).Select(c => c.CardData).ToArray(); }
+    internal static CardManager Tile(byte card, int nth = 0) { return Tiles().Where(c => c.CardData == card).ElementAt(nth); }
+    internal static void Tap(Component c) { EngineLoop.Tick(); Assert.True(UICamera.Click(c.gameObject)); }
+    internal static byte[] Sorted(IEnumerable<byte> cards) { return cards.OrderByDescending(x => x).ToArray(); }
 
     /// <summary>Picks the three tong and waits for the hand after the exchange.</summary>
     static void PickThree(Harness h)

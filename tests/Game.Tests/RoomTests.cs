@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net.Sockets;
 using Servers;
 using UnityEngine;
@@ -105,6 +106,30 @@ public class RoomTests
             h.Click("Players1/imgHead");
             Assert.True(h.Shows("UserInfoPanel(Clone)"));
             Assert.Equal(h.Text("Players1/lb_Name"), h.Text("lb_NiceName"));
+            Account alice = h.Servers.State.Find("alice");
+            Assert.Equal(100, alice.Diamonds);                               // nothing is taken before the first round
+            h.Click("btn_Ready");
+            Assert.True(h.Until(() => h.Servers.Game.Describe().StartsWith(code + ": round 1/4")));
+            Assert.Equal(98, alice.Diamonds);                                // 2 for a room of 4 rounds
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void CreateIsRefusedToAnOwnerShortOfTheRoomsDiamonds()
+    {
+        using (Harness h = new Harness("alice:secret"))
+        {
+            h.Servers.State.Find("alice").Diamonds = 3;
+            LogIn(h);
+            h.Click("btn_Create");
+            Assert.True(h.Shows("CreateRoomPanel(Clone)"));
+            h.Click("Round8");
+            h.Click("btn_OK");
+            Assert.True(h.Shows("AlertPrefab(Clone)"));
+            Assert.Equal("钻石不足，创建8局的房间需要4颗钻石", h.Text("alertContent"));
+            Assert.Null(Scene.Find("GamePanel(Clone)"));
+            Assert.Equal("", h.Servers.Game.Describe());
             Assert.Empty(EngineLoop.Exceptions);
         }
     }
@@ -176,6 +201,7 @@ public class RoomTests
             Assert.True(h.Shows("MainPanel(Clone)"));
             Assert.NotNull(bob.Wait(202, CmdGame.SUB_GR_USER_STATUS, freed));
             Assert.Equal("", h.Servers.Game.Describe());
+            Assert.Equal(100, h.Servers.State.Find("alice").Diamonds);        // dissolved before its first game: no cost
             Assert.Empty(EngineLoop.Exceptions);
         }
     }
@@ -227,12 +253,17 @@ public class RoomTests
     }
 
     [Fact]
-    public void AClientGoneDuringAGameIsTakenBackToItsTableAtTheNextLogin()
+    public void AClientGoneDuringTheExchangeIsTakenBackToItsTableAndHandAtTheNextLogin()
     {
         using (Harness h = new Harness("alice:secret", "bob:pw"))
         using (Peer bob = new Peer(h, "bob"))
         {
+            h.Servers.Game.Walls = n => PlayTests.Wall(PlayTests.Alice);
             uint code = StartGame(h, bob);
+            Assert.True(h.Shows("btn_Huan3_OK"));                             // alice gives her three tong; bob holds the exchange up
+            foreach (byte x in new byte[] { 0x21, 0x22, 0x23 }) PlayTests.Tap(PlayTests.Tile(x));
+            h.Click("btn_Huan3_OK");
+            Assert.True(h.Shows("UserExchange3Card0(Clone)"));                 // the server has them
             SocketManage.Instance.CloseSoket(SocketCode.GameServer);           // the app is closed
             EngineLoop.Reset();
             Assert.True(h.Until(() => h.Servers.Game.Describe().Contains("alice(offline)")));
@@ -242,6 +273,9 @@ public class RoomTests
             Assert.Equal("alice", h.Text("Players0/lb_Name"));
             Assert.Equal("bob", h.Text("Players1/lb_Name"));
             Assert.Null(Scene.Find("MainPanel(Clone)"));
+            byte[] held = PlayTests.Sorted(PlayTests.Alice.Take(11));         // what the server holds: her 14 less the three given
+            Assert.True(h.Until(() => PlayTests.Cards().SequenceEqual(held)));
+            Assert.False(h.Until(() => !PlayTests.Cards().SequenceEqual(held), 1));   // and no timeout picks three more
         }
     }
 }
