@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.Runtime.ExceptionServices;
 using UnityEngine;
 
 /// <summary>
@@ -76,10 +74,6 @@ public class MessageEvent : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// A listener that throws does not keep the message from the others; the first exception is
-    /// thrown again once all have had it.
-    /// </summary>
     public void SendMessage(string name, object body)
     {
         List<DFICommand> list;
@@ -88,28 +82,12 @@ public class MessageEvent : MonoBehaviour
             return;
         }
         Message message = new Message(name, body);
-        ExceptionDispatchInfo error = null;
         foreach (DFICommand command in list.ToArray())
         {
-            if (!list.Contains(command))
-            {
-                continue;
-            }
-            try
+            if (list.Contains(command))
             {
                 command.Execute(message);
             }
-            catch (Exception e)
-            {
-                if (error == null)
-                {
-                    error = ExceptionDispatchInfo.Capture(e);
-                }
-            }
-        }
-        if (error != null)
-        {
-            error.Throw();
         }
     }
 }

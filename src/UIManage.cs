@@ -345,8 +345,8 @@ public class UIManage :MonoBehaviour
             loadingPanel = Resources.Load("Prefabs/UI/Common/Loading") as GameObject;
             loadingPanel = NGUITools.AddChild(UIRoot, loadingPanel);
 
-            // An outtime of 0 keeps the prefab's DestroyOnTime value. The prefab must carry a
-            // DestroyOnTime component.
+            // An outtime of 0 keeps the prefab's TimeOutDestroy value. The prefab must carry a
+            // TimeOutDestroy component.
             if (outtime != 0)
             {
                 loadingPanel.GetComponent<TimeOutDestroy>().Time = outtime;                
@@ -361,7 +361,7 @@ public class UIManage :MonoBehaviour
 
     public void HideLoading()
     {
-        // If DestroyOnTime has already removed the panel, the field compares equal to null and
+        // If TimeOutDestroy has already removed the panel, the field compares equal to null and
         // nothing happens.
         if (loadingPanel != null)
         {

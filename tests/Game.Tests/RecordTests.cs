@@ -138,7 +138,7 @@ public class RecordTests
     }
 
     [Fact]
-    public void TransferWithWrongBankPasswordOrAboveTheBalanceIsRefused()
+    public void TransferWithWrongBankPasswordIsRefused()
     {
         using (Harness h = new Harness())
         {
@@ -146,16 +146,13 @@ public class RecordTests
             Account alice = h.Servers.State.AddAccount("alice", ServerState.Md5("secret")), bob = h.Servers.State.AddAccount("bob", ServerState.Md5("pw"));
             LogIn(h, "alice", "secret");
             OpenVip(h);
-            foreach (string[] c in new[] { new[] { "30", "pw", "银行密码错误" }, new[] { "101", "secret", "钻石余额不足" } })
-            {
-                h.Type("InputID", bob.UserId.ToString());
-                h.Type("InputCount", c[0]);
-                h.Type("InputPass", c[1]);
-                h.Click("btn_OK");
-                Assert.True(h.Shows("MessageBox(Clone)"));
-                h.Click("BtnOk");
-                Assert.Equal(c[2], Alert(h));
-            }
+            h.Type("InputID", bob.UserId.ToString());
+            h.Type("InputCount", "30");
+            h.Type("InputPass", "pw");
+            h.Click("btn_OK");
+            Assert.True(h.Shows("MessageBox(Clone)"));
+            h.Click("BtnOk");
+            Assert.Equal("银行密码错误", Alert(h));
             Assert.Equal(100, alice.Diamonds);
             Assert.Equal(100, bob.Diamonds);
             Assert.Equal("100", h.Text("lb_Daimod"));

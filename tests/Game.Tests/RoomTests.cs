@@ -54,11 +54,6 @@ public class RoomTests
         public void Dispose() { tcp.Dispose(); }
     }
 
-    static void LogIn(Harness h)
-    {
-        h.LogIn("alice", "secret");
-    }
-
     static void Create(Harness h, string round = "Round3")
     {
         h.Click("btn_Create");
@@ -86,7 +81,7 @@ public class RoomTests
     {
         using (Harness h = new Harness("alice:secret"))
         {
-            LogIn(h);
+            h.LogIn("alice", "secret");
             Create(h, "Round4");
             string code = h.Text("UI_RoomID");
             Assert.Matches("^10[0-9]{4}$", code);
@@ -121,7 +116,7 @@ public class RoomTests
         using (Harness h = new Harness("alice:secret"))
         {
             h.Servers.State.Find("alice").Diamonds = 3;
-            LogIn(h);
+            h.LogIn("alice", "secret");
             h.Click("btn_Create");
             Assert.True(h.Shows("CreateRoomPanel(Clone)"));
             h.Click("Round8");
@@ -171,7 +166,7 @@ public class RoomTests
     {
         using (Harness h = new Harness("alice:secret"))
         {
-            LogIn(h);                                                        // opens the message panel with the lobby
+            h.LogIn("alice", "secret");                                      // opens the message panel with the lobby
             Create(h);
             Assert.Equal(1, h.Servers.Game.SendMessage("系统维护通知"));
             h.Servers.Game.SendMessage("今晚十点停服");
@@ -188,7 +183,7 @@ public class RoomTests
         using (Peer bob = new Peer(h, "bob"))
         {
             uint code = bob.Sit();
-            LogIn(h);
+            h.LogIn("alice", "secret");
             Join(h, code);
             Assert.True(h.Shows("GamePanel(Clone)"));
             Assert.True(h.Until(() => Scene.Find("Players3") != null));      // bob in chair 0, alice in chair 1
@@ -206,7 +201,7 @@ public class RoomTests
     {
         using (Harness h = new Harness("alice:secret"))
         {
-            LogIn(h);
+            h.LogIn("alice", "secret");
             Join(h, 123);
             Assert.True(h.Shows("AlertPrefab(Clone)"));
             Assert.Equal("请输入正确的6位房号", h.Text("alertContent"));
@@ -231,7 +226,7 @@ public class RoomTests
             uint id = h.Servers.State.Find("bob").UserId;
             Func<byte[], bool> freed = d => { CMD_GR_UserStatus s = new CMD_GR_UserStatus(); s.Init(d); return s.dwUserID == id && s.wTableID == 0xFFFF; };
             uint code = bob.Sit();
-            LogIn(h);
+            h.LogIn("alice", "secret");
             Join(h, code);
             Assert.True(h.Until(() => Scene.Find("Players3") != null));
             h.Click("btn_Exit");                                              // not the owner: stands up
@@ -256,7 +251,7 @@ public class RoomTests
     /// <summary>alice owns a room with bob and two stand-ins; all are ready, so the first game is on.</summary>
     static uint StartGame(Harness h, Peer bob)
     {
-        LogIn(h);
+        h.LogIn("alice", "secret");
         Create(h);
         uint code = uint.Parse(h.Text("UI_RoomID"));
         bob.Sit(code);

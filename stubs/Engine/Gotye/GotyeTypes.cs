@@ -5,7 +5,7 @@ namespace gotye
     public enum GotyeStatusCode { GotyeStatusCodeOK = 0, GotyeStatusCodeNotLoginYet = 1 }
     public enum GotyeMessageType { Text, Audio }
     public enum GotyeWhineMode { GotyeWhineModeDefault }
-    public enum GotyeChatTargetType { GotyeChatTargetTypeUser, GotyeChatTargetTypeRoom, GotyeChatTargetTypeGroup }
+    public enum GotyeChatTargetType { }
 
     public class GotyeChatTarget
     {

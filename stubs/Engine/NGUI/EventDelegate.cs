@@ -42,8 +42,6 @@ public class EventDelegate
         return ed;
     }
 
-    public static void Add(List<EventDelegate> list, EventDelegate ed) { if (!list.Contains(ed)) list.Add(ed); }
-
     public static void Execute(List<EventDelegate> list)
     {
         if (list == null) return;

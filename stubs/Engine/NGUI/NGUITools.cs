@@ -11,13 +11,6 @@ public static class NGUITools
         return go;
     }
 
-    public static GameObject AddChild(GameObject parent)
-    {
-        GameObject go = new GameObject();
-        if (parent != null) Attach(go, parent);
-        return go;
-    }
-
     static void Attach(GameObject go, GameObject parent)
     {
         Transform t = go.transform;
@@ -25,7 +18,6 @@ public static class NGUITools
         t.localPosition = Vector3.zero;
         t.localRotation = Quaternion.identity;
         t.localScale = Vector3.one;
-        go.layer = parent.layer;
     }
 
     /// <summary>Detaches the object from its parent at once, then destroys it (at the end of the frame).</summary>

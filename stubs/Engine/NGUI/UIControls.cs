@@ -84,7 +84,6 @@ public class UIToggle : MonoBehaviour
     /// <summary>Toggles of one group (non-zero) are exclusive: turning one on turns the others off.</summary>
     public int group;
     public bool startsActive;
-    public bool optionCanBeNone;
     public List<EventDelegate> onChange = new List<EventDelegate>();
     bool mIsActive, mStarted;
 
@@ -94,7 +93,7 @@ public class UIToggle : MonoBehaviour
         set
         {
             if (!mStarted) startsActive = value;
-            else if (group == 0 || value || optionCanBeNone) Set(value);
+            else if (group == 0 || value) Set(value);
         }
     }
 
@@ -130,7 +129,6 @@ public class UIGrid : MonoBehaviour
     public int maxPerLine;
     public float cellWidth = 200f;
     public float cellHeight = 200f;
-    public bool hideInactive = true;
     public bool repositionNow;
 
     void Start() { Reposition(); }
@@ -148,7 +146,7 @@ public class UIGrid : MonoBehaviour
         for (int i = 0; i < transform.childCount; i++)
         {
             Transform t = transform.GetChild(i);
-            if (hideInactive && !t.gameObject.activeSelf) continue;
+            if (!t.gameObject.activeSelf) continue;
             float z = t.localPosition.z;
             t.localPosition = arrangement == Arrangement.Horizontal
                 ? new Vector3(cellWidth * x, -cellHeight * y, z) : new Vector3(cellWidth * y, -cellHeight * x, z);

@@ -5,13 +5,10 @@ using UnityEngine;
 public class UIEventListener : MonoBehaviour
 {
     public delegate void VoidDelegate(GameObject go);
-    public delegate void BoolDelegate(GameObject go, bool state);
 
     public VoidDelegate onClick;
-    public BoolDelegate onPress;
 
     void OnClick() { if (onClick != null) onClick(gameObject); }
-    void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
 
     public static UIEventListener Get(GameObject go)
     {
@@ -22,7 +19,7 @@ public class UIEventListener : MonoBehaviour
 
 public class UICamera : MonoBehaviour
 {
-    /// <summary>The object under the touch (set by Click/Press, or by the player for touches).</summary>
+    /// <summary>The object under the touch (set by Click, or by the player for touches).</summary>
     public static GameObject hoveredObject;
 
     /// <summary>The camera of the first UICamera in the scene, else Camera.main.</summary>
@@ -43,15 +40,6 @@ public class UICamera : MonoBehaviour
         if (go == null || !go.activeInHierarchy) return false;
         hoveredObject = go;
         go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-        return true;
-    }
-
-    /// <summary>Presses or releases an active object: hovers it and sends OnPress(pressed).</summary>
-    public static bool Press(GameObject go, bool pressed)
-    {
-        if (go == null || !go.activeInHierarchy) return false;
-        hoveredObject = go;
-        go.SendMessage("OnPress", pressed, SendMessageOptions.DontRequireReceiver);
         return true;
     }
 }

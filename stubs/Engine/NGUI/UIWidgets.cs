@@ -6,9 +6,7 @@ using UnityEngine;
 public class UIWidget : MonoBehaviour
 {
     public int width = 100;
-    public int height = 100;
     public Color color = Color.white;
-    public float alpha { get { return color.a; } set { color.a = value; } }
 }
 
 public class UILabel : UIWidget

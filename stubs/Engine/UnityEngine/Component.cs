@@ -14,19 +14,9 @@ namespace UnityEngine
         public override string name { get { return go?.name; } set { if (go != null) go.name = value; } }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public Component GetComponent(string type) { return go.GetComponent(type); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public Component[] GetComponents(Type type) { return go.GetComponents(type); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) { return go.GetComponentInChildren(type, includeInactive); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return go.GetComponentsInChildren(type, includeInactive); }
-        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessage(methodName, value, options); }
-        public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, null, options); }
         public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.BroadcastMessage(methodName, parameter, options); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { go.BroadcastMessage(methodName, null, options); }
 
         internal override void DestroyNow()
         {
@@ -45,7 +35,6 @@ namespace UnityEngine
             get { return enabledField; }
             set { if (enabledField != value) { enabledField = value; EnabledChanged(); } }
         }
-        public bool isActiveAndEnabled { get { return enabledField && go != null && go.activeInHierarchy; } }
         internal virtual void EnabledChanged() { }
     }
 
@@ -74,7 +63,7 @@ namespace UnityEngine
         }
         internal void Disable()
         {
-            EngineLoop.StopCoroutines(this, null);
+            EngineLoop.StopCoroutines(this);
             if (enableLive) { enableLive = false; Message("OnDisable"); }
         }
         internal override void EnabledChanged()
@@ -88,23 +77,13 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineLoop.invokes.Add(new EngineLoop.Invocation { owner = this, method = methodName, due = Time.time + time, repeat = Math.Max(repeatRate, 0.001f) }); }
         public void CancelInvoke() { EngineLoop.invokes.RemoveAll(i => i.owner == (object)this); }
         public void CancelInvoke(string methodName) { EngineLoop.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName); }
-        public bool IsInvoking() { return EngineLoop.invokes.Any(i => i.owner == (object)this); }
         public bool IsInvoking(string methodName) { return EngineLoop.invokes.Any(i => i.owner == (object)this && i.method == methodName); }
 
-        public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine, null); }
-        public Coroutine StartCoroutine(string methodName, object value = null)
-        {
-            var m = EngineLoop.Methods(GetType(), methodName).FirstOrDefault(x => x.GetParameters().Length == (value == null ? 0 : 1));
-            if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-            return EngineLoop.StartCoroutine(this, (IEnumerator)m.Invoke(this, value == null ? null : new[] { value }), methodName);
-        }
+        public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine); }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine) { EngineLoop.StopCoroutines(this, c => c.routine == routine); }
-        public void StopCoroutine(string methodName) { EngineLoop.StopCoroutines(this, c => c.method == methodName); }
-        public void StopAllCoroutines() { EngineLoop.StopCoroutines(this, null); }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentT;
         internal readonly List<Transform> children = new List<Transform>();
@@ -115,12 +94,9 @@ namespace UnityEngine
         public Vector3 localScale { get; set; } = Vector3.one;
 
         public Transform parent { get { return parentT; } set { SetParent(value, true); } }
-        public Transform root { get { return parentT == null ? this : parentT.root; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
-        public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (ReferenceEquals(p, parentT)) return;
@@ -172,12 +148,6 @@ namespace UnityEngine
             var s = lossyScale;
             return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
         }
-        public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) { Rotate(new Vector3(x, y, z), relativeTo); }
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-        {
-            var q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) localRotation = localRotation * q;
-            else rotation = q * rotation;
-        }
+        public void Rotate(float x, float y, float z, Space relativeTo) { localRotation = localRotation * Quaternion.Euler(x, y, z); }
     }
 }

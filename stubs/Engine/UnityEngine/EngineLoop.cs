@@ -12,25 +12,22 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
         public static float realtimeSinceStartup { get { return (float)EngineLoop.clock.Elapsed.TotalSeconds; } }
     }
 
-    public class YieldInstruction { }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForEndOfFrame { }
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal string method;
         internal object wait;
         internal int frame;
         internal float resumeAt;
@@ -48,7 +45,6 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static readonly List<Object> toDestroy = new List<Object>();
-        internal static readonly List<Tuple<Object, float>> timedDestroy = new List<Tuple<Object, float>>();
         static readonly Dictionary<(Type, string), MethodInfo[]> methodCache = new Dictionary<(Type, string), MethodInfo[]>();
         static double lastTick = -1;
 
@@ -61,7 +57,6 @@ namespace UnityEngine
             double now = clock.Elapsed.TotalSeconds;
             float dt = lastTick < 0 ? 1f / FrameRate : (float)(now - lastTick);
             lastTick = now;
-            Time.unscaledDeltaTime = dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
             Time.frameCount++;
@@ -78,8 +73,6 @@ namespace UnityEngine
                 if (m == null) Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called.");
                 else Call(i.owner, m, null);
             }
-            foreach (var t in timedDestroy.ToArray())
-                if (Time.time >= t.Item2) { timedDestroy.Remove(t); toDestroy.Add(t.Item1); }
             RunCoroutines(false);
             Each("LateUpdate");
             StartPending();   // what this frame created has started before the frame ends
@@ -129,7 +122,7 @@ namespace UnityEngine
         {
             foreach (var g in objects.Where(o => o.transform.parentT == null).ToArray()) g.DestroyNow();
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear();
-            toDestroy.Clear(); timedDestroy.Clear(); Exceptions.Clear();
+            toDestroy.Clear(); Exceptions.Clear();
             lastTick = -1;
             Time.time = 0; Time.frameCount = 0; Time.deltaTime = 0; Time.timeScale = 1;
             PlayerPrefs.Reset();
@@ -214,7 +207,7 @@ namespace UnityEngine
             }
         }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) return null;
             if (!owner.go.live)
@@ -222,14 +215,14 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = owner, routine = routine, method = method };
+            var co = new Coroutine { owner = owner, routine = routine };
             coroutines.Add(co);
             Step(co);
             return co;
         }
-        internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
-            foreach (var c in coroutines) if (c.owner == (object)owner && (which == null || which(c))) c.done = true;
+            foreach (var c in coroutines) if (c.owner == (object)owner) c.done = true;
         }
 
         static void Step(Coroutine co)
@@ -248,7 +241,7 @@ namespace UnityEngine
             co.frame = Time.frameCount;
             co.wait = y;
             if (y is WaitForSeconds w) co.resumeAt = Time.time + w.seconds;
-            else if (y is IEnumerator nested) co.wait = StartCoroutine(co.owner, nested, null);
+            else if (y is IEnumerator nested) co.wait = StartCoroutine(co.owner, nested);
         }
 
         static void RunCoroutines(bool endOfFrame)

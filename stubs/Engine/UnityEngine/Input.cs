@@ -2,11 +2,10 @@
 namespace UnityEngine
 {
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum LocationServiceStatus { Stopped, Initializing, Running, Failed }
+    public enum LocationServiceStatus { Initializing, Running, Failed }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
     }
@@ -32,7 +31,6 @@ namespace UnityEngine
             lastData = new LocationInfo { latitude = float.Parse(p[0], inv), longitude = float.Parse(p[1], inv), timestamp = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() };
             status = LocationServiceStatus.Running;
         }
-        public void Stop() { status = LocationServiceStatus.Stopped; }
     }
 
     public static class Input

@@ -10,12 +10,10 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        internal byte[] data;
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        // Keeps the bytes; a PNG's size is read from its header, nothing is decoded.
+        // A PNG's size is read from its header; nothing is decoded.
         public bool LoadImage(byte[] data)
         {
-            this.data = data;
             if (data != null && data.Length >= 24 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
             {
                 width = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];
@@ -28,7 +26,6 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         internal string path;   // the Resources path the code loaded it by, printed when it plays
-        public float length { get { return 0f; } }
     }
 
     public class AudioListener : Behaviour { }
@@ -37,17 +34,15 @@ namespace UnityEngine
     {
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public float volume { get; set; } = 1f;
         public bool isPlaying { get; private set; }
         // Nothing sounds here: a play prints the clip and the volume it would sound at.
         public void Play()
         {
             isPlaying = clip != null;
-            if (isPlaying) Debug.Log("sound " + clip.path + " volume " + volume + (mute ? " muted" : ""));
+            if (isPlaying) Debug.Log("sound " + clip.path + " volume " + volume);
         }
         public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
     }
 
     public class Camera : Behaviour
@@ -56,16 +51,7 @@ namespace UnityEngine
         public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
     }
 
-    public class Collider : Component
-    {
-        public bool enabled { get; set; } = true;
-    }
-
-    public class BoxCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public Vector3 size { get; set; }
-    }
+    public class BoxCollider : Component { }
 
     public static class GUI
     {

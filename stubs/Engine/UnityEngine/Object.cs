@@ -27,21 +27,10 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }
 
         public static void Destroy(Object obj) { if (!ReferenceEquals(obj, null)) EngineLoop.toDestroy.Add(obj); }
-        public static void Destroy(Object obj, float t) { if (!ReferenceEquals(obj, null)) EngineLoop.timedDestroy.Add(Tuple.Create(obj, Time.time + t)); }
-        public static void DestroyImmediate(Object obj) { if (!ReferenceEquals(obj, null)) obj.DestroyNow(); }
         internal virtual void DestroyNow() { destroyed = true; }
         public static void DontDestroyOnLoad(Object target) { }
 
-        public static Object Instantiate(Object original) { return Resources.Clone(original, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Resources.Clone(original, parent); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            var o = Resources.Clone(original, null);
-            var t = o is GameObject g ? g.transform : (o as Component)?.transform;
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return o;
-        }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Resources.Clone(original, null); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Resources.Clone(original); }
 
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
         public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
@@ -65,9 +54,7 @@ namespace UnityEngine
         internal bool inScene, activeField = true;
         readonly Transform trans;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] components) : this(name, true) { foreach (var t in components) AddComponent(t); }
         internal GameObject(string name, bool scene)
         {
             this.name = name;
@@ -80,7 +67,6 @@ namespace UnityEngine
 
         public Transform transform { get { return trans; } }
         public GameObject gameObject { get { return this; } }
-        public int layer { get; set; }
         public bool activeSelf { get { return activeField; } }
         public bool activeInHierarchy { get { return !destroyed && activeField && (trans.parentT == null || trans.parentT.go.activeInHierarchy); } }
         internal bool live { get { return inScene && activeInHierarchy; } }
@@ -103,7 +89,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(Type type) { return comps.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
-        public Component GetComponent(string type) { return comps.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type); }
         public T[] GetComponents<T>() { return GetComponents(typeof(T)).Cast<T>().ToArray(); }
         public Component[] GetComponents(Type type) { return comps.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray(); }
 
@@ -122,13 +107,6 @@ namespace UnityEngine
             r.AddRange(g.GetComponents(type));
             foreach (var ch in g.trans.children.ToArray()) Collect(ch.go, r, type, inactive);
         }
-        public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
-        public Component GetComponentInParent(Type type)
-        {
-            for (var t = trans; t != null; t = t.parentT)
-                if (t.go.activeInHierarchy) { var c = t.go.GetComponent(type); if (c != null) return c; }
-            return null;
-        }
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
@@ -141,7 +119,6 @@ namespace UnityEngine
             if (!Broadcast(this, methodName, parameter) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
         }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
         static bool Broadcast(GameObject g, string m, object arg)
         {
             bool any = EngineLoop.Send(g, m, arg);

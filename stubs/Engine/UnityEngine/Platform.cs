@@ -10,10 +10,9 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum DeviceType { Unknown, Handheld, Console, Desktop }
-    public enum Space { World, Self }
+    public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
+    public enum Space { Self }
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
     public sealed class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
@@ -40,13 +39,10 @@ namespace UnityEngine
         }
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isMobilePlatform { get { return true; } }
-        public static bool isPlaying { get { return true; } }
         public static int targetFrameRate { get; set; } = 30;
-        /// <summary>Settable so the player/tests can simulate losing the network.</summary>
-        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+        public static NetworkReachability internetReachability { get; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         /// <summary>The game runs in its one scene, "Game".</summary>
-        public static string loadedLevelName { get; set; } = "Game";
+        public static string loadedLevelName { get; } = "Game";
         /// <summary>Set by Quit(); the player stops when it sees it.</summary>
         public static bool quitRequested;
 
@@ -81,12 +77,8 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.Out.WriteLine(message ?? "Null"); }
-        public static void Log(object message, Object context) { Log(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { Console.Out.WriteLine("Warning: " + (message ?? "Null")); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Console.Out.WriteLine("Error: " + (message ?? "Null")); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception) { Console.Out.WriteLine("Exception: " + exception); }
     }
 
@@ -136,9 +128,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Set(key, value); }
         public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
-        public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (Prefs.Remove(key)) Save(); }
-        public static void DeleteAll() { Prefs.Clear(); Save(); }
         public static void Save()
         {
             var lines = Prefs.Select(kv => (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t" + Escape(kv.Key) + "\t"

@@ -150,10 +150,9 @@ namespace UnityEngine
             t = Nullable.GetUnderlyingType(t) ?? t;
             if (t == typeof(string)) return s;
             if (t.IsEnum) return Enum.Parse(t, s, true);
-            var f = t == typeof(Vector3) || t == typeof(Vector2) || t == typeof(Color)
+            var f = t == typeof(Vector3) || t == typeof(Color)
                 ? s.Split(',', ' ').Where(x => x.Length > 0).Select(x => float.Parse(x, CultureInfo.InvariantCulture)).Concat(new[] { 0f, 0f, 0f, 1f }).ToArray() : null;
             if (t == typeof(Vector3)) return new Vector3(f[0], f[1], f[2]);
-            if (t == typeof(Vector2)) return new Vector2(f[0], f[1]);
             if (t == typeof(Color)) return new Color(f[0], f[1], f[2], s.Split(',').Length > 3 ? f[3] : 1f);
             return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
         }
@@ -217,7 +216,7 @@ namespace UnityEngine
         }
 
         // Instantiate: a deep copy of the tree, each component's fields copied with references into the source tree remapped into the copy.
-        internal static Object Clone(Object original, Transform parent)
+        internal static Object Clone(Object original)
         {
             GameObject src = original as GameObject ?? (original as Component)?.gameObject;
             if (src == null) { var o = (Object)original.GetType().GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null); o.destroyed = false; return o; }
@@ -226,7 +225,6 @@ namespace UnityEngine
             copy.name = src.name + "(Clone)";
             foreach (var kv in map.ToArray())
                 if (kv.Key is Component sc && !(sc is Transform)) CopyFields(sc, kv.Value, map);
-            if (parent != null) { copy.transform.parentT = parent; parent.children.Add(copy.transform); }
             var all = new List<GameObject>();
             GameObject.Subtree(copy, all);
             EngineLoop.ChangeHierarchy(copy, () => { foreach (var g in all) { g.inScene = true; EngineLoop.objects.Add(g); } });
@@ -235,7 +233,7 @@ namespace UnityEngine
 
         static GameObject Copy(GameObject s, Dictionary<object, object> map)
         {
-            var g = new GameObject(s.name, false) { activeField = s.activeField, layer = s.layer };
+            var g = new GameObject(s.name, false) { activeField = s.activeField };
             map[s] = g;
             map[s.transform] = g.transform;
             g.transform.localPosition = s.transform.localPosition;

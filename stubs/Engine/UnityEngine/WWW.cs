@@ -4,15 +4,13 @@ using System;
 using System.IO;
 using System.Net.Http;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : IDisposable
+    public class WWW
     {
         static readonly HttpClient client = new HttpClient();
-        readonly CancellationTokenSource cts = new CancellationTokenSource();
         volatile bool done;
         volatile float fraction;
         byte[] data = new byte[0];
@@ -26,14 +24,14 @@ namespace UnityEngine
             {
                 try
                 {
-                    using (var resp = await client.GetAsync(url, HttpCompletionOption.ResponseHeadersRead, cts.Token))
-                    using (var body = await resp.Content.ReadAsStreamAsync(cts.Token))
+                    using (var resp = await client.GetAsync(url, HttpCompletionOption.ResponseHeadersRead))
+                    using (var body = await resp.Content.ReadAsStreamAsync())
                     {
                         long total = resp.Content.Headers.ContentLength ?? 0;
                         var received = new MemoryStream();
                         var buffer = new byte[8192];
                         int n;
-                        while ((n = await body.ReadAsync(buffer, 0, buffer.Length, cts.Token)) > 0)
+                        while ((n = await body.ReadAsync(buffer, 0, buffer.Length)) > 0)
                         {
                             received.Write(buffer, 0, n);
                             if (total > 0) fraction = (float)received.Length / total;
@@ -60,6 +58,5 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(b, skip, b.Length - skip);
             }
         }
-        public void Dispose() { cts.Cancel(); }
     }
 }
