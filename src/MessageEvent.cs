@@ -84,10 +84,7 @@ public class MessageEvent : MonoBehaviour
         Message message = new Message(name, body);
         foreach (DFICommand command in list.ToArray())
         {
-            if (list.Contains(command))
-            {
-                command.Execute(message);
-            }
+            command.Execute(message);
         }
     }
 }
