@@ -33,6 +33,16 @@ public class RecordTests
         Assert.True(h.Shows("VIPPanel(Clone)"));
     }
 
+    /// <summary>Sends 30 diamonds to that user with that bank password, up to the confirmation box.</summary>
+    static void Transfer(Harness h, Account to, string password)
+    {
+        h.Type("InputID", to.UserId.ToString());
+        h.Type("InputCount", "30");
+        h.Type("InputPass", password);
+        h.Click("btn_OK");
+        Assert.True(h.Shows("MessageBox(Clone)"));
+    }
+
     /// <summary>Waits for an alert, closes it and gives its text.</summary>
     static string Alert(Harness h)
     {
@@ -106,11 +116,7 @@ public class RecordTests
             LogIn(h, "alice", "secret");
             OpenVip(h);
             Assert.Equal("100", h.Text("lb_Daimod"));
-            h.Type("InputID", bob.UserId.ToString());
-            h.Type("InputCount", "30");
-            h.Type("InputPass", "secret");
-            h.Click("btn_OK");
-            Assert.True(h.Shows("MessageBox(Clone)"));
+            Transfer(h, bob, "secret");
             Assert.Contains("'bob' (id = " + bob.UserId + ")", h.Text("LabelContent"));
             h.Click("BtnOk");
             Assert.Equal("转账成功", Alert(h));
@@ -146,11 +152,7 @@ public class RecordTests
             Account alice = h.Servers.State.AddAccount("alice", ServerState.Md5("secret")), bob = h.Servers.State.AddAccount("bob", ServerState.Md5("pw"));
             LogIn(h, "alice", "secret");
             OpenVip(h);
-            h.Type("InputID", bob.UserId.ToString());
-            h.Type("InputCount", "30");
-            h.Type("InputPass", "pw");
-            h.Click("btn_OK");
-            Assert.True(h.Shows("MessageBox(Clone)"));
+            Transfer(h, bob, "pw");
             h.Click("BtnOk");
             Assert.Equal("银行密码错误", Alert(h));
             Assert.Equal(100, alice.Diamonds);
@@ -201,11 +203,7 @@ public class RecordTests
             Record(h, 101234, bob, alice);
             LogIn(h, "alice", "secret");
             OpenVip(h);
-            h.Type("InputID", bob.UserId.ToString());
-            h.Type("InputCount", "30");
-            h.Type("InputPass", "secret");
-            h.Click("btn_OK");
-            Assert.True(h.Shows("MessageBox(Clone)"));
+            Transfer(h, bob, "secret");
             h.Click("BtnOk");
             Assert.Equal("转账成功", Alert(h));
 
