@@ -22,7 +22,7 @@ public class PlayTests
         return wall;
     }
 
-    static Harness Table(System.Func<int, List<byte>> walls)
+    internal static Harness Table(System.Func<int, List<byte>> walls)
     {
         Harness h = new Harness("alice:secret");
         h.Servers.Game.FillEmptyChairs = true;
@@ -37,7 +37,7 @@ public class PlayTests
         return h;
     }
 
-    static CardManager[] Tiles(string group = "HandCard0") { return Scene.Find(group).GetComponentsInChildren<CardManager>().Where(c => c.transform.parent.name == group).ToArray(); }
+    internal static CardManager[] Tiles(string group = "HandCard0") { return Scene.Find(group).GetComponentsInChildren<CardManager>().Where(c => c.transform.parent.name == group).ToArray(); }
     internal static byte[] Cards(string group = "HandCard0") { return Tiles(group).Select(c => c.CardData).ToArray(); }
     internal static CardManager Tile(byte card, int nth = 0) { return Tiles().Where(c => c.CardData == card).ElementAt(nth); }
     internal static void Tap(Component c) { EngineLoop.Tick(); Assert.True(UICamera.Click(c.gameObject)); }

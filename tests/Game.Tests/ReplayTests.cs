@@ -5,6 +5,7 @@ using System.Linq;
 using Servers;
 using UnityEngine;
 using Xunit;
+using static PlayTests;
 
 /// <summary>A round played at the table is recorded on the device by GamePanel's PlayerBackManager; back in the lobby the
 /// game history row's replay button opens PlayBackPanel, whose PlayerBackPanelManager plays the record back.</summary>
@@ -29,9 +30,7 @@ public class ReplayTests
         return wall;
     }
 
-    static CardManager[] Tiles(string group) { return Scene.Find(group).GetComponentsInChildren<CardManager>().Where(c => c.transform.parent.name == group).ToArray(); }
-    static byte[] Cards(string group = "HandCard0") { return Tiles(group).Select(c => c.CardData).ToArray(); }
-    static void Tap(byte card) { EngineLoop.Tick(); Assert.True(UICamera.Click(Tiles("HandCard0").First(c => c.CardData == card).gameObject)); }
+    static void Tap(byte card) { PlayTests.Tap(Tile(card)); }
 
     /// <summary>The discards, melds, won tiles (with their tags) of every seat and the local hand.</summary>
     static string Table()
@@ -46,18 +45,8 @@ public class ReplayTests
     [Fact]
     public void TheHistoryRowReplaysTheRecordedRoundToTheTableItEndedWith()
     {
-        using (Harness h = new Harness("alice:secret"))
+        using (Harness h = PlayTests.Table(n => Wall()))
         {
-            h.Servers.Game.FillEmptyChairs = true;
-            h.Servers.Game.Walls = n => Wall();
-            h.Servers.Game.Sice = 0x0101;
-            h.LogIn("alice", "secret");
-            h.Click("btn_Create");
-            Assert.True(h.Shows("CreateRoomPanel(Clone)"));
-            h.Click("btn_OK");
-            Assert.True(h.Shows("btn_Ready"));
-            h.Click("btn_Ready");
-
             Assert.True(h.Shows("btn_Huan3_OK"));
             Tap(0x21); Tap(0x22); Tap(0x23);
             h.Click("btn_Huan3_OK");
