@@ -32,10 +32,10 @@ public static class NGUITools
 
     public static void SetActive(GameObject go, bool state) { if (go != null) go.SetActive(state); }
 
-    /// <summary>No sound here: always null.</summary>
+    /// <summary>No sound here: prints the clip played; always null.</summary>
     public static AudioSource PlaySound(AudioClip clip, float volume = 1f)
     {
-        if (clip != null) Debug.Log("sound " + clip.path + " volume " + volume);
+        if (clip != null) clip.Played(volume);
         return null;
     }
 }

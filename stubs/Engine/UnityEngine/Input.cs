@@ -25,8 +25,9 @@ namespace UnityEngine
         public LocationInfo lastData { get; private set; }
         public void Start(float desiredAccuracyInMeters = 10f, float updateDistanceInMeters = 10f)
         {
-            if (Setting == null) { status = LocationServiceStatus.Failed; return; }
-            string[] p = Setting.Split(',');
+            string setting = Setting;
+            if (setting == null) { status = LocationServiceStatus.Failed; return; }
+            string[] p = setting.Split(',');
             var inv = System.Globalization.CultureInfo.InvariantCulture;
             lastData = new LocationInfo { latitude = float.Parse(p[0], inv), longitude = float.Parse(p[1], inv), timestamp = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() };
             status = LocationServiceStatus.Running;

@@ -26,6 +26,9 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         internal string path;   // the Resources path the code loaded it by, printed when it plays
+
+        // Nothing sounds here: a play prints the clip and the volume it would sound at.
+        internal void Played(float volume) { Debug.Log("sound " + path + " volume " + volume); }
     }
 
     public class AudioListener : Behaviour { }
@@ -36,11 +39,10 @@ namespace UnityEngine
         public bool loop { get; set; }
         public float volume { get; set; } = 1f;
         public bool isPlaying { get; private set; }
-        // Nothing sounds here: a play prints the clip and the volume it would sound at.
         public void Play()
         {
             isPlaying = clip != null;
-            if (isPlaying) Debug.Log("sound " + clip.path + " volume " + volume);
+            if (isPlaying) clip.Played(volume);
         }
         public void Stop() { isPlaying = false; }
     }
