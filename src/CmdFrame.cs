@@ -320,7 +320,7 @@ class CmdFrame
         data = CmdStruct.PolishingStruct(data, CMD_GF_Message.Size);
         CMD_GF_Message subScenc = new CMD_GF_Message();
         subScenc.Init(data);
-        if (subScenc.wMessageType == CmdFrame.SMT_GLOBAL)
+        if (subScenc.wMessageType == CmdFrame.SMT_GLOBAL && MsgPanelManager.Instance != null)
         {
             UIManage.Instance.ShowSysMsg(Utility.GetPlatfromEncodingString(subScenc.szContent));
         }

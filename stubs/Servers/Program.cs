@@ -66,7 +66,7 @@ namespace Servers
                     string[] p = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
                     if (p.Length == 0) continue;
                     if (p[0] == "fill") Console.WriteLine("filled " + servers.Game.FillTables(p.Length > 1 ? uint.Parse(p[1]) : 0) + " chairs");
-                    else if (p[0] == "rooms") Console.Write(servers.Game.Describe());
+                    else if (p[0] == "rooms") Console.WriteLine(servers.Game.Describe());
                     else if (p[0] == "msg") Console.WriteLine(p.Length > 1 ? "sent to " + servers.Game.SendMessage(line.Trim().Substring(3).Trim()) + " clients" : "usage: msg TEXT");
                     else Console.WriteLine("commands: fill [CODE] | rooms | msg TEXT");
                 }

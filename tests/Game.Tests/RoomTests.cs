@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Net.Sockets;
 using Servers;
 using UnityEngine;
@@ -172,6 +173,14 @@ public class RoomTests
             h.Servers.Game.SendMessage("今晚十点停服");
             Assert.True(h.Until(() => Scene.Find("curMsg") != null && h.Text("curMsg") == "系统维护通知"));
             Assert.True(h.Until(() => h.Text("curMsg") == "今晚十点停服"));
+
+            EngineLoop.Reset();                                              // a new start logs in by itself: no message panel
+            typeof(MsgPanelManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            h.Start();
+            Assert.True(h.Shows("GamePanel(Clone)"));
+            Assert.Equal(1, h.Servers.Game.SendMessage("系统维护通知"));
+            h.Until(() => false, 4);
+            Assert.Null(Scene.Find("curMsg"));
             Assert.Empty(EngineLoop.Exceptions);
         }
     }

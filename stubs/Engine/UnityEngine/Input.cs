@@ -16,7 +16,7 @@ namespace UnityEngine
         public double timestamp;
     }
 
-    // The device's position is the setting UNITY_LOCATION=LAT,LON (decimal degrees); without it the service is off.
+    // The device's position is the setting UNITY_LOCATION=LAT,LON (decimal degrees); without it the service is off; a value that isn't two numbers fails it.
     public class LocationService
     {
         static string Setting { get { return System.Environment.GetEnvironmentVariable("UNITY_LOCATION"); } }
@@ -29,7 +29,9 @@ namespace UnityEngine
             if (setting == null) { status = LocationServiceStatus.Failed; return; }
             string[] p = setting.Split(',');
             var inv = System.Globalization.CultureInfo.InvariantCulture;
-            lastData = new LocationInfo { latitude = float.Parse(p[0], inv), longitude = float.Parse(p[1], inv), timestamp = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() };
+            var number = System.Globalization.NumberStyles.Float;
+            if (p.Length != 2 || !float.TryParse(p[0], number, inv, out float lat) || !float.TryParse(p[1], number, inv, out float lon)) { status = LocationServiceStatus.Failed; return; }
+            lastData = new LocationInfo { latitude = lat, longitude = lon, timestamp = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() };
             status = LocationServiceStatus.Running;
         }
     }
