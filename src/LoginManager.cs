@@ -345,7 +345,7 @@ public class LoginManager : MonoBehaviour, DFICommand
 
     IEnumerator GetServerIP()
     {
-        WWW www = new WWW("http://login.example/xueliu/login.txt");
+        WWW www = new WWW(Define.Web_server + "/xueliu/login.txt");
         yield return www;
         Debug.Log(www.text);
         string dectyip = CryptoHelper.DecryptDes(www.text, "CHANGEME");

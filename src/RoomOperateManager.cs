@@ -270,7 +270,7 @@ public class RoomOperateManager : MonoBehaviour, DFICommand
     IEnumerator GetServerIP()
     {
         int num = m_GameServer.wServerID % 100;
-        WWW www = new WWW("http://lvs.game-host.example/xueliu/gameserver_" + num + ".txt");
+        WWW www = new WWW(Define.Web_server + "/xueliu/gameserver_" + num + ".txt");
         yield return www;
         string dectyip = CryptoHelper.DecryptDes(www.text, "DES_KEY_PLACEHOLDER");
         var ip = string.Empty;

@@ -1,6 +1,7 @@
 // Stands in for the game's servers: starts the stand-in login, game and web servers on 127.0.0.1
+// (the login and game servers on --backup-host when it is given)
 //   dotnet run --project stubs/Servers [--login-port N] [--game-port N] [--web-port N]
-//       [--account NAME:PASSWORD]... [--agent NAME]... [--allow-connect 0|1|2] [--fill] [--apk-seconds N]
+//       [--account NAME:PASSWORD]... [--agent NAME]... [--allow-connect 0|1|2] [--fill] [--apk-seconds N] [--backup-host ADDRESS]
 // and keeps them up until Ctrl-C. Console commands: `fill [CODE]` seats stand-in players in the
 // empty chairs of a room (of every room without a code), `rooms` lists the open rooms, `msg TEXT`
 // sends a system message to every client connected to the game server.
@@ -21,6 +22,7 @@ namespace Servers
             byte allow = 0;
             bool fill = false;
             float apkSeconds = 0;
+            StandInServers servers = new StandInServers();
             for (int i = 0; i < args.Length; i++)
             {
                 string value = i + 1 < args.Length ? args[i + 1] : null;
@@ -34,13 +36,13 @@ namespace Servers
                     case "--allow-connect": allow = byte.Parse(value); i++; break;
                     case "--fill": fill = true; break;
                     case "--apk-seconds": apkSeconds = float.Parse(value); i++; break;
+                    case "--backup-host": servers.State.BackupHost = value; i++; break;
                     default:
-                        Console.Error.WriteLine("usage: Servers [--login-port N] [--game-port N] [--web-port N] [--account NAME:PASSWORD]... [--agent NAME]... [--allow-connect 0|1|2] [--fill] [--apk-seconds N]");
+                        Console.Error.WriteLine("usage: Servers [--login-port N] [--game-port N] [--web-port N] [--account NAME:PASSWORD]... [--agent NAME]... [--allow-connect 0|1|2] [--fill] [--apk-seconds N] [--backup-host ADDRESS]");
                         return 2;
                 }
             }
 
-            StandInServers servers = new StandInServers();
             servers.State.AllowConnect = allow;
             servers.State.ApkSeconds = apkSeconds;
             servers.State.AgentNames.UnionWith(agents);
@@ -52,8 +54,8 @@ namespace Servers
             }
             servers.Start(loginPort, gamePort, webPort);
             servers.Game.FillEmptyChairs = fill;
-            Console.WriteLine("login server listening on 127.0.0.1:" + servers.LoginPort);
-            Console.WriteLine("game server listening on 127.0.0.1:" + servers.GamePort);
+            Console.WriteLine("login server listening on " + servers.State.BackupHost + ":" + servers.LoginPort);
+            Console.WriteLine("game server listening on " + servers.State.BackupHost + ":" + servers.GamePort);
             Console.WriteLine("web server listening on " + servers.WebBase + "/");
 
             ManualResetEvent done = new ManualResetEvent(false);

@@ -43,6 +43,7 @@ namespace Servers
         public long InitialDiamonds = 100;
         public string WebBase = "http://127.0.0.1:8500"; // set by StandInServers.Start
         public int GamePort = 8400;
+        public string BackupHost = "127.0.0.1";         // where the login and game servers listen, named by the server lists (--backup-host)
         uint nextUserId = 10001;
         int nextSmsId = 1;
 
@@ -92,7 +93,7 @@ namespace Servers
         public string FaceUrl(Account a) { return WebBase + "/face/" + a.UserId + ".jpg"; }
     }
 
-    /// <summary>The three servers on 127.0.0.1, sharing one state. Port 0 picks a free port.</summary>
+    /// <summary>The three servers on 127.0.0.1 (login and game on State.BackupHost), sharing one state. Port 0 picks a free port.</summary>
     public class StandInServers
     {
         public readonly ServerState State = new ServerState();

@@ -93,7 +93,7 @@ namespace Servers
 
         public void Start(int port)
         {
-            listener = new TcpListener(IPAddress.Loopback, port);
+            listener = new TcpListener(IPAddress.Parse(State.BackupHost), port);
             listener.Start();
             Port = ((IPEndPoint)listener.LocalEndpoint).Port;
             new Thread(Accept) { IsBackground = true, Name = GetType().Name }.Start();

@@ -1,12 +1,13 @@
-// Stands in for the game's web server (the /webservice/*.aspx calls, the OSS text files, avatar
-// images and the update download), answering from the shared in-memory state. Each route is one
-// entry in the table built by the constructor.
+// Stands in for the game's web server (the /webservice/*.aspx calls, the OSS text files, the backup
+// server lists, avatar images and the update download), answering from the shared in-memory state.
+// Each route is one entry in the table built by the constructor.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.Net;
+using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using System.Web;
@@ -36,6 +37,8 @@ namespace Servers
             routes["/webservice/weixinLogin.aspx"] = WeixinLogin;
             routes["/webservice/applepay.aspx"] = q => Json(Obj("code", 1, "msg", "支付未完成"));
             routes["/oss/DiamondTip.txt"] = q => new Reply { ContentType = "text/plain; charset=gb2312", Body = Wire.Gbk.GetBytes("钻石请联系群主或代理购买。\n创建房间时扣除钻石，房间解散未开局不扣钻石。") };
+            routes["/xueliu/login.txt"] = q => ServerList("CHANGEME");                                          // LoginManager's key
+            routes["/xueliu/gameserver_" + ServerState.ServerId % 100 + ".txt"] = q => ServerList("DES_KEY_PLACEHOLDER");  // RoomOperateManager's key
             routes["/download/lorlelix.apk"] = q => new Reply { ContentType = "application/octet-stream", Body = Encoding.ASCII.GetBytes("stand-in apk"), Seconds = state.ApkSeconds };
             AddRecordsRoutes();
             AddLobbyRoutes();
@@ -131,6 +134,17 @@ namespace Servers
             string unionid = "wx" + ServerState.Md5(code).Substring(0, 16);
             Account a = state.Find(unionid) ?? state.AddAccount(unionid, ServerState.Md5(unionid), "微信用户" + unionid.Substring(2, 4)) ?? state.Find(unionid);
             return Json(Obj("code", 0, "msg", "", "unionid", unionid, "headimgurl", state.FaceUrl(a)));
+        }
+
+        /// <summary>A server list naming the backup address: Base64 of DES-CBC whose key and IV are the key's first 8 characters.</summary>
+        Reply ServerList(string key)
+        {
+            using (DES des = DES.Create())
+            {
+                des.Key = des.IV = Encoding.ASCII.GetBytes(key.Substring(0, 8));
+                byte[] plain = Encoding.UTF8.GetBytes(state.BackupHost);
+                return new Reply { ContentType = "text/plain", Body = Encoding.ASCII.GetBytes(Convert.ToBase64String(des.CreateEncryptor().TransformFinalBlock(plain, 0, plain.Length))) };
+            }
         }
 
         static Reply Face()

@@ -163,6 +163,34 @@ public class RoomTests
     }
 
     [Fact]
+    public void WithTheServersOnABackupAddressTheServerListsLeadToTheLoginViewAndToTheTable()
+    {
+        float outTime = Global.ConnectOutTime;
+        using (Harness h = new Harness("alice:secret"))
+        {
+            try
+            {
+                Global.ConnectOutTime = 1;                                       // the login list is read after this
+                h.Servers.State.BackupHost = "127.0.0.2";                        // nothing listens on 127.0.0.1 any more
+                h.Servers.Login.Stop(); h.Servers.Login.Start(h.Servers.LoginPort);
+                h.Servers.Game.Stop(); h.Servers.Game.Start(h.Servers.GamePort);
+                h.LogIn("alice", "secret");
+                h.Click("btn_Create");                                           // the game server by host, by address, then through its list
+                Assert.True(h.Until(() => Scene.Find("CreateRoomPanel(Clone)") != null, 20));
+                Assert.Equal("127.0.0.2", Global.TryIP[ServerState.ServerId % 100]);
+                h.Click("btn_OK");
+                Assert.True(h.Shows("GamePanel(Clone)"));
+                Assert.Empty(EngineLoop.Exceptions);
+            }
+            finally
+            {
+                Global.ConnectOutTime = outTime;
+                Global.TryIP.Clear();
+            }
+        }
+    }
+
+    [Fact]
     public void GlobalMessagesOfTheGameServerShowOneAfterTheOtherInTheMessagePanel()
     {
         using (Harness h = new Harness("alice:secret"))
