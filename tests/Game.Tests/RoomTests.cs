@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using System.Net.Sockets;
+using System.Reflection;
 using Servers;
 using UnityEngine;
 using Xunit;
@@ -207,7 +207,7 @@ public class RoomTests
             h.Start();
             Assert.True(h.Shows("GamePanel(Clone)"));
             Assert.Equal(1, h.Servers.Game.SendMessage("系统维护通知"));
-            h.Until(() => false, 4);
+            EngineLoop.RunFor(4);
             Assert.Null(Scene.Find("curMsg"));
             Assert.Empty(EngineLoop.Exceptions);
         }
