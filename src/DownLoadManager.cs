@@ -127,6 +127,6 @@ public class DownLoadManager : MonoBehaviour
     }
     private void OpenPackage()
     {
-        Application.OpenURL(headpath + "/lorlelix.apk");
+        Application.OpenURL("file://" + headpath + "/lorlelix.apk");
     }
 }

@@ -103,7 +103,7 @@ class FileHelper
             {
                 if (overwrite)
                 {
-                    fs = new FileStream(filePath, FileMode.CreateNew);
+                    fs = new FileStream(filePath, FileMode.Create);
                 }
                 else
                 {

@@ -54,6 +54,11 @@ public class FindPasswordManager : MonoBehaviour {
     //返回提示框提示文字
      void HttpSendFinish(bool statuc,string content)
     {
+         if (!statuc)
+         {
+             UIManage.Instance.ShowAlert(string.Empty, "由于网络原因，验证码获取失败，请稍候再试！", true, "确定", null);
+             return;
+         }
          JsonData json = JsonMapper.ToObject(content);
          if ((int)json["code"] != 0)
          {
@@ -124,13 +129,18 @@ public class FindPasswordManager : MonoBehaviour {
              dic.Add("newpass", newpass);
              dic.Add("confirms", confirms);
              dic.Add("type","2");
-             HttpManage.Instance.Get(url, dic, HttpChangeFinish);
+             HttpManage.Instance.Post(url, dic, HttpChangeFinish);
          }
 
      }
 
      void HttpChangeFinish(bool status,string content)
      {
+         if (!status)
+         {
+             UIManage.Instance.ShowAlert(string.Empty, "由于网络原因，密码修改失败，请稍候再试！", true, "确定", null);
+             return;
+         }
          JsonData json = JsonMapper.ToObject(content);
          if ((int)json["code"] != 0)
          {

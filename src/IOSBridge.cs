@@ -81,7 +81,7 @@ public class IOSBridge : MonoBehaviour
             }
             else
             {
-                string code = (string)LoginInfo["code"];
+                string code = LoginInfo["code"].ToString();
                 UIManage.Instance.ShowAlert("提示", "微信登录异常,请稍候再试！code!=0" + code + ",unionid:" + (string)LoginInfo["unionid"], true, "确定", null);
             }
 

@@ -88,12 +88,13 @@ public class LocationHelp : MonoBehaviour
         }
 
         //判断是否超时  
-        if (maxWait < 1)
+        if (Input.location.status == LocationServiceStatus.Initializing)
         {
             info.errcode = LocationError.ERROR_TIMEOUT;
             info.error = "获取GPS信息超时";
 
             Debug.Log("获取GPS信息超时");
+            Input.location.Stop();
 
             callback(info);
 
@@ -106,6 +107,7 @@ public class LocationHelp : MonoBehaviour
             info.error = "获取GPS信息失败";
 
             Debug.Log("获取GPS信息失败");
+            Input.location.Stop();
 
             callback(info);
 
@@ -118,6 +120,7 @@ public class LocationHelp : MonoBehaviour
         info.horizontalAccuracy = Input.location.lastData.horizontalAccuracy;
         info.verticalAccuracy = Input.location.lastData.verticalAccuracy;
         info.timestamp = Input.location.lastData.timestamp;
+        Input.location.Stop();
 
         callback(info);
     }

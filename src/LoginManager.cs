@@ -330,6 +330,7 @@ public class LoginManager : MonoBehaviour, DFICommand
     {
         Global.LoginIP = Define.LOGIN_SERVER_HOST;
         Global.LoginPort = Define.LOGIN_SERVER_PORT;
+        m_TryCount = 0;
         // 计时器
         Invoke("ConnectOtherLoginServer", Global.ConnectOutTime);
         SocketManage.Instance.ConnectLoginServer();

@@ -225,8 +225,8 @@ public class MainManager : MonoBehaviour,DFICommand
     }
 
     /// <summary>
-    /// Whatever the request returns overwrites the cached avatar file before it is loaded into
-    /// HeadImg.
+    /// A downloaded image overwrites the cached avatar file; after a failed request the cached one
+    /// stays. Then the cache is loaded into HeadImg.
     /// </summary>
     IEnumerator GetHeadByUrl(string url)
     {
@@ -234,7 +234,10 @@ public class MainManager : MonoBehaviour,DFICommand
         yield return www;
 
         byte[] data = www.bytes;
-        System.IO.File.WriteAllBytes(HeadPath, data);
+        if (string.IsNullOrEmpty(www.error))
+        {
+            System.IO.File.WriteAllBytes(HeadPath, data);
+        }
         StartCoroutine(DownLoadManager.Instance.WaitLoadByID(DataManager.Instance.UserData.userID, HeadImg));
     }
     void OnGetDiaClick(GameObject button)

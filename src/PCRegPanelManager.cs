@@ -55,7 +55,7 @@ public class PCRegPanelManager : MonoBehaviour {
         dic.Add("MachineSerial", MachineSerial);
         dic.Add("IP", IP);
         UIManage.Instance.ShowLoading(0);
-        HttpManage.Instance.Get(url, dic, HttpFinish);
+        HttpManage.Instance.Post(url, dic, HttpFinish);
     }
 
     void HttpFinish(bool status, string content)

@@ -74,8 +74,8 @@ public class RegisterManager : MonoBehaviour {
 		datas.Add("pwd",MD5Tool.Encrypt(RePwd));
 		datas.Add("point",model);
 		datas.Add("MachineSerial",_number);
-		datas.Add("IP","11111111111111");
-		HttpManage.Instance.Get(url ,datas,HttpFinish);
+		datas.Add("IP",IP);
+		HttpManage.Instance.Post(url ,datas,HttpFinish);
 
 
 	}
@@ -83,6 +83,11 @@ public class RegisterManager : MonoBehaviour {
 	void HttpFinish(bool success ,string content)
 	{
 		UIManage.Instance.HideLoading();
+		if(!success)
+		{
+			UIManage.Instance.ShowAlert(string.Empty ,"由于网络原因，注册失败，请稍候再试！",true,"确定");
+			return;
+		}
 		JsonData cmd = JsonMapper.ToObject(content);
 		// Any non-zero code shows the server's message and leaves the form open for correction.
 		if((int)cmd["code"]!=0)

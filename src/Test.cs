@@ -23,8 +23,8 @@ public class Test : MonoBehaviour {
 		if (GUI.Button (new Rect (10, 10, 20, 20), "Test")) {
 			string url="http://api.ip-lookup.example/webservice/ip.aspx";
 			HttpWebRequest req=(HttpWebRequest)WebRequest.Create(url);
-			HttpWebResponse res=(HttpWebResponse)req.GetResponse();
-			StreamReader sr=new StreamReader(res.GetResponseStream(),Encoding.UTF8);
+			using HttpWebResponse res=(HttpWebResponse)req.GetResponse();
+			using StreamReader sr=new StreamReader(res.GetResponseStream(),Encoding.UTF8);
 			string readToEnd=sr.ReadToEnd();
 			sr.Close();
 			Debug.Log("11111111111111:"+readToEnd);

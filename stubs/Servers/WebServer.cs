@@ -24,6 +24,8 @@ namespace Servers
             public float Seconds;   // the body is sent a byte at a time over this long
         }
 
+        /// <summary>A password or a code is taken from a posted form only, never from the URL.</summary>
+        static readonly string[] FormOnly = { "pwd", "newpass", "confirms" };
         readonly ServerState state;
         readonly Dictionary<string, Func<NameValueCollection, Reply>> routes = new Dictionary<string, Func<NameValueCollection, Reply>>(StringComparer.OrdinalIgnoreCase);
         HttpListener listener;
@@ -74,6 +76,7 @@ namespace Servers
             try
             {
                 NameValueCollection q = HttpUtility.ParseQueryString(ctx.Request.Url.Query, Encoding.UTF8);
+                foreach (string secret in FormOnly) q.Remove(secret);
                 if (ctx.Request.HasEntityBody)
                     using (StreamReader sr = new StreamReader(ctx.Request.InputStream, Encoding.UTF8))
                         q.Add(HttpUtility.ParseQueryString(sr.ReadToEnd(), Encoding.UTF8));

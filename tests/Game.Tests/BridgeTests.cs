@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -66,8 +67,14 @@ public class BridgeTests
             h.Click("UpdateNow");
             UIProgressBar bar = Scene.Find("LoadBar(Clone)/Bar").GetComponent<UIProgressBar>();
             Assert.True(h.Until(() => bar.value > 0 && bar.value < 1));   // the bar follows the download
-            Assert.True(h.Until(() => Application.quitRequested));
-            Assert.Equal("stand-in apk", File.ReadAllText(Path.Combine(Application.persistentDataPath, "lorlelix.apk")));
+            TextWriter console = Console.Out;
+            StringWriter seen = new StringWriter();
+            Console.SetOut(TextWriter.Synchronized(seen));
+            try { Assert.True(h.Until(() => Application.quitRequested)); }
+            finally { Console.SetOut(console); }
+            string package = Path.Combine(Application.persistentDataPath, "lorlelix.apk");
+            Assert.Equal("stand-in apk", File.ReadAllText(package));
+            Assert.Contains("OpenURL: " + new Uri(package).AbsoluteUri, seen.ToString());   // the installer opens the saved file
             Assert.Null(Scene.Find("LoadBar(Clone)"));
             Assert.Empty(EngineLoop.Exceptions);
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -8,7 +9,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules the jobs rest on: packet structs, the socket framing and dispatch, the message hub.
+/// The rules the jobs rest on: packet structs, the socket framing and dispatch, the message hub, the file helper.
 /// </summary>
 [Collection("Engine")]
 public class FrameworkTests : IDisposable
@@ -102,5 +103,19 @@ public class FrameworkTests : IDisposable
         Assert.Equal(new[] { "A" }, first.Names);
         Assert.Equal(1, first.Received[0].Body);
         Assert.Equal(new[] { "C" }, second.Names);
+    }
+
+    [Fact]
+    public void StreamingFileWrittenAgainHoldsOnlyTheNewBytes()
+    {
+        string path = Path.Combine(Application.streamingAssetsPath, "overwrite.bin");
+        Directory.CreateDirectory(Application.streamingAssetsPath);
+        try
+        {
+            FileHelper.Instance.WriteStreamingFile("overwrite.bin", new byte[] { 1, 2, 3 });
+            FileHelper.Instance.WriteStreamingFile("overwrite.bin", new byte[] { 4 });
+            Assert.Equal(new byte[] { 4 }, File.ReadAllBytes(path));
+        }
+        finally { File.Delete(path); }
     }
 }

@@ -6,7 +6,7 @@ using Xunit;
 /// <summary>The login view's other screens: register, find a lost password, the user agreement.</summary>
 public class LoginScreensTests
 {
-    static void Alert(Harness h, string text)
+    internal static void Alert(Harness h, string text)
     {
         Assert.True(h.Shows("AlertPrefab(Clone)"));
         Assert.Equal(text, h.Text("alertContent"));
@@ -97,6 +97,45 @@ public class LoginScreensTests
             h.Click("btnLogin");
             Assert.True(h.Shows("MainPanel(Clone)"));
             Assert.Equal("alice", h.Text("uiPlayerName"));
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void RegisterAndFindPasswordSayWhenTheWebServerCannotBeReached()
+    {
+        using (Harness h = new Harness("alice:secret"))
+        {
+            h.Start();
+            Assert.True(h.Shows("btnWeChatLogin"));
+            Define.Web_server = "http://127.0.0.1:1";
+            h.Click("btnRegister");
+            Assert.True(h.Shows("PCRegisterPanel(Clone)"));
+            h.Type("ReAccountInput", "bob");
+            h.Type("RePwdInput", "pw1");
+            h.Type("ReSurPwdInput", "pw1");
+            h.Click("btnConfReg");
+            Alert(h, "由于网络原因，注册失败，请稍候再试！");
+            h.Click("btnReturn");
+            Assert.True(h.Gone("PCRegisterPanel(Clone)"));
+
+            h.Click("btnFindPassword");
+            Assert.True(h.Shows("FindPasswordPanel(Clone)"));
+            h.Type("Ip_Account", "alice");
+            h.Click("btn_GetIdentify");
+            Alert(h, "由于网络原因，验证码获取失败，请稍候再试！");
+            Define.Web_server = h.Servers.WebBase;
+            h.Click("btn_GetIdentify");
+            Alert(h, "验证码已发送");
+            h.Type("Ip_Iden", "1234");
+            h.Click("btn_Ok");
+            Assert.True(h.Shows("ChangePassPanel"));
+            h.Type("Ip_Pwd", "newpw");
+            h.Type("Ip_NewPwd", "newpw");
+            Define.Web_server = "http://127.0.0.1:1";
+            h.Click("btn_Ok");
+            Alert(h, "由于网络原因，密码修改失败，请稍候再试！");
+            Assert.Equal(ServerState.Md5("secret"), h.Servers.State.Find("alice").PasswordMd5);
             Assert.Empty(EngineLoop.Exceptions);
         }
     }

@@ -49,4 +49,36 @@ public class LoginTests
             Assert.Null(Scene.Find("MainPanel(Clone)"));
         }
     }
+
+    [Fact]
+    public void EachLoginThatTimesOutGoesDownTheServerListFromItsTop()
+    {
+        float outTime = Global.ConnectOutTime;
+        using (Harness h = new Harness("alice:secret"))
+        {
+            try
+            {
+                Global.ConnectOutTime = 1;                                       // the login list is read after this
+                h.Servers.State.BackupHost = "127.0.0.2";                        // nothing listens on 127.0.0.1 any more
+                h.Servers.Login.Stop(); h.Servers.Login.Start(h.Servers.LoginPort);
+                h.Servers.State.BackupHost = "127.0.0.2|127.0.0.2";              // the list names two addresses
+                h.Start();
+                Assert.True(h.Shows("btnWeChatLogin"));                          // through the list's first address
+                LoginScreensTests.Alert(h, "连接失败");
+                h.Type("iptLoginUsername", "alice");
+                SocketManage.Instance.CloseSoket(SocketCode.LoginSever);
+                h.Type("iptLoginPassword", "wrong");
+                h.Click("btnLogin");
+                LoginScreensTests.Alert(h, "连接失败");
+                LoginScreensTests.Alert(h, "帐号或密码错误");                      // through its second address
+                SocketManage.Instance.CloseSoket(SocketCode.LoginSever);
+                h.Type("iptLoginPassword", "secret");
+                h.Click("btnLogin");
+                LoginScreensTests.Alert(h, "连接失败");
+                Assert.True(h.Shows("MainPanel(Clone)"));                        // through its first address again
+                Assert.Empty(EngineLoop.Exceptions);
+            }
+            finally { Global.ConnectOutTime = outTime; }
+        }
+    }
 }

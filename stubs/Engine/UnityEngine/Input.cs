@@ -2,7 +2,7 @@
 namespace UnityEngine
 {
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum LocationServiceStatus { Initializing, Running, Failed }
+    public enum LocationServiceStatus { Initializing, Running, Failed, Stopped }
 
     public struct Touch
     {
@@ -34,6 +34,7 @@ namespace UnityEngine
             lastData = new LocationInfo { latitude = lat, longitude = lon, timestamp = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() };
             status = LocationServiceStatus.Running;
         }
+        public void Stop() { status = LocationServiceStatus.Stopped; }
     }
 
     public static class Input
