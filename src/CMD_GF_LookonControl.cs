@@ -17,8 +17,6 @@ public class CMD_GF_LookonControl : StructBase
     {
         get
         {
-            // Size counts 4 bytes for the user ID, but Init reads only a 2-byte word into it. The
-            // flag is therefore read from offset 2, not offset 4.
             return 4 + 1;
         }
     }
@@ -27,7 +25,7 @@ public class CMD_GF_LookonControl : StructBase
     public override void Init(byte[] data)
     {
         base.Init(data);
-        dwUserID = ReadWord();    //用户标识
+        dwUserID = ReadDWord();    //用户标识
         bAllowLookon = ReadByte();    //允许旁观
     }
 }

@@ -66,9 +66,8 @@ public partial class CmdBaofang
         {
             get
             {
-                // Size is 5, which is less than what ToArray writes: 2+2+1+1+1+4 bytes of fixed
-                // fields plus 4 bytes per dwGameInfoArray entry.
-                return 1 + 1 + 1 + 1 + 1;
+                // The fixed fields; ToArray adds 4 bytes per dwGameInfoArray entry after them.
+                return 2 + 2 + 1 + 1 + 1 + 4;
             }
         }
 

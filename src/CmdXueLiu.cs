@@ -146,6 +146,7 @@ public class CmdXueLiu
             this.wBankerUser = ReadWord();
             // One auto-play flag per seat, four seats.
             this.bTrustee = ReadBytes(4);
+            this.cbHideUserInfo = ReadByte();
             this.wServerType = ReadWord();
         }
     }
@@ -381,6 +382,7 @@ public class CmdXueLiu
         public override void Init(byte[] data)
         {
             base.Init(data);
+            this.bTrustee = ReadBooleans(4);
             this.wSiceCount = ReadWord();
             this.wFirstSiceCount = ReadWord();
             this.cbQueDingHuanJiaTime = ReadByte();
@@ -510,7 +512,7 @@ public class CmdXueLiu
 
         public new static int Size
         {
-            get { return 4; }
+            get { return 5; }
         }
         public override void Init(byte[] data)
         {

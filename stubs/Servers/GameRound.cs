@@ -12,7 +12,7 @@ namespace Servers
     public class Round
     {
         public int No, Banker, Turn = -1, From = -1, Step, FirstWinner = -1;
-        /// <summary>103 while the three tiles are chosen, 101 in play (the client's GF_OPTION status).</summary>
+        /// <summary>103 while the three tiles are chosen, 104 while the exchange is shown, 101 in play (the client's GF_OPTION status).</summary>
         public int Phase = 103;
         public ushort Sice;
         /// <summary>Drawn: the tile the chair in turn drew (0 when it plays after a peng or as banker); Card: the discard open to claims (From).</summary>
@@ -127,6 +127,7 @@ namespace Servers
             int face = r.Sice >> 8, shift = face <= 2 ? 3 : face <= 4 ? 2 : 1;
             for (int c = 0; c < 4; c++) r.In[(c + shift) % 4] = r.Out[c];
             for (int c = 0; c < 4; c++) r.Hands[c].AddRange(r.In[c]);
+            r.Phase = 104;
             // 112 QueDingHuanJia {u16 sice, u8 time, u16 zhuangdong}; 117 ExchangeCardResult {u16 sice, u8 out[3], u8 in[3]}
             Tell(t, GF_GAME, CmdXueLiu.SUB_S_QUE_DING_HUAN_JIA, Wire.Build(w => { w.Write(r.Sice); w.Write((byte)0); w.Write((ushort)0); }));
             for (int c = 0; c < 4; c++)
@@ -421,7 +422,7 @@ namespace Servers
             for (int i = 0; i < 4; i++) if (t.Seats[i].Bot && t.Cur == null) SetReady(t, i);
         }
 
-        /// <summary>401/101 GF_SCENE for a client coming (back) to the table, by phase: StatusFree, StatusXuanSanZhang or StatusPlay.</summary>
+        /// <summary>401/101 GF_SCENE for a client coming (back) to the table, by phase: StatusFree, StatusXuanSanZhang, StatusQueDingHuanJia or StatusPlay.</summary>
         byte[] Scene(Table t, int c)
         {
             Round r = t.Cur;
@@ -438,6 +439,15 @@ namespace Servers
                     w.Write(new byte[4]); w.Write(1L); w.Write((ushort)r.Banker); w.Write((ushort)r.Banker); w.Write(r.Sice);
                     w.Write((byte)r.Wall.Count); w.Write((byte)hand.Count); Tiles(w, hand, 14); w.Write((byte)0); w.Write((byte)0);
                     foreach (byte[] o in r.Out) w.Write(o != null);
+                    Tiles(w, r.Out[c], 3);
+                });
+            if (r.Phase == 104)
+                return Wire.Build(w =>
+                {
+                    // StatusQueDingHuanJia: trustee[4], u16 sice, u16 first sice, u8 time, u16 zhuangdong, i64 cell, u16 banker,
+                    // u16 current, u8 left, u8 count, u8 cards[14], u8 send, u8 hide, u8 out[3]
+                    w.Write(new byte[4]); w.Write(r.Sice); w.Write(r.Sice); w.Write((byte)0); w.Write((ushort)0); w.Write(1L); w.Write((ushort)r.Banker); w.Write((ushort)r.Banker);
+                    w.Write((byte)r.Wall.Count); w.Write((byte)r.Hands[c].Count); Tiles(w, r.Hands[c], 14); w.Write((byte)0); w.Write((byte)0);
                     Tiles(w, r.Out[c], 3);
                 });
             return Wire.Build(w =>

@@ -332,7 +332,7 @@ public class RoomTests
     }
 
     [Fact]
-    public void AClientGoneDuringTheExchangeIsTakenBackToItsTableAndHandAtTheNextLogin()
+    public void AClientGoneDuringTheExchangeIsTakenBackToItsTableHandAndGivenThreeAtTheNextLogin()
     {
         using (Harness h = new Harness("alice:secret", "bob:pw"))
         using (Peer bob = new Peer(h, "bob"))
@@ -355,6 +355,17 @@ public class RoomTests
             byte[] held = PlayTests.Sorted(PlayTests.Alice.Take(11));         // what the server holds: her 14 less the three given
             Assert.True(h.Until(() => PlayTests.Cards().SequenceEqual(held)));
             Assert.False(h.Until(() => !PlayTests.Cards().SequenceEqual(held), 1));   // and no timeout picks three more
+
+            SocketManage.Instance.CloseSoket(SocketCode.GameServer);           // gone again; back while the exchange is shown
+            EngineLoop.Reset();
+            Assert.True(h.Until(() => h.Servers.Game.Describe().Contains("alice(offline)")));
+            h.Start();
+            Assert.True(h.Shows("MainPanel(Clone)"));
+            bob.Send(400, CmdXueLiu.SUB_C_HUAN_SAN_ZHANG, new byte[] { 0x11, 0x11, 0x11 });
+            Assert.True(h.Until(() => GameManager.Instance != null && GameManager.Instance.GetGameStatu() == 104));
+            Assert.True(h.Shows("exchangeCardPanel"));                        // the three she gave
+            Assert.Equal(new byte[] { 0x21, 0x22, 0x23 }, PlayTests.Cards("exchangeCardPanel").OrderBy(x => x));
+            Assert.Empty(EngineLoop.Exceptions);
         }
     }
 }
