@@ -164,7 +164,7 @@ public class GameManager : MonoBehaviour, DFICommand
                 shareid.Init((byte[])message.Body);
                 Log.Debug("房间号：" + shareid.dwShareServerID);
                 // This room ID text is used in the invite title and share call.
-                text = shareid.dwShareServerID.ToString();
+                text = shareid.dwShareServerID.ToString("D6");
                 break;
             case "MDM_GF_FRAME_SUB_GF_OPTION":
                 CMD_GF_Option option = new CMD_GF_Option();

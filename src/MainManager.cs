@@ -298,6 +298,6 @@ public class MainManager : MonoBehaviour,DFICommand
             return;
         }
         Debug.Log("可以断线重连ServerID:" + offlineuser.dwShareServerID);
-        RoomOperateManager.Instance.RepeatGameServer(offlineuser.dwShareServerID.ToString());
+        RoomOperateManager.Instance.RepeatGameServer(offlineuser.dwShareServerID.ToString("D6"));
     }
 }

@@ -194,7 +194,7 @@ public class RoomOperateManager : MonoBehaviour, DFICommand
         if (Global.TarRoomid != 0)
         {
             type = 1;
-            JoinRoom(Global.TarRoomid.ToString());
+            JoinRoom(Global.TarRoomid.ToString("D6"));
             Global.TarRoomid = 0;
         }
     }
@@ -232,6 +232,7 @@ public class RoomOperateManager : MonoBehaviour, DFICommand
 
             m_GameServer = tagserver;
             m_TryNum = 0;
+            m_TryCount = 0;
 
             Invoke("ConnectByIP", 5f);
 
@@ -256,6 +257,7 @@ public class RoomOperateManager : MonoBehaviour, DFICommand
         Global.GameRoomIP = Utility.Int2IP((int)m_GameServer.dwServerAddr).ToString();
         Invoke("ConnectOSSServer", 5f);
         m_TryNum = m_GameServer.wServerID % 100;
+        m_TryIP = Global.GameRoomIP;
         SocketManage.Instance.ConnectGameServer();
     }
 

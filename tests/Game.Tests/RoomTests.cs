@@ -191,6 +191,31 @@ public class RoomTests
     }
 
     [Fact]
+    public void AGameServerReachedAtTheAddressInItsEntryIsCachedAtThatAddress()
+    {
+        float outTime = Global.ConnectOutTime;
+        string host = Define.LOGIN_SERVER_HOST;
+        using (Harness h = new Harness("alice:secret"))
+        {
+            try
+            {
+                Global.ConnectOutTime = 1;
+                Define.LOGIN_SERVER_HOST = "127.0.0.3";                          // nothing listens there: the login list, then the entry's address
+                h.LogIn("alice", "secret");
+                h.Click("btn_Create");
+                Assert.True(h.Until(() => Scene.Find("CreateRoomPanel(Clone)") != null, 20));
+                Assert.Equal("127.0.0.1", Global.TryIP[ServerState.ServerId % 100]);
+            }
+            finally
+            {
+                Global.ConnectOutTime = outTime;
+                Define.LOGIN_SERVER_HOST = host;
+                Global.TryIP.Clear();
+            }
+        }
+    }
+
+    [Fact]
     public void GlobalMessagesOfTheGameServerShowOneAfterTheOtherInTheMessagePanel()
     {
         using (Harness h = new Harness("alice:secret"))
