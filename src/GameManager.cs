@@ -65,14 +65,14 @@ public class GameManager : MonoBehaviour, DFICommand
     void Awake()
     {
         _instance = this;
+        // The table array is created with the registration, so a Game_Event_Table_User message
+        // arriving before Start finds it.
+        m_player = new TablePlayer[4];
         MessageEvent.Instance.RegMultiCmd(this, m_Messages);
     }
 
     void Start()
     {
-        // The table array is created in Start, so a Game_Event_Table_User message arriving before
-        // Start would index null.
-        m_player = new TablePlayer[4];
         MessageEvent.Instance.SendMessage("Game_Event_Set_Timer_Active", false);
         if (GameObject.Find("JoinRoomPanel(Clone)") != null)
         {

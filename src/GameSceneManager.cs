@@ -106,11 +106,11 @@ public class GameSceneManager : MonoBehaviour, DFICommand
                 break;
             case "Socket_Event_OnConnect_Fail":
                 int idFail = (int)message.Body;
-                // Any failed socket leaves the state NONE, which stops CheckNetWork and
-                // CheckAttack, but only a GameServer failure shows the exit box.
-                m_Statu = ConnectStatu.NONE;
+                // Only a GameServer failure leaves the state NONE, which stops CheckNetWork and
+                // CheckAttack, and shows the exit box.
                 if (idFail == SocketCode.GameServer)
                 {
+                    m_Statu = ConnectStatu.NONE;
                     UIManage.Instance.ShowMessageBox(string.Empty, "连接失败，请重新进入游戏。", ExitGame, ExitGame);
                 }
                 break;

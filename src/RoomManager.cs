@@ -119,6 +119,9 @@ public class RoomManager : MonoBehaviour, DFICommand
     }
     private void OnUserStatus(CMD_GR_UserStatus status)
     {
+        // Every status is enqueued before its state-specific handling, while a leaving player is
+        // still tracked.
+        EnqueueUserStatusQueue(status);
         switch (status.cbUserStatus)
         {
             case (byte)(emUserStatus.USER_STATUS_NULL):
@@ -142,8 +145,6 @@ public class RoomManager : MonoBehaviour, DFICommand
             default:
                 break;
         }
-        // Every status is enqueued after its state-specific handling, whichever case matched.
-        EnqueueUserStatusQueue(status);
     }
     private void UserStatusByNull(CMD_GR_UserStatus status)
     {
@@ -258,11 +259,10 @@ public class RoomManager : MonoBehaviour, DFICommand
             lock (m_GameUserStatusLocker)
             {
                 m_GameUserStatus.Enqueue(status);
-                // Takes the player lock while holding the queue lock; keep this lock order
-                // anywhere both are held.
-                ChangePlayerStatus(status);
             }
         }
+        // Every tracked player follows its status, wherever its table is.
+        ChangePlayerStatus(status);
     }
     private CMD_GR_UserStatus DequeueUserStatusQueue()
     {
