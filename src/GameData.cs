@@ -35,18 +35,16 @@ public class GameData
     */
     public void AddPlayer(GamePlayer player)
     {
-        // The check sits outside the lock, so another thread could add the same key between them
-        // and Add would throw.
-        if (!playersByChairID.ContainsKey(player.wChairID))
+        lock (playersByChairIDLocker)
         {
-            lock (playersByChairIDLocker)
+            if (!playersByChairID.ContainsKey(player.wChairID))
             {
                 playersByChairID.Add(player.wChairID, player);
             }
         }
-        if (!playersByUserID.ContainsKey(player.dwUserID))
+        lock (playersByUserIDLocker)
         {
-            lock (playersByUserIDLocker)
+            if (!playersByUserID.ContainsKey(player.dwUserID))
             {
                 playersByUserID.Add(player.dwUserID, player);
             }
@@ -60,16 +58,16 @@ public class GameData
     {
         // ContainsValue scans every entry; removal is then by the player's own key, which may map
         // to a different object.
-        if (playersByUserID.ContainsValue(player))
+        lock (playersByUserIDLocker)
         {
-            lock (playersByUserIDLocker)
+            if (playersByUserID.ContainsValue(player))
             {
                 playersByUserID.Remove(player.dwUserID);
             }
         }
-        if (playersByChairID.ContainsValue(player))
+        lock (playersByChairIDLocker)
         {
-            lock (playersByChairIDLocker)
+            if (playersByChairID.ContainsValue(player))
             {
                 playersByChairID.Remove(player.wChairID);
             }
