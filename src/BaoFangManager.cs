@@ -100,7 +100,7 @@ public class BaoFangManager : MonoBehaviour, DFICommand {
                 m_RoomID = (int)shareServerID.dwShareServerID;
                 // Stored as a string so the room number can be read back later through
                 // PlayerPrefs.
-                PlayerPrefs.SetString("RoomID", m_RoomID.ToString());
+                PlayerPrefs.SetString("RoomID", m_RoomID.ToString("D6"));
                 break;
 
             case NotiConst.MDM_GF_GAME_SUB_S_APPLY_DISMISSION:

@@ -169,14 +169,14 @@ public class GameInfoManager : MonoBehaviour, DFICommand
                 shareid.Init((byte[])msg.Body);
                 // The room ID is also saved to PlayerPrefs below, so it outlives this scene.
                 InfoArray[0] = (int)shareid.dwShareServerID;
-                lb_StartRoomID.text = "房间号:" + shareid.dwShareServerID.ToString(); //房间号
+                lb_StartRoomID.text = "房间号:" + shareid.dwShareServerID.ToString("D6"); //房间号
                 if (UI_RoomID != null)
                 {
-                    UI_RoomID.text = shareid.dwShareServerID.ToString();
+                    UI_RoomID.text = shareid.dwShareServerID.ToString("D6");
                 }
 
 
-                PlayerPrefs.SetString("RoomID", shareid.dwShareServerID.ToString());
+                PlayerPrefs.SetString("RoomID", shareid.dwShareServerID.ToString("D6"));
                 break;
             case "Show_Left_Card_Count":
                 int Cardcount = (int)msg.Body;  //剩余牌数

@@ -136,7 +136,7 @@ public class allGameEndManager : MonoBehaviour {
 		// before it is used.
 		yield return new WaitForEndOfFrame ();
         //房间信息
-		UI_RoomID.text = "房号：" + roomID.ToString ();
+		UI_RoomID.text = "房号：" + roomID.ToString ("D6");
 		UI_Time.text = System.DateTime.Now.ToString ("yyyy-MM-dd HH:mm:ss");
         UI_GameRound.text = Global.AllRound + " 局";
         //飘的类型
