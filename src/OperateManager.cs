@@ -267,6 +267,8 @@ public class OperateManager : MonoBehaviour, DFICommand
 
                 if ((start.cbUserAction & 32) != 0)
                     SetEnableBtn(btn_Gang, true);
+                if ((start.cbUserAction & 64) != 0)
+                    SetEnableBtn(btn_Hu, true);
             }
         }
         else

@@ -148,7 +148,7 @@ namespace Servers
                 SendTo(t, c, GF_GAME, CmdXueLiu.SUB_S_GAME_START, Wire.Build(w =>
                 {
                     w.Write(1L); w.Write((ushort)r.Banker); w.Write((ushort)r.Banker);
-                    w.Write(gangs.Count > 0 ? GANG : (byte)0); w.Write(gangs.Count > 0 ? gangs[0] : (byte)0);
+                    w.Write(c == r.Banker ? OwnMask(t, c) : (byte)0); w.Write(gangs.Count > 0 ? gangs[0] : (byte)0);
                     Tiles(w, r.Hands[c], 14); w.Write(new byte[4]);
                 }));
             }

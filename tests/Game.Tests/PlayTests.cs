@@ -84,6 +84,10 @@ public class PlayTests
             Assert.Equal(Sorted(Alice.Take(11).Concat(new byte[] { 0x11, 0x11, 0x11 })), Cards());
             Assert.True(h.Gone("UserExchange3Card0(Clone)"));
             Assert.Equal("请出牌", h.Text("lb_Tip"));
+
+            h.Click("btn_Hu");                                             // the banker's hand wins as dealt: 111 234 567 88 wan, 111 tiao
+            Assert.True(h.Until(() => Cards("HuCard0").Length == 1));
+            Assert.Equal("自摸 +3", h.Text("AnimaPoint/Point0/UserHuOperateAnim(Clone)/huObject/HuScore"));
             Assert.Empty(EngineLoop.Exceptions);
         }
     }
@@ -181,6 +185,7 @@ public class PlayTests
         {
             PickThree(h);
             Discard(h, 8);
+            Assert.True(h.Gone("btn_Hu"));                                // the win on the dealt hand is passed by the discard
             Assert.True(h.Shows("btn_Hu"));                               // chair 3 discards the 8 wan alice waits on
             Assert.Null(Scene.Find("btn_Peng"));
             h.Click("btn_Hu");
@@ -221,6 +226,7 @@ public class PlayTests
                 if (round == 1)
                 {
                     Discard(h, 8);
+                    Assert.True(h.Gone("btn_Hu"));
                     Assert.True(h.Shows("btn_Hu"));
                     h.Click("btn_Hu");
                 }
