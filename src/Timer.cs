@@ -111,18 +111,20 @@ public class Timer : MonoBehaviour
     void Stop()
     {
         Time = -1;
-        if (CallBackFunc != null)
-        {
-            CallBackFunc();
-        }
-        else
-        { }
+        TimerEndEventHandler func = CallBackFunc;
         CallBackFunc = null;
         number.GetComponent<UILabel>().text = "0";
         foreach (GameObject p in Point)
         {
             p.SetActive(false);
         }
+        // Called last, so that a callback starting the next timer keeps that timer's callback and count.
+        if (func != null)
+        {
+            func();
+        }
+        else
+        { }
     }
 
     public float GetTime()

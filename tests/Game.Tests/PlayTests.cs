@@ -93,6 +93,18 @@ public class PlayTests
     }
 
     [Fact]
+    public void ATimerStartedAsTheLastRunsOutEndsInItsTurn()
+    {
+        using (Harness h = Table(n => Wall(Alice)))
+        {
+            Assert.True(h.Shows("btn_Huan3_OK"));                         // the 120 s pick timer is running
+            int ended = 0;
+            Timer.Instance.StartTimer(0, 0.3f, () => Timer.Instance.StartTimer(0, 0.3f, () => ended++));
+            Assert.True(h.Until(() => ended == 1, 3));
+        }
+    }
+
+    [Fact]
     public void DiscardGoesToTheRowThenTheNextPlayerDrawsAndDiscards()
     {
         using (Harness h = Table(n => Wall(Alice, 0x26, 0x27, 0x27)))
