@@ -55,12 +55,12 @@ public class VoiceInstence : MonoBehaviour
 			// Only the first touch is tracked, so the record state follows touch 0.
 			if(IsRecoding && Input.touchCount > 0)
 			{
-				if(Input.GetTouch(0).phase == TouchPhase.Ended)
+				if(Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled)
 				{
 					Debug.Log("gotye msg 停止录音了");
 					IsRecoding = false;
 					Label.gameObject.SetActive(false);
-					if(UICamera.hoveredObject == this.gameObject )
+					if(Input.GetTouch(0).phase == TouchPhase.Ended && UICamera.hoveredObject == this.gameObject )
 					{
 						GotyeManager.Instance.StopTalk(true);
 					}

@@ -7,7 +7,7 @@ using UnityEngine;
 
 public static class Program
 {
-    const string Help = "commands: show | click PATH | type PATH TEXT (or a slider's value) | touch PATH began|ended | focus on|off | native OBJECT METHOD TEXT | wait SECONDS | quit";
+    const string Help = "commands: show | click PATH | type PATH TEXT (or a slider's value) | touch PATH began|ended|canceled | focus on|off | native OBJECT METHOD TEXT | wait SECONDS | quit";
 
     public static void Main(string[] args)
     {
@@ -41,7 +41,7 @@ public static class Program
                         if (p[0] == "click") UICamera.Click(go);
                         else if (p[0] == "type" && go.GetComponent<UISlider>() != null) go.GetComponent<UISlider>().value = float.Parse(p[2]);
                         else if (p[0] == "type") go.GetComponent<UIInput>().value = p.Length > 2 ? p[2] : "";
-                        else if (p[0] == "touch") Input.SetTouch(go, p.Length > 2 && p[2] == "ended" ? TouchPhase.Ended : TouchPhase.Began);
+                        else if (p[0] == "touch") Input.SetTouch(go, p.Length > 2 && p[2] == "ended" ? TouchPhase.Ended : p.Length > 2 && p[2] == "canceled" ? TouchPhase.Canceled : TouchPhase.Began);
                         else Console.WriteLine(Help);
                         break;
                 }

@@ -196,6 +196,12 @@ public class ChatTests
             EngineLoop.RunFor(0.3f);
             other.MainLoop();
             Assert.Single(phone.Received);
+            Input.SetTouch(voice, TouchPhase.Began);                                   // a touch the system cancels: dropped
+            Assert.True(h.Shows("GotyePanel"));
+            Input.SetTouch(voice, TouchPhase.Canceled);
+            Assert.True(h.Gone("GotyePanel"));
+            other.MainLoop();
+            Assert.Single(phone.Received);
 
             other.SendMessage(new GotyeMessage { Type = GotyeMessageType.Audio, Sender = new GotyeUser(bob.Id.ToString()), Receiver = room });
             Assert.True(h.Shows("AnimaPoint/Point1/ChatBubble(Clone)"));
