@@ -182,7 +182,7 @@ public class GameEndView : MonoBehaviour ,DFICommand{
 		}
 
 		//判断点炮 ，只会有一个loser
-		for (int i = 0; i < 3; i++) {
+		for (int i = 0; i < Score.Length; i++) {
 			if (Score [i] < 0) {
 				WinTag [i].SetActive (true);
 				WinTag [i].GetComponent<UISprite> ().spriteName = "diaopao";
@@ -377,11 +377,10 @@ public class GameEndView : MonoBehaviour ,DFICommand{
 		Transform allEndPanel = transform.parent.FindChild ("AllGameRoundEndPrefabs(Clone)");
 
 		if (isLoad) {
-			// This view is destroyed before the summary is shown. The coroutine is started on this
-			// component, which has already been marked for destruction.
+			// This view is destroyed before the summary is shown, so the fill runs on the summary.
 			NGUITools.Destroy(gameObject);
 			GameObject handle = UIManage.Instance.ShowPrefabs ("Prefabs/UI/Game/AllGameRoundEndPrefabs");
-			StartCoroutine(handle.GetComponent<allGameEndManager> ().SetInfo ((CmdBaofang.CMD_S_AllGameRoundsEnd)list[0], (TablePlayer[])list[2], (int)list[1]));
+			handle.GetComponent<allGameEndManager> ().StartCoroutine(handle.GetComponent<allGameEndManager> ().SetInfo ((CmdBaofang.CMD_S_AllGameRoundsEnd)list[0], (TablePlayer[])list[2], (int)list[1]));
 			isLoad = false;
 		}else{
 			// Without the final summary data, the button means ready for the next round.
