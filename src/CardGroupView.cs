@@ -553,7 +553,7 @@ public class CardGroupView : MonoBehaviour, DFICommand
         {
             if (!GameLogic.IsValueInMap(cards[i]))
             {
-                return;
+                break;
             }
             string prefabName = ((player == 2) ? "OutCard_V" : "OutCard_H");
             GameObject handCard = UIManage.Instance.ShowPrefabs("Prefabs/UI/Game/CardGroup/" + prefabName, HandCardGroup[player]);

@@ -73,10 +73,9 @@ public class ChatRoomManager : MonoBehaviour
     private void EventUserChat(CMD_GR_UserChat chat)
     {
         uint userID = chat.dwSendUserID;
-        // GetPlayer returns null for a user not tracked by the room, so a chat from an unknown
-        // sender fails here before anything is shown.
+        // GetPlayer returns null for a user not tracked by the room; such a sender is named by id.
         GamePlayer player = DataManager.Instance.RoomData.GetPlayer(userID);
-        string userName = Utility.GetPlatfromEncodingString(player.szName);
+        string userName = player != null ? Utility.GetPlatfromEncodingString(player.szName) : userID.ToString();
         string message = Utility.GetPlatfromEncodingString(chat.szChatMessage);
         string content = String.Empty;
         // NGUI colour markup: the name is shown in grey and the message in a warm tint, each

@@ -158,7 +158,8 @@ public class DismissionGameView : MonoBehaviour, DFICommand {
         }
 
         m_TimeoutSec = cmd.dwLeftTime;
-        // The first tick runs at once, then once a second.
+        // The first tick runs at once, then once a second; a countdown from an earlier call is replaced.
+        CancelInvoke("TimeStart");
         InvokeRepeating("TimeStart", 0, 1f);
     }
 
@@ -172,9 +173,8 @@ public class DismissionGameView : MonoBehaviour, DFICommand {
 
         // Minutes and seconds are not zero-padded, so 65 seconds shows as "1:5".
         UI_Timer.text = string.Format("{0}:{1}",m_TimeoutSec / 60,m_TimeoutSec % 60);
-        // m_TimeoutSec is unsigned; at zero, the decrement wraps to its maximum rather than going
-        // negative, so a start of 0 never reaches the cancel check.
-        m_TimeoutSec--;
+        // m_TimeoutSec is unsigned, so it is lowered only above zero; a start of 0 cancels at once.
+        if (m_TimeoutSec > 0) m_TimeoutSec--;
         if (m_TimeoutSec <= 0) {
             CancelInvoke("TimeStart");
             UI_Timer.text = "00:00";

@@ -46,8 +46,12 @@ public class ListenerChat:ChatListener {
 	/// <param name="code">结果码</param>
 	/// <param name="message">消息对象</param>
 	public void onDownloadMediaInMessage(GotyeStatusCode code, GotyeMessage message) {
-		// The speaker indicator is shown first, then the clip is played. The result code is not
-		// checked.
+		// A failed download is neither shown nor played; otherwise the speaker indicator is shown
+		// first, then the clip is played.
+		if(code != GotyeStatusCode.GotyeStatusCodeOK)
+		{
+			return;
+		}
 		string userid = message.Sender.Name;
 		Debug.Log("gotye 语音玩家 message.Sender.Name = "  + message.Sender.Name);
 		GotyeManager.Instance.UserVoice(userid);

@@ -75,8 +75,8 @@ public class NotifyHuAnim : MonoBehaviour
             else
                 HuScore.GetComponent<UILabel>().text = "胡 +" + Score.ToString();
         }
-        // The rise is always turned off here, so after SetInfo the popup stays put.
-        isAnim = false;
+        // The popup rises from here on.
+        isAnim = true;
     }
 
     void HideSelf()

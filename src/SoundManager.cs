@@ -203,7 +203,7 @@ public class SoundManager : MonoBehaviour
         AudioClip audio = Resources.Load<AudioClip>("Sound/" + sound);
         if (audio != null && EfSound != -1)
         {
-            NGUITools.PlaySound(audio);
+            NGUITools.PlaySound(audio, m_SoundVolume);
         }
     }
 }

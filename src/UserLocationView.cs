@@ -162,6 +162,7 @@ public class UserLocationView : MonoBehaviour , DFICommand
 				    CancelInvoke(keys);
 				}
 				// This blinks by toggling the icon every 0.6 s, starting after 0.1 s.
+				Target.GetComponent<UISprite>().spriteName = "icon_gps_gray";
 				InvokeRepeating(keys, 0.1f, 0.6f);
 		}
 		else

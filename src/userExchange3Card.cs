@@ -61,10 +61,8 @@ public class userExchange3Card : MonoBehaviour, DFICommand
     //动画结束  gameobject 销毁
     void AnimationEnd(float time)
     {
-        // This Wait result is not started as a coroutine, so only the next line's one second delay
-        // takes effect.
-        Utility.Wait(time , null);
-        StartCoroutine(Utility.Wait(1, DestroySelf));
+        // The passed delay is waited first, then one second more before the card is removed.
+        StartCoroutine(Utility.Wait(time , () => StartCoroutine(Utility.Wait(1, DestroySelf))));
     }
 
     //销毁物体
