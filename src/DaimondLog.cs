@@ -127,6 +127,11 @@ public class DaimondLog : MonoBehaviour
 
     private void OutHttpFinish(bool success, string content)
     {
+        if (!success)
+        {
+            UIManage.Instance.ShowAlert(string.Empty, "由于网络原因，转账记录查找失败，请稍候再试！", true, "确定");
+            return;
+        }
         JsonData jd = JsonMapper.ToObject(content);
 
         // count is the total number of records, not the number on this page.
@@ -181,6 +186,11 @@ public class DaimondLog : MonoBehaviour
 
     private void GetHttpFinish(bool success, string content)
     {
+        if (!success)
+        {
+            UIManage.Instance.ShowAlert(string.Empty, "由于网络原因，转账记录查找失败，请稍候再试！", true, "确定");
+            return;
+        }
         JsonData jd = JsonMapper.ToObject(content);
 
         int MaxSaidString = (int)jd["count"];

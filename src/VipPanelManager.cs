@@ -121,6 +121,11 @@ public class VipPanelManager : MonoBehaviour {
 	void HttpFinish(bool success, string content)
     {
 		UIManage.Instance.HideLoading();
+		if (!success)
+		{
+			UIManage.Instance.ShowAlert(string.Empty, "由于网络原因，转账失败，请稍候再试！", true, "确定", null);
+			return;
+		}
 		JsonData json = JsonMapper.ToObject(content);
 		if ((int)json["code"] == 0)
 		{
@@ -143,6 +148,11 @@ public class VipPanelManager : MonoBehaviour {
 
     void NameHttpFinish(bool success, string content)
     {
+        if (!success)
+        {
+            UIManage.Instance.ShowAlert(string.Empty, "由于网络原因，查找玩家失败，请稍候再试！", true, "确定", null);
+            return;
+        }
         JsonData json = JsonMapper.ToObject(content);
         if ((int)json["code"] == 0)
         {

@@ -120,8 +120,11 @@ public class VsLog : MonoBehaviour
     {
         UIManage.Instance.HideLoading();
 
-        // Parses before checking success, so a failed request with non-JSON content throws here,
-        // outside the try below.
+        if (!success)
+        {
+            UIManage.Instance.ShowAlert(string.Empty, "由于网络问题，对战记录加载失败，请稍候再试！", true, "确定", null);
+            return;
+        }
         JsonData jd = LitJson.JsonMapper.ToObject(content);
         int code = (int)jd["code"];
 

@@ -181,6 +181,34 @@ public class RecordTests
     }
 
     [Fact]
+    public void TransferLogAndHistoryShowAnAlertWhenTheWebServerFails()
+    {
+        using (Harness h = new Harness())
+        {
+            h.Servers.State.AgentNames.Add("alice");
+            Account alice = h.Servers.State.AddAccount("alice", ServerState.Md5("secret")), bob = h.Servers.State.AddAccount("bob", ServerState.Md5("pw"));
+            LogIn(h, "alice", "secret");
+            OpenVip(h);
+            Transfer(h, bob, "secret");
+            h.Servers.Web.Stop();
+            h.Click("BtnOk");
+            Assert.Equal("由于网络原因，转账失败，请稍候再试！", Alert(h));
+            Assert.Equal(100, alice.Diamonds);
+            h.Click("btn_OK");
+            Assert.Equal("由于网络原因，查找玩家失败，请稍候再试！", Alert(h));
+            Assert.Null(Scene.Find("MessageBox(Clone)"));
+            h.Click("btn_Log");
+            Assert.Equal("由于网络原因，转账记录查找失败，请稍候再试！", Alert(h));
+            h.Click("btn_Get");
+            Assert.Equal("由于网络原因，转账记录查找失败，请稍候再试！", Alert(h));
+            h.Click("DiamodLogPanel(Clone)/btn_Cancel");
+            h.Click("btnVslog");
+            Assert.Equal("由于网络问题，对战记录加载失败，请稍候再试！", Alert(h));
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+
+    [Fact]
     public void UserWithoutAgentRightGetsNoVipButton()
     {
         using (Harness h = new Harness("carol:pw"))
