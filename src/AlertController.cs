@@ -42,6 +42,7 @@ public class AlertController : MonoBehaviour {
     /// <param name="okFunc">确定按钮自定义回调</param>
     public void SetAlert(string title, string content, bool okBtn = true, string okBtnStr = "确定", UIEventListener.VoidDelegate okFunc = null)
     {
+        this.alertTitle.text = title;
         this.alertContent.text = content;
         
         if (okBtn)

@@ -111,12 +111,14 @@ public class DaimondLog : MonoBehaviour
     {
         Outpanel.SetActive(true);
         Getpanel.SetActive(false);
+        lb_Page.GetComponent<UILabel>().text = curNum + "/" + allNum;
     }
 
     private void btn_GetOnClick(GameObject go)
     {
         Outpanel.SetActive(false);
         Getpanel.SetActive(true);
+        lb_Page.GetComponent<UILabel>().text = curNum2 + "/" + allNum2;
         // The incoming list is requested only the first time its tab opens; later visits keep the
         // loaded page.
         if (Grid2.transform.childCount == 0)

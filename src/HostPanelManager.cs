@@ -103,6 +103,7 @@ public class HostPanelManager : MonoBehaviour {
         catch (System.Exception)
         {
             UnityEngine.Debug.Log("查询失败");
+            UIManage.Instance.ShowAlert(string.Empty, "查询失败", true, "确定", null);
         }
         
 

@@ -612,9 +612,10 @@ public class PlayerBackPanelManager : MonoBehaviour
     }
     void CallBack_x1(GameObject go)
     {
-        // Picking a speed restarts the timer, so a paused replay resumes, and the play icon is
-        // reset to match.
+        // Picking a speed restarts the timer, so a paused replay resumes, and the play icon and
+        // state are reset to match.
         btn_Play.GetComponent<UISprite>().spriteName = "switch_btn_1";
+        m_playing = 1;
         m_speed = 1.5f;
         if (IsInvoking("UpdateFunc"))
             CancelInvoke("UpdateFunc");
@@ -626,6 +627,7 @@ public class PlayerBackPanelManager : MonoBehaviour
     void CallBack_x2(GameObject go)
     {
         btn_Play.GetComponent<UISprite>().spriteName = "switch_btn_1";
+        m_playing = 1;
         m_speed = 1.0f;
         if (IsInvoking("UpdateFunc"))
             CancelInvoke("UpdateFunc");
@@ -637,6 +639,7 @@ public class PlayerBackPanelManager : MonoBehaviour
     void CallBack_x3(GameObject go)
     {
         btn_Play.GetComponent<UISprite>().spriteName = "switch_btn_1";
+        m_playing = 1;
         m_speed = 0.5f;
         if (IsInvoking("UpdateFunc"))
             CancelInvoke("UpdateFunc");
@@ -778,6 +781,7 @@ public class PlayerBackPanelManager : MonoBehaviour
         // synchronously.
         yield return sr;
         string log = sr.ReadToEnd();
+        sr.Close();
         SetInfo(log, m_RoomID,m_Pathhead);
         // ClearBtnOp cancelled the timer before this coroutine started, so only one schedule runs.
         InvokeRepeating("UpdateFunc", 0f, m_speed);

@@ -249,6 +249,7 @@ public class UIManage :MonoBehaviour
                 NGUITools.Destroy(go);
             }
 
+            mainGroupList.Clear();
             Resources.UnloadUnusedAssets();
         }
         

@@ -111,6 +111,7 @@ public class VsLogPanelManager : MonoBehaviour {
         yield return sr;
 
         string log = sr.ReadToEnd();//进行读取
+        sr.Close();
 
         GameObject panel = UIManage.Instance.ShowPrefabs("Prefabs/UI/Game/PlayBackPanel", "PlayBackPanel", null);
 
