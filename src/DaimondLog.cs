@@ -111,12 +111,14 @@ public class DaimondLog : MonoBehaviour
     {
         Outpanel.SetActive(true);
         Getpanel.SetActive(false);
+        lb_Page.GetComponent<UILabel>().text = curNum + "/" + allNum;
     }
 
     private void btn_GetOnClick(GameObject go)
     {
         Outpanel.SetActive(false);
         Getpanel.SetActive(true);
+        lb_Page.GetComponent<UILabel>().text = curNum2 + "/" + allNum2;
         // The incoming list is requested only the first time its tab opens; later visits keep the
         // loaded page.
         if (Grid2.transform.childCount == 0)
@@ -127,6 +129,11 @@ public class DaimondLog : MonoBehaviour
 
     private void OutHttpFinish(bool success, string content)
     {
+        if (!success)
+        {
+            UIManage.Instance.ShowAlert(string.Empty, "由于网络原因，转账记录查找失败，请稍候再试！", true, "确定");
+            return;
+        }
         JsonData jd = JsonMapper.ToObject(content);
 
         // count is the total number of records, not the number on this page.
@@ -181,6 +188,11 @@ public class DaimondLog : MonoBehaviour
 
     private void GetHttpFinish(bool success, string content)
     {
+        if (!success)
+        {
+            UIManage.Instance.ShowAlert(string.Empty, "由于网络原因，转账记录查找失败，请稍候再试！", true, "确定");
+            return;
+        }
         JsonData jd = JsonMapper.ToObject(content);
 
         int MaxSaidString = (int)jd["count"];
