@@ -62,7 +62,7 @@ public class userExchange3Card : MonoBehaviour, DFICommand
     void AnimationEnd(float time)
     {
         // The passed delay is waited first, then one second more before the card is removed.
-        StartCoroutine(Utility.Wait(time , () => StartCoroutine(Utility.Wait(1, DestroySelf))));
+        StartCoroutine(Utility.Wait(time + 1, DestroySelf));
     }
 
     //销毁物体
