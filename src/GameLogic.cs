@@ -60,18 +60,18 @@ public class GameLogic {
 	}
 
 	/// 删除牌数组
-	public static byte[] DeleteArr(byte[] num, byte[] arr)
+	public static byte[] DeleteArr(byte[] removeCards, byte[] arr)
 	{
-		// Each entry of num removes at most one matching tile, so duplicates are removed one at a
-		// time. Returns null, not an empty array, when nothing is left.
+		// Each entry of removeCards removes at most one matching tile, so duplicates are removed one
+		// at a time. Returns null, not an empty array, when nothing is left.
 		List<byte> list = new List<byte>();
 		foreach (byte b in arr)
 		{
 			list.Add(b);
 		}
 
-		for (int i = 0; i < num.Length; i++)
-			list.Remove(num[i]);
+		for (int i = 0; i < removeCards.Length; i++)
+			list.Remove(removeCards[i]);
 		if (list.Count == 0)
 		{
 			return null;
@@ -84,14 +84,14 @@ public class GameLogic {
 		return arr;
 	}
 
-	public static byte[] DeleteItem(byte num, byte[] arr)
+	public static byte[] DeleteItem(byte card, byte[] arr)
 	{
 		List<byte> list = new List<byte>();
 		foreach (byte b in arr)
 		{
 			list.Add(b);
 		}
-		list.Remove(num);
+		list.Remove(card);
 
 		if (list.Count == 0)
 		{
@@ -105,14 +105,14 @@ public class GameLogic {
 		return arr;
 	}
 
-	public static byte[] AddItem(byte num, byte[] arr)
+	public static byte[] AddItem(byte card, byte[] arr)
 	{
 		List<byte> list = new List<byte>();
 		foreach (byte b in arr)
 		{
 			list.Add(b);
 		}
-		list.Add(num);
+		list.Add(card);
 		arr = new byte[list.Count];
 		for (int i = 0; i < list.Count; i++)
 		{
@@ -181,24 +181,24 @@ public class GameLogic {
 	}
 
 	/// 排序
-	public static byte[] SortCard1(byte[] num)
+	public static byte[] SortCard1(byte[] cards)
 	{
 		// Sorts a copy in ascending order, for example 0x21,0x03,0x11 becomes 0x03,0x11,0x21.
-		byte[] aluea=new byte[num.Length];
-		Array.Copy(num, aluea, num.Length);
-		for (int i = 0; i < aluea.Length-1; i++)
+		byte[] sorted=new byte[cards.Length];
+		Array.Copy(cards, sorted, cards.Length);
+		for (int i = 0; i < sorted.Length-1; i++)
 		{
-			for (int j = i + 1; j < aluea.Length; j++)
+			for (int j = i + 1; j < sorted.Length; j++)
 			{
-				if (aluea[i] > aluea[j])
+				if (sorted[i] > sorted[j])
 				{
-					byte swap = aluea[i];
-					aluea[i] = aluea[j];
-					aluea[j] = swap;
+					byte swap = sorted[i];
+					sorted[i] = sorted[j];
+					sorted[j] = swap;
 				}
 			}
 		}
-		return aluea;
+		return sorted;
 	}
 
 	/// <summary>
@@ -207,28 +207,28 @@ public class GameLogic {
 	public static bool IsSameColorCard(byte[] Cards)
 	{
 		// Tiles outside the three suit ranges are ignored. An empty hand gives false.
-		bool flag1 = false;
-		bool flag2 = false;
-		bool flag3 = false;
+		bool hasWan = false;
+		bool hasTiao = false;
+		bool hasTong = false;
 		for (int i = 0; i < Cards.Length; i++)
 		{
 			if(Cards[i] >= 0x01 && Cards[i] <= 0x09)
 			{
-				flag1 = true;
+				hasWan = true;
 			}
 			if(Cards[i] >= 0x11 && Cards[i] <= 0x19)
 			{
-				flag2 = true;
+				hasTiao = true;
 			}
 			if(Cards[i] >= 0x21 && Cards[i] <= 0x29)
 			{
-				flag3 = true;
+				hasTong = true;
 			}
 		}
 		int max = 0;
-		if (flag1)max ++;
-		if (flag2)max ++;
-		if (flag3)max ++;
+		if (hasWan)max ++;
+		if (hasTiao)max ++;
+		if (hasTong)max ++;
 		return max == 1;
 	}
 
@@ -238,22 +238,22 @@ public class GameLogic {
 	public static byte[] GetHuna3Cards(byte[] Cards)
 	{
 		// Groups the tiles by suit, keeping their order in the hand.
-		List<byte> count1 = new List<byte>();
-		List<byte> count2 = new List<byte>();
-		List<byte> count3 = new List<byte>();
+		List<byte> wanCards = new List<byte>();
+		List<byte> tiaoCards = new List<byte>();
+		List<byte> tongCards = new List<byte>();
 		for (int i = 0; i < Cards.Length; i++)
 		{
 			if(Cards[i] >= 0x01 && Cards[i] <= 0x09)
 			{
-				count1.Add (Cards[i]);
+				wanCards.Add (Cards[i]);
 			}
 			if(Cards[i] >= 0x11 && Cards[i] <= 0x19)
 			{
-				count2.Add (Cards[i]);
+				tiaoCards.Add (Cards[i]);
 			}
 			if(Cards[i] >= 0x21 && Cards[i] <= 0x29)
 			{
-				count3.Add (Cards[i]);
+				tongCards.Add (Cards[i]);
 			}
 		}
 		// Picks the suit with the fewest tiles among suits holding at least 3, with ties going to
@@ -261,28 +261,28 @@ public class GameLogic {
 		// three zero bytes are returned.
 		byte[] CardData = new byte[3];
 		//数量从少到多,必须大于3
-		if (count1.Count >= 3 && (count2.Count >= 3?count1.Count <= count2.Count:true)
-		    && (count3.Count >= 3?count1.Count <= count3.Count:true))
+		if (wanCards.Count >= 3 && (tiaoCards.Count >= 3?wanCards.Count <= tiaoCards.Count:true)
+		    && (tongCards.Count >= 3?wanCards.Count <= tongCards.Count:true))
 		{
-			CardData[0] = count1[0];
-			CardData[1] = count1[1];
-			CardData[2] = count1[2];
+			CardData[0] = wanCards[0];
+			CardData[1] = wanCards[1];
+			CardData[2] = wanCards[2];
 			return CardData;
 		}
-		if (count2.Count >= 3 && (count1.Count >= 3?count2.Count <= count1.Count:true) 
-		    && (count3.Count >= 3?count2.Count <= count3.Count:true))
+		if (tiaoCards.Count >= 3 && (wanCards.Count >= 3?tiaoCards.Count <= wanCards.Count:true) 
+		    && (tongCards.Count >= 3?tiaoCards.Count <= tongCards.Count:true))
 		{
-			CardData[0] = count2[0];
-			CardData[1] = count2[1];
-			CardData[2] = count2[2];
+			CardData[0] = tiaoCards[0];
+			CardData[1] = tiaoCards[1];
+			CardData[2] = tiaoCards[2];
 			return CardData;
 		}
-		if (count3.Count >= 3 && (count2.Count >= 3?count3.Count <= count2.Count:true) 
-		    && (count1.Count >= 3?count3.Count <= count1.Count:true))
+		if (tongCards.Count >= 3 && (tiaoCards.Count >= 3?tongCards.Count <= tiaoCards.Count:true) 
+		    && (wanCards.Count >= 3?tongCards.Count <= wanCards.Count:true))
 		{
-			CardData[0] = count3[0];
-			CardData[1] = count3[1];
-			CardData[2] = count3[2];
+			CardData[0] = tongCards[0];
+			CardData[1] = tongCards[1];
+			CardData[2] = tongCards[2];
 			return CardData;
 		}
 		return CardData;
