@@ -277,7 +277,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
             // auto-play is off. Otherwise the method returns before the discard is animated,
             // because the click path in OnOutCard0 already sends Game_Event_Card_OutCard for seat
             // 0.
-            if (m_GameStatu == 108 && !Global.IsTrustee)
+            if (m_GameStatu == Global.GS_AREADY_HU && !Global.IsTrustee)
             {
                 if (RemoveHandCard(outcard.cbOutCardData, 1))
                 {
@@ -1024,7 +1024,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
     {
         if (statu.bHaveHu)
         {
-            m_GameStatu = 108;
+            m_GameStatu = Global.GS_AREADY_HU;
         }
         Log.Debug("游戏状态");
         MessageEvent.Instance.SendMessage("Show_Anima_Head", null);
@@ -1401,7 +1401,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
     {
         // Auto-play only discards the card in the drawn-card slot, and only while the status is
         // 108.
-        if (Global.IsTrustee && m_GameStatu == 108 && SendCard0.transform.childCount > 0)
+        if (Global.IsTrustee && m_GameStatu == Global.GS_AREADY_HU && SendCard0.transform.childCount > 0)
         {
             byte card = SendCard0.transform.GetChild(0).GetComponent<CardManager>().CardData;
             MessageEvent.Instance.SendMessage("Game_Event_OutCard_OnClick", card);
@@ -1412,7 +1412,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
 
     public void HuTimeOut_OutCard()
     {
-        if (Global.IsTrustee && m_GameStatu == 108 && SendCard0.transform.childCount > 0)
+        if (Global.IsTrustee && m_GameStatu == Global.GS_AREADY_HU && SendCard0.transform.childCount > 0)
         {
             byte card = SendCard0.transform.GetChild(0).GetComponent<CardManager>().CardData;
             MessageEvent.Instance.SendMessage("Game_Event_OutCard_OnClick", card);

@@ -232,7 +232,7 @@ public class CardGroupView : MonoBehaviour, DFICommand
         }
         // When the status is 108 the hand is greyed out and locked against selection through
         // ShowMask.
-        if (m_GameStatu == 108)
+        if (m_GameStatu == Global.GS_AREADY_HU)
         {
             HandCardGroup[0].BroadcastMessage("ShowMask");
         }

@@ -56,7 +56,7 @@ public class CardManager : MonoBehaviour
     private void Update()
     {
         // Dragging works only on the local turn, while unmasked, in status 101.
-        if (OperateManager.Instance == null || !OperateManager.Instance.GetIsMyTurn() || mask || GameManager.Instance.GetGameStatu() != 101)
+        if (OperateManager.Instance == null || !OperateManager.Instance.GetIsMyTurn() || mask || GameManager.Instance.GetGameStatu() != Global.GS_MJ_PLAY)
         {
             return;
         }
@@ -141,13 +141,13 @@ public class CardManager : MonoBehaviour
             MessageEvent.Instance.SendMessage("Game_Event_Show_Tip", "等待玩家操作");
         }
         // In status 108 a tap does nothing unless trustee mode is on.
-        if (!OperateManager.Instance.GetIsMyTurn() || mask || (!Global.IsTrustee && GameManager.Instance.GetGameStatu() == 108))
+        if (!OperateManager.Instance.GetIsMyTurn() || mask || (!Global.IsTrustee && GameManager.Instance.GetGameStatu() == Global.GS_AREADY_HU))
         {
             return;
         }
         if (base.transform.localPosition.y == 0f)
         {
-            if (GameManager.Instance.GetGameStatu() == 103)
+            if (GameManager.Instance.GetGameStatu() == Global.GS_MJ_XUAN_SAN_ZHANG)
             {
                 // In the exchange phase several tiles can be raised; CheckHuan3 lowers any tile
                 // raised three or more selections ago.
@@ -156,14 +156,14 @@ public class CardManager : MonoBehaviour
                 SelfMoveNumber = MoveNumber;
                 BroadCheckHuan3();
             }
-            if (GameManager.Instance.GetGameStatu() == 101)
+            if (GameManager.Instance.GetGameStatu() == Global.GS_MJ_PLAY)
             {
                 // In play only one tile is raised at a time, so all others are lowered first.
                 RemoveY();
                 MoveSelf();
                 MessageEvent.Instance.SendMessage("Game_Event_Show_TingList", TingCards);
             }
-            if (GameManager.Instance.GetGameStatu() == 108)
+            if (GameManager.Instance.GetGameStatu() == Global.GS_AREADY_HU)
             {
                 RemoveY();
                 MoveSelf();
@@ -172,7 +172,7 @@ public class CardManager : MonoBehaviour
         }
         else if (base.transform.localPosition.y == 35f)
         {
-            if (GameManager.Instance.GetGameStatu() == 101 || GameManager.Instance.GetGameStatu() == 108)
+            if (GameManager.Instance.GetGameStatu() == Global.GS_MJ_PLAY || GameManager.Instance.GetGameStatu() == Global.GS_AREADY_HU)
             {
                 OperateManager.Instance.SetIsMyTurn(false);
                 OperateManager.Instance.Set_IsAfterPeng(false);

@@ -312,7 +312,7 @@ public class GameInfoManager : MonoBehaviour, DFICommand
             case "MDM_GF_FRAME_SUB_GF_SCENE":
                 // A scene message with a non-zero game status means play is under way, so the
                 // location panel is removed. While idle (status 0) it stays.
-                if(GameManager.Instance.GetGameStatu() != 0)
+                if(GameManager.Instance.GetGameStatu() != Global.GS_MJ_FREE)
                 {
                     DestroyUserLocationPanel();
                 }              
@@ -325,7 +325,7 @@ public class GameInfoManager : MonoBehaviour, DFICommand
             case "Game_Event_Get_User_Location":
                 // The location panel is created only in round 1 while the game is idle. The name
                 // lookup stops a second panel from being created.
-                if(InfoArray[1] ==1 && GameManager.Instance.GetGameStatu() == 0)
+                if(InfoArray[1] ==1 && GameManager.Instance.GetGameStatu() == Global.GS_MJ_FREE)
                 {
                     if(GameObject.Find("UserLocationView(Clone)") == null)
                     {

@@ -18,7 +18,7 @@ public class GameLogic {
 		get
 		{
 			if (GameManager.Instance == null) return 15;
-			if (GameManager.Instance.GetGameStatu() == 108)
+			if (GameManager.Instance.GetGameStatu() == Global.GS_AREADY_HU)
 				return 1;
 			else
 				return 15;

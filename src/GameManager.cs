@@ -199,7 +199,7 @@ public class GameManager : MonoBehaviour, DFICommand
             // the player back to the lobby.
             if (status.cbUserStatus == 0 || status.cbUserStatus == 1)
             {
-                if (m_CurRound == 1 && m_GameStatu == 0)
+                if (m_CurRound == 1 && m_GameStatu == Global.GS_MJ_FREE)
                 {
                     LeftGameScene();
                 }
@@ -260,7 +260,7 @@ public class GameManager : MonoBehaviour, DFICommand
         // Status codes set by this class: 101 game start, 103 swap three, 104 after the local
         // player's exchange, 108 after the local player wins. Option messages overwrite the status
         // with the server's value.
-        m_GameStatu = 103;
+        m_GameStatu = Global.GS_MJ_XUAN_SAN_ZHANG;
         // 骰子数
         MessageEvent.Instance.SendMessage("Show_Anima_SiceCount", data.wSiceCount);
     }
@@ -274,7 +274,7 @@ public class GameManager : MonoBehaviour, DFICommand
         // Only the exchange by view position 0, the local player, moves the status to 104.
         if (num == 0)
         {
-            m_GameStatu = 104;
+            m_GameStatu = Global.GS_MJ_QUE_DING_HUAN_JIA;
         }
         MessageEvent.Instance.SendMessage("Show_Anima_Huan3", data);
 
@@ -297,7 +297,7 @@ public class GameManager : MonoBehaviour, DFICommand
     /// <param name="start"></param>
     private void OnGameStart(CmdXueLiu.CMD_S_GameStart start)
     {
-        m_GameStatu = 101;
+        m_GameStatu = Global.GS_MJ_PLAY;
         //庄家标识显示
         MessageEvent.Instance.SendMessage("Game_Event_Set_Zhuang_User", start.wBankerUser);
     }
@@ -309,7 +309,7 @@ public class GameManager : MonoBehaviour, DFICommand
     {
         if (userhu.bWinUser[GameLogic.GetPlayerChair(0)])
         {
-            m_GameStatu = 108;
+            m_GameStatu = Global.GS_AREADY_HU;
         }
     }
     /// <summary>
@@ -335,7 +335,7 @@ public class GameManager : MonoBehaviour, DFICommand
         // The server's status replaces any local status code. Zero means idle and turns the timer
         // off.
         m_GameStatu = option.bGameStatus;
-        if (option.bGameStatus == 0)//空闲状态
+        if (option.bGameStatus == Global.GS_MJ_FREE)//空闲状态
         {
             MessageEvent.Instance.SendMessage("Game_Event_Set_Timer_Active", false);
         }
@@ -429,7 +429,7 @@ public class GameManager : MonoBehaviour, DFICommand
         Log.Debug("解散房间");
         // In round 1 while idle, the player simply leaves. Otherwise a dismiss request is sent to
         // the server.
-        if (m_CurRound == 1 && m_GameStatu == 0)
+        if (m_CurRound == 1 && m_GameStatu == Global.GS_MJ_FREE)
         {
             MessageEvent.Instance.SendMessage("Common_Event_ExitGame", null);
         }

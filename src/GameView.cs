@@ -202,12 +202,12 @@ public class GameView : MonoBehaviour,DFICommand
 	void OnGameOption(CMD_GF_Option option)
 	{
 		// Status 0 shows the ready button.
-		if (option.bGameStatus == 0)
+		if (option.bGameStatus == Global.GS_MJ_FREE)
 		{
 			btn_Ready.SetActive(true);
 		}
 		// Status 103 is the only one that shows the swap button. Every other status hides it.
-		if (option.bGameStatus == 103)
+		if (option.bGameStatus == Global.GS_MJ_XUAN_SAN_ZHANG)
 		{
 			btn_Huan3_OK.SetActive(true);
 		}

@@ -38,7 +38,7 @@ public class OperateAnima : MonoBehaviour
     public void IStart()
     {
         // In game status 108 nothing is shown.
-        if (GameManager.Instance.GetGameStatu() == 108)
+        if (GameManager.Instance.GetGameStatu() == Global.GS_AREADY_HU)
         {
         }
         else

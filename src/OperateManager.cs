@@ -120,7 +120,7 @@ public class OperateManager : MonoBehaviour, DFICommand
             // A gang on the player's own turn uses cards from the hand. Outside status 108 the
             // player picks among them; otherwise it gangs the card that was just played. With an
             // empty list nothing is sent and the panel is not opened.
-            if (GetIsMyTurn() && m_GameStatu != 108)
+            if (GetIsMyTurn() && m_GameStatu != Global.GS_AREADY_HU)
             {
                 List<byte> gangcardlist = CardGroupManager.Instance.GetAllGangCard();
                 if (gangcardlist.Count == 1)
@@ -151,7 +151,7 @@ public class OperateManager : MonoBehaviour, DFICommand
             // is sent to the server.
             if (GetIsMyTurn() == false)
             {
-                if (m_GameStatu != 108)
+                if (m_GameStatu != Global.GS_AREADY_HU)
                 {
                     Timer.Instance.StopTimer();
                     SendOperate(0, m_CurCard);
@@ -161,7 +161,7 @@ public class OperateManager : MonoBehaviour, DFICommand
             {
                 // On the player's own turn in status 108 with no hu bit, passing a gang discards
                 // m_CurCard straight away with server command 400/1, so the turn moves on.
-                if (m_GameStatu == 108 && ((m_CurMask & 64) == 0))
+                if (m_GameStatu == Global.GS_AREADY_HU && ((m_CurMask & 64) == 0))
                 {
                     Log.Debug("托管状态 放弃杠牌");
                     CmdXueLiu.CMD_C_OutCard msg = new CmdXueLiu.CMD_C_OutCard();
@@ -298,7 +298,7 @@ public class OperateManager : MonoBehaviour, DFICommand
             {
                 // With nothing to claim in status 108, timeout uses HuTimeOut_OutCard instead of
                 // the normal auto-discard.
-                if (m_GameStatu == 108)
+                if (m_GameStatu == Global.GS_AREADY_HU)
                 {
                     Timer.Instance.StartTimer(0, GameLogic.OutTime_OutCard, CardGroupManager.Instance.HuTimeOut_OutCard);
                 }
@@ -316,7 +316,7 @@ public class OperateManager : MonoBehaviour, DFICommand
                 if ((sendcard.cbActionMask & 32) != 0)
                 {
                     SetEnableBtn(btn_Gang, true);
-                    if (m_GameStatu == 108)
+                    if (m_GameStatu == Global.GS_AREADY_HU)
                     {
                         Timer.Instance.StartTimer(0, GameLogic.OutTime_OperateCard, CardGroupManager.Instance.TimeOut_OutCard);
                     }
@@ -325,7 +325,7 @@ public class OperateManager : MonoBehaviour, DFICommand
                 {
                     SetEnableBtn(btn_Hu, true);
                     Timer.Instance.StartTimer(0, GameLogic.OutTime_OperateCard, TrusteeSendHu);
-                    if (m_GameStatu == 108)
+                    if (m_GameStatu == Global.GS_AREADY_HU)
                     {
                         if ((sendcard.cbActionMask & 32) != 0)
                             Timer.Instance.StartTimer(0, GameLogic.OutTime_OperateCard, TrusteeSendHu);
@@ -488,7 +488,7 @@ public class OperateManager : MonoBehaviour, DFICommand
             SetEnableBtn(btn_Hu, true);
             // In status 108 the hu timer replaces the one above and auto-sends hu when the player
             // is in trustee mode.
-            if (m_GameStatu == 108)
+            if (m_GameStatu == Global.GS_AREADY_HU)
             {
                 Timer.Instance.StartTimer(0, GameLogic.OutTime_OutCard, TrusteeSendHu);
             }
@@ -517,7 +517,7 @@ public class OperateManager : MonoBehaviour, DFICommand
         {
             // In status 108 the gang button also brings up pass and the background. Hu appears
             // only when gang is already active, so callers must enable gang before hu.
-            if (m_GameStatu == 108)
+            if (m_GameStatu == Global.GS_AREADY_HU)
             {
                 if (btn == btn_Gang)
                 {
@@ -555,7 +555,7 @@ public class OperateManager : MonoBehaviour, DFICommand
         SetEnableBtn(btn_Peng, false);
         SetEnableBtn(btn_Hu, false);
 
-        if (m_GameStatu == 108)
+        if (m_GameStatu == Global.GS_AREADY_HU)
         {
             SetEnableBtn(btn_Qi, false);
         }
@@ -612,7 +612,7 @@ public class OperateManager : MonoBehaviour, DFICommand
     {
         // Fires only when the game is trusteed and in status 108; otherwise the timeout does
         // nothing.
-        if (Global.IsTrustee && m_GameStatu == 108)
+        if (Global.IsTrustee && m_GameStatu == Global.GS_AREADY_HU)
         {
             Debug.Log("托管发送胡");
             IStop();
