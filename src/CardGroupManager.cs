@@ -366,7 +366,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
         {
             // Operate code 8 takes two copies of the card from the hand; every other code takes
             // four.
-            if (result.cbOperateCode == 8)
+            if (result.cbOperateCode == GameLogic.WIK_PENG)
             {
                 MessageEvent.Instance.SendMessage("Game_Event_Show_Tip", "请出牌");
                 if (RemoveHandCard(result.cbOperateCard, 2))

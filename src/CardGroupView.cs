@@ -347,7 +347,7 @@ public class CardGroupView : MonoBehaviour, DFICommand
         }
         // For code 32, an existing group with the same tile is a peng being upgraded, so it is
         // destroyed and replaced by a gang group.
-        if (operateCode == 32)
+        if (operateCode == GameLogic.WIK_GANG)
         {
             for (int i = 0; i < OperateCardGrid[player].transform.childCount; i++)
             {
@@ -360,7 +360,7 @@ public class CardGroupView : MonoBehaviour, DFICommand
             }
         }
         string prefabName;
-        if (operateCode == 8)
+        if (operateCode == GameLogic.WIK_PENG)
         {
             prefabName = ((player == 0 || player == 2) ? "PengGroup_H" : "PengGroup_V");
         }

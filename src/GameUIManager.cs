@@ -346,7 +346,7 @@ public class GameUIManager : MonoBehaviour, DFICommand
     {
         GameObject ParentPoc = getParentPoc(result.wOperateUser);
         //碰
-        if (result.cbOperateCode == 0x08)
+        if (result.cbOperateCode == GameLogic.WIK_PENG)
         {
             if (ParentPoc == null)
             {
@@ -356,7 +356,7 @@ public class GameUIManager : MonoBehaviour, DFICommand
             NGUITools.AddChild(ParentPoc, prefab);
         }
         //杠牌
-        else if (result.cbOperateCode == 0x20)
+        else if (result.cbOperateCode == GameLogic.WIK_GANG)
         {
             if (ParentPoc == null)
             {

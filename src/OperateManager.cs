@@ -112,7 +112,7 @@ public class OperateManager : MonoBehaviour, DFICommand
         if (go == btn_Peng)
         {
             Timer.Instance.StopTimer();
-            SendOperate(8, m_CurCard);
+            SendOperate(GameLogic.WIK_PENG, m_CurCard);
         }
         else if (go == btn_Gang)
         {
@@ -125,7 +125,7 @@ public class OperateManager : MonoBehaviour, DFICommand
                 List<byte> gangcardlist = CardGroupManager.Instance.GetAllGangCard();
                 if (gangcardlist.Count == 1)
                 {
-                    SendOperate(32, gangcardlist[0]);
+                    SendOperate(GameLogic.WIK_GANG, gangcardlist[0]);
                 }
                 if (gangcardlist.Count > 1)
                 {
@@ -137,13 +137,13 @@ public class OperateManager : MonoBehaviour, DFICommand
             }
             else
             {
-                SendOperate(32, m_CurCard);
+                SendOperate(GameLogic.WIK_GANG, m_CurCard);
             }
         }
         else if (go == btn_Hu)
         {
             Timer.Instance.StopTimer();
-            SendOperate(64, m_CurCard);
+            SendOperate(GameLogic.WIK_CHI_HU, m_CurCard);
         }
         else if (go == btn_Qi)
         {
@@ -154,14 +154,14 @@ public class OperateManager : MonoBehaviour, DFICommand
                 if (m_GameStatu != Global.GS_AREADY_HU)
                 {
                     Timer.Instance.StopTimer();
-                    SendOperate(0, m_CurCard);
+                    SendOperate(GameLogic.WIK_NULL, m_CurCard);
                 }
             }
             else
             {
                 // On the player's own turn in status 108 with no hu bit, passing a gang discards
                 // m_CurCard straight away with server command 400/1, so the turn moves on.
-                if (m_GameStatu == Global.GS_AREADY_HU && ((m_CurMask & 64) == 0))
+                if (m_GameStatu == Global.GS_AREADY_HU && ((m_CurMask & GameLogic.WIK_CHI_HU) == 0))
                 {
                     Log.Debug("托管状态 放弃杠牌");
                     CmdXueLiu.CMD_C_OutCard msg = new CmdXueLiu.CMD_C_OutCard();
@@ -265,9 +265,9 @@ public class OperateManager : MonoBehaviour, DFICommand
             {
                 IStart();
 
-                if ((start.cbUserAction & 32) != 0)
+                if ((start.cbUserAction & GameLogic.WIK_GANG) != 0)
                     SetEnableBtn(btn_Gang, true);
-                if ((start.cbUserAction & 64) != 0)
+                if ((start.cbUserAction & GameLogic.WIK_CHI_HU) != 0)
                     SetEnableBtn(btn_Hu, true);
             }
         }
@@ -313,7 +313,7 @@ public class OperateManager : MonoBehaviour, DFICommand
                 // Later StartTimer calls below replace this one. The timer that wins depends on
                 // the order gang → hu → status 108, so keep that order.
                 Timer.Instance.StartTimer(0, GameLogic.OutTime_OutCard, CardGroupManager.Instance.TimeOut_OutCard);
-                if ((sendcard.cbActionMask & 32) != 0)
+                if ((sendcard.cbActionMask & GameLogic.WIK_GANG) != 0)
                 {
                     SetEnableBtn(btn_Gang, true);
                     if (m_GameStatu == Global.GS_AREADY_HU)
@@ -321,13 +321,13 @@ public class OperateManager : MonoBehaviour, DFICommand
                         Timer.Instance.StartTimer(0, GameLogic.OutTime_OperateCard, CardGroupManager.Instance.TimeOut_OutCard);
                     }
                 }
-                if ((sendcard.cbActionMask & 64) != 0)
+                if ((sendcard.cbActionMask & GameLogic.WIK_CHI_HU) != 0)
                 {
                     SetEnableBtn(btn_Hu, true);
                     Timer.Instance.StartTimer(0, GameLogic.OutTime_OperateCard, TrusteeSendHu);
                     if (m_GameStatu == Global.GS_AREADY_HU)
                     {
-                        if ((sendcard.cbActionMask & 32) != 0)
+                        if ((sendcard.cbActionMask & GameLogic.WIK_GANG) != 0)
                             Timer.Instance.StartTimer(0, GameLogic.OutTime_OperateCard, TrusteeSendHu);
                         else
                             Timer.Instance.StartTimer(0, GameLogic.OutTime_OutCard, TrusteeSendHu);
@@ -362,19 +362,19 @@ public class OperateManager : MonoBehaviour, DFICommand
         // TrusteeSendOperate does nothing, so when this timer runs out no operation is sent.
         Timer.Instance.StartTimer(0, GameLogic.OutTime_OperateCard, TrusteeSendOperate);
 
-        if ((notify.cbActionMask & 8) != 0)
+        if ((notify.cbActionMask & GameLogic.WIK_PENG) != 0)
         {
             SetEnableBtn(btn_Peng, true);
             MessageEvent.Instance.SendMessage("Game_Event_Show_Operate_Move", m_CurCard);
         }
 
-        if ((notify.cbActionMask & 32)!=0)
+        if ((notify.cbActionMask & GameLogic.WIK_GANG)!=0)
         {
             SetEnableBtn(btn_Gang, true);
             MessageEvent.Instance.SendMessage("Game_Event_Show_Operate_Move", m_CurCard);
         }
         
-        if ((notify.cbActionMask & 64) != 0)
+        if ((notify.cbActionMask & GameLogic.WIK_CHI_HU) != 0)
         {
             SetEnableBtn(btn_Hu, true);
             if (notify.bRobingGangHU)
@@ -398,7 +398,7 @@ public class OperateManager : MonoBehaviour, DFICommand
         int playernum = GameLogic.GetPlayerNum(result.wOperateUser);
         // Only peng hands the turn to the claimer and starts a discard timer. After gang or hu the
         // server sends a card or a hu notice instead.
-        if (result.cbOperateCode == 8)
+        if (result.cbOperateCode == GameLogic.WIK_PENG)
         {
             if (playernum == 0)
             {
@@ -471,19 +471,19 @@ public class OperateManager : MonoBehaviour, DFICommand
         m_CurMask = notify.cbActionMask;
         m_CurCard = notify.cbActionCard;
 
-        if ((notify.cbActionMask & 8) != 0)
+        if ((notify.cbActionMask & GameLogic.WIK_PENG) != 0)
         {
             SetEnableBtn(btn_Peng, true);
             MessageEvent.Instance.SendMessage("Game_Event_Show_Operate_Move", m_CurCard);
         }
 
-        if ((notify.cbActionMask & 32) != 0)
+        if ((notify.cbActionMask & GameLogic.WIK_GANG) != 0)
         {
             SetEnableBtn(btn_Gang, true);
             MessageEvent.Instance.SendMessage("Game_Event_Show_Operate_Move", m_CurCard);
         }
 
-        if ((notify.cbActionMask & 64) != 0)
+        if ((notify.cbActionMask & GameLogic.WIK_CHI_HU) != 0)
         {
             SetEnableBtn(btn_Hu, true);
             // In status 108 the hu timer replaces the one above and auto-sends hu when the player
@@ -617,7 +617,7 @@ public class OperateManager : MonoBehaviour, DFICommand
             Debug.Log("托管发送胡");
             IStop();
             CmdXueLiu.CMD_C_OperateCard OperateCard = new CmdXueLiu.CMD_C_OperateCard();
-            OperateCard.cbOperateCode = 64;
+            OperateCard.cbOperateCode = GameLogic.WIK_CHI_HU;
             OperateCard.cbOperateCard = m_CurCard;
             MessageEvent.Instance.SendMessage("Game_Event_Operate_OnClick", OperateCard);
         }

@@ -217,7 +217,7 @@ public class handcardcountManager : MonoBehaviour , DFICommand
 		}
 		// For opcode 8 the count drops by 2 if the flag is false and by 3 if true, clamped at 0.
 		// Opcode 32 zeroes the tile outright, and other opcodes change nothing.
-		if(cbOpcode == 8)
+		if(cbOpcode == GameLogic.WIK_PENG)
 		{
 		    int iCardNumber = HandCardCount[cbCardData];
 		    if(IsBuy == false)
@@ -235,7 +235,7 @@ public class handcardcountManager : MonoBehaviour , DFICommand
             }
             HandCardCount[cbCardData] = iCardNumber;
 		}
-		else if(cbOpcode == 32)
+		else if(cbOpcode == GameLogic.WIK_GANG)
 		{
 			HandCardCount[cbCardData] = 0;
 		}
