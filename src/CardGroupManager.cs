@@ -1046,7 +1046,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
 
         // When wCurrentUser is 0xFFFF, no seat holds the turn. Only a pending action is restored,
         // and the last discard is shown at the end of the method.
-        if (statu.wCurrentUser == 0xFFFF)
+        if (statu.wCurrentUser == CMD.INVALID_CHAIR)
         {
             if (statu.cbActionMask != GameLogic.WIK_NULL)
             {
@@ -1230,7 +1230,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
             for (int j = 0; j < count; ++j)
             {
                 CmdXueLiu.CMD_HuCardOrderInfo hucard = new CmdXueLiu.CMD_HuCardOrderInfo();
-                hucard = statu.HuCardOrder[i * 200 + j];
+                hucard = statu.HuCardOrder[i * CmdXueLiu.MAX_HU_CARD_COUNT + j];
 
                 ArrayList listed = new ArrayList();
                 listed.Add(GameLogic.GetPlayerNum((ushort)i));
@@ -1244,7 +1244,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
             }
         }
 
-        if (statu.wCurrentUser == 0xFFFF)
+        if (statu.wCurrentUser == CMD.INVALID_CHAIR)
         {
             // The last discard is shown only for chairs 0 to 3, and only when no seat holds the
             // turn.

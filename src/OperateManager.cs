@@ -166,7 +166,7 @@ public class OperateManager : MonoBehaviour, DFICommand
                     Log.Debug("托管状态 放弃杠牌");
                     CmdXueLiu.CMD_C_OutCard msg = new CmdXueLiu.CMD_C_OutCard();
                     msg.cbCardData = m_CurCard;
-                    SocketManage.Instance.SendData(SocketCode.GameServer, 400, 1, msg.ToArray(), true);
+                    SocketManage.Instance.SendData(SocketCode.GameServer, CmdFrame.MDM_GF_GAME, CmdXueLiu.SUB_C_OUT_CARD, msg.ToArray(), true);
                 }
             }
             // The payload is a byte 0 boxed as byte, and listeners must unbox it as byte. In the

@@ -178,7 +178,7 @@ public class allGameEndManager : MonoBehaviour {
 				m_Players[i].AllScore =  cmd.lGameScore[i];
 				// The comparison uses >=, so every player tied at the top score is tagged. With
 				// scores {30,-10,30,-50} the winner is 0, and slots 0 and 2 both get the tag.
-				if(bigWinner != 65535 && cmd.lGameScore[i] >= cmd.lGameScore[bigWinner])
+				if(bigWinner != CMD.INVALID_CHAIR && cmd.lGameScore[i] >= cmd.lGameScore[bigWinner])
 				{
 					//大赢家
 					m_Players[i].WinTag = true;
@@ -203,7 +203,7 @@ public class allGameEndManager : MonoBehaviour {
     {
         // The scan starts from 0, so only a strictly positive score can win. The first index wins
         // ties.
-        int winner = 65535;
+        int winner = CMD.INVALID_CHAIR;
         long bigScore = 0;
         for (int i = 0; i < score.Length; i++)
         {
