@@ -107,7 +107,7 @@ public class ChatRoomManager : MonoBehaviour
     /// </summary>
     void UserStatusEvent(CMD_GR_UserStatus userStatus)
     {
-        if (userStatus.cbUserStatus == (byte)0)
+        if (userStatus.cbUserStatus == Global.US_NULL)
         {
             userlist.Clear();
             Dictionary<uint, GamePlayer> datas = DataManager.Instance.RoomData.GetRoomPlayers();

@@ -197,7 +197,7 @@ public class GameManager : MonoBehaviour, DFICommand
             m_UserStatu = status.cbUserStatus;
             // Status values 0 and 1 for the local user, while in round 1 with an idle game, take
             // the player back to the lobby.
-            if (status.cbUserStatus == 0 || status.cbUserStatus == 1)
+            if (status.cbUserStatus == Global.US_NULL || status.cbUserStatus == Global.US_FREE)
             {
                 if (m_CurRound == 1 && m_GameStatu == Global.GS_MJ_FREE)
                 {

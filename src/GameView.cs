@@ -171,7 +171,7 @@ public class GameView : MonoBehaviour,DFICommand
 	{
 		// Only a status of 3 for the local user hides the ready button. Other users' statuses are
 		// ignored here.
-		if (status.dwUserID == DataManager.Instance.UserData.userID && status.cbUserStatus == 3)
+		if (status.dwUserID == DataManager.Instance.UserData.userID && status.cbUserStatus == Global.US_READY)
 		{
 			btn_Ready.SetActive(false);
 		}

@@ -138,19 +138,19 @@ public class PlayerManager : MonoBehaviour, DFICommand
     /// </summary>
     private void ChangeUserStatu()
     {
-        if (m_Statu == 3)
+        if (m_Statu == Global.US_READY)
         {
             Tag_Statu.GetComponent<UISprite>().spriteName = "user_ready";
         }
-        else if (m_Statu == 6)
+        else if (m_Statu == Global.US_OFFLINE)
         {
             Tag_Statu.GetComponent<UISprite>().spriteName = "user_offline";
         }
-        else if (m_Statu == 2)
+        else if (m_Statu == Global.US_SIT)
         {
             Tag_Statu.GetComponent<UISprite>().spriteName = null;
         }
-        else if (m_Statu == 0 || m_Statu == 1)
+        else if (m_Statu == Global.US_NULL || m_Statu == Global.US_FREE)
         {
             Log.Debug(m_ID + "用户离开");
             Tag_Statu.GetComponent<UISprite>().spriteName = null;
@@ -216,19 +216,19 @@ public class PlayerManager : MonoBehaviour, DFICommand
             return;
 
         this.m_Statu = status.cbUserStatus;
-        if (m_Statu == 3)
+        if (m_Statu == Global.US_READY)
         {
             Tag_Statu.GetComponent<UISprite>().spriteName = "user_ready";
         }
-        else if (m_Statu == 6)
+        else if (m_Statu == Global.US_OFFLINE)
         {
             Tag_Statu.GetComponent<UISprite>().spriteName = "user_offline";
         }
-        else if (m_Statu == 2)
+        else if (m_Statu == Global.US_SIT)
         {
             Tag_Statu.GetComponent<UISprite>().spriteName = null;
         }
-        else if (m_Statu == 0 || m_Statu == 1)
+        else if (m_Statu == Global.US_NULL || m_Statu == Global.US_FREE)
         {
             Log.Debug(m_ID + "用户离开");
             Tag_Statu.GetComponent<UISprite>().spriteName = null;

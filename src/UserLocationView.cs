@@ -304,8 +304,8 @@ public class UserLocationView : MonoBehaviour , DFICommand
 	{
 		 // Only status values 0 and 1 count here, and only during the first round. Later rounds
 		 // keep the last shown state.
-		 if(status.cbUserStatus == 0 
-			|| status.cbUserStatus == 1)
+		 if(status.cbUserStatus == Global.US_NULL 
+			|| status.cbUserStatus == Global.US_FREE)
 		 {  
 		
 			 if(BaoFangManager.m_CurRound == 1)
