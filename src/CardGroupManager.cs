@@ -178,7 +178,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
         OutCardData.Clear();
 
         Debug.Log("分发手牌");
-        for (int i = 1; i < 4; i++)
+        for (int i = 1; i < Global.GAME_PLAYER; i++)
         {
             ArrayList list = new ArrayList();
             list.Add(i);
@@ -233,7 +233,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
     {
         OutCardData.Clear();
 
-        for (int i = 1; i < 4; i++)
+        for (int i = 1; i < Global.GAME_PLAYER; i++)
         {
             ArrayList list = new ArrayList();
             list.Add(i);
@@ -406,7 +406,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
     {
         int huUser = GameLogic.GetPlayerNum(userhu.wHuUser);
         int provideUser = GameLogic.GetPlayerNum(userhu.wProvideUser);
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
             // bWinUser is indexed by chair, while i is the view seat, so each seat is mapped back
             // to its chair first.
@@ -1125,7 +1125,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
             }
         }
 
-        for (int i = 1; i < 4; i++)
+        for (int i = 1; i < Global.GAME_PLAYER; i++)
         {
             ArrayList list = new ArrayList();
             list.Add(i);
@@ -1296,7 +1296,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
         if (!statu.bHaveExchangeCard[GameLogic.GetPlayerChair((ushort)0)])
             Timer.Instance.StartTimer(0, GameLogic.OutTime_Huan3Z, TimeOut_Huan3Z);
 
-        for (int i = 1; i < 4; i++)
+        for (int i = 1; i < Global.GAME_PLAYER; i++)
         {
             ArrayList list1 = new ArrayList();
             int handcount = 13;

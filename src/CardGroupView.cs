@@ -475,7 +475,7 @@ public class CardGroupView : MonoBehaviour, DFICommand
 
     private void ClearOutCard()
     {
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
             // Each loop assumes NGUITools.Destroy detaches the child at once. Otherwise childCount
             // never drops and the loop does not end.
@@ -488,7 +488,7 @@ public class CardGroupView : MonoBehaviour, DFICommand
 
     private void ClearOperateCard()
     {
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
             while (OperateCardGrid[i].transform.childCount > 0)
             {
@@ -507,7 +507,7 @@ public class CardGroupView : MonoBehaviour, DFICommand
 
     private void ClearCurOutCard()
     {
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
             while (CurOutCardGroup[i].transform.childCount > 0)
             {
@@ -518,7 +518,7 @@ public class CardGroupView : MonoBehaviour, DFICommand
 
     private void ClearHuCard()
     {
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
             while (HuCardGroup[i].transform.childCount > 0)
             {
@@ -529,7 +529,7 @@ public class CardGroupView : MonoBehaviour, DFICommand
 
     private void ClearSendCard()
     {
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
             while (SendCardGroup[i].transform.childCount > 0)
             {
@@ -612,7 +612,7 @@ public class CardGroupView : MonoBehaviour, DFICommand
                 leftCount--;
             }
         }
-        for (int j = 0; j < 4; j++)
+        for (int j = 0; j < Global.GAME_PLAYER; j++)
         {
             int childCount = HuCardGroup[j].transform.childCount;
             for (int k = 0; k < childCount; k++)
@@ -627,7 +627,7 @@ public class CardGroupView : MonoBehaviour, DFICommand
                 }
             }
         }
-        for (int l = 0; l < 4; l++)
+        for (int l = 0; l < Global.GAME_PLAYER; l++)
         {
             int childCount2 = OperateCardGrid[l].transform.childCount;
             for (int m = 0; m < childCount2; m++)

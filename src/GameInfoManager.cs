@@ -483,7 +483,7 @@ public class GameInfoManager : MonoBehaviour, DFICommand
     private void ShowUserVoicePanel(string UserID)
     {
         TablePlayer[] mplayer = GameManager.Instance.GetTableUser();
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
             // Convert.ToUInt32 is called on every loop pass and throws on non-numeric text. The
             // loop skips an empty seat.
@@ -558,7 +558,7 @@ public class GameInfoManager : MonoBehaviour, DFICommand
         }
 
         TablePlayer[] mplayer = GameManager.Instance.GetTableUser();
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
             if (mplayer[i] != null && mplayer[i].UserID == chat.dwSendUserID)
             {
@@ -584,7 +584,7 @@ public class GameInfoManager : MonoBehaviour, DFICommand
         // Emote code 10 loads prefab Emotion0, code 29 loads Emotion19.
         GameObject parentBubble = Resources.Load("Prefabs/UI/Anima/Emotion/Emotion" + (num - 10).ToString()) as GameObject;
         TablePlayer[] mplayer = GameManager.Instance.GetTableUser();
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
             if (mplayer[i] != null && mplayer[i].UserID == userid)
             {
@@ -605,7 +605,7 @@ public class GameInfoManager : MonoBehaviour, DFICommand
     private void ShowHeadMask(uint UserID)
     {
         TablePlayer[] mplayer = GameManager.Instance.GetTableUser();
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
             if (mplayer[i] != null && mplayer[i].UserID == UserID)
             {
@@ -619,7 +619,7 @@ public class GameInfoManager : MonoBehaviour, DFICommand
     private void HideHeadMask(uint UserID)
     {
         TablePlayer[] mplayer = GameManager.Instance.GetTableUser();
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
             if (mplayer[i] != null && mplayer[i].UserID == UserID)
             {

@@ -67,7 +67,7 @@ public class GameManager : MonoBehaviour, DFICommand
         _instance = this;
         // The table array is created with the registration, so a Game_Event_Table_User message
         // arriving before Start finds it.
-        m_player = new TablePlayer[4];
+        m_player = new TablePlayer[Global.GAME_PLAYER];
         MessageEvent.Instance.RegMultiCmd(this, m_Messages);
     }
 

@@ -396,7 +396,7 @@ public class GameUIManager : MonoBehaviour, DFICommand
         if (NotifyHu.wProvideUser == NotifyHu.wHuUser)
         {
             // Assumes four seats and a lHuScore of at least four entries.
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < Global.GAME_PLAYER; i++)
             {
                 if (NotifyHu.wProvideUser != i)
                 {
@@ -411,7 +411,7 @@ public class GameUIManager : MonoBehaviour, DFICommand
         }
         else
         {
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < Global.GAME_PLAYER; i++)
             {
                 if (NotifyHu.wProvideUser == i)
                 {
@@ -443,7 +443,7 @@ public class GameUIManager : MonoBehaviour, DFICommand
         
         Debug.LogWarning("------------------游戏结束--------------");
         List<Int64> LxUserScore = new List<Int64>();
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
             // wUserChajiao 1 gives the huazhu penalty with lHuaZhuGameScore, 2 the dajiao penalty
             // with lDaJiaoGameScore; any other value adds both scores and shows a gain only when
@@ -487,11 +487,11 @@ public class GameUIManager : MonoBehaviour, DFICommand
                 }
             }
         }
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < Global.GAME_PLAYER; i++)
             {
                 if (GameEnd.wUserChajiao[i] == 0)
                 {
-                    for (int j = 0; j < 4; j++)
+                    for (int j = 0; j < Global.GAME_PLAYER; j++)
                     {
                         if (GameEnd.wUserChajiao[j] == 1)
                         {
