@@ -57,7 +57,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
         {
             if (GameManager.Instance != null)
             {
-                return (int)GameManager.Instance.GetGameStatu();
+                return GameManager.Instance.GetGameStatu();
             }
             else
             {
@@ -410,7 +410,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
         {
             // bWinUser is indexed by chair, while i is the view seat, so each seat is mapped back
             // to its chair first.
-            if (userhu.bWinUser[GameLogic.GetPlayerChair((ushort)(i))])
+            if (userhu.bWinUser[GameLogic.GetPlayerChair(i)])
             {
                 ArrayList listed = new ArrayList();
                 listed.Add(i);
@@ -424,7 +424,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
 
         MessageEvent.Instance.SendMessage("Show_Anima_Hu", userhu);
 
-        if (userhu.bWinUser[GameLogic.GetPlayerChair((ushort)0)])
+        if (userhu.bWinUser[GameLogic.GetPlayerChair(0)])
         {
            HandCardGroup[0].BroadcastMessage("ShowMask");
 
@@ -1138,13 +1138,13 @@ public class CardGroupManager : MonoBehaviour, DFICommand
         //出牌队列
         for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
-            if (statu.cbDiscardCount[GameLogic.GetPlayerChair((ushort)i)] > 0)
+            if (statu.cbDiscardCount[GameLogic.GetPlayerChair(i)] > 0)
             {
-                int count = statu.cbDiscardCount[GameLogic.GetPlayerChair((ushort)i)];
+                int count = statu.cbDiscardCount[GameLogic.GetPlayerChair(i)];
                 byte[] cards = new byte[count];
                 // Discard arrays are laid out at 55 entries per chair. The real discards feed
                 // OutCardData, and the displayed ones go to the table.
-                Array.Copy(statu.cbDiscardCard, 55 * GameLogic.GetPlayerChair((ushort)i), cards, 0, count);
+                Array.Copy(statu.cbDiscardCard, 55 * GameLogic.GetPlayerChair(i), cards, 0, count);
                 string str = "cbDiscardCard 玩家" + i + "出牌列表 count = " + count + "：";
                 for (int j = 0; j < cards.Length; j++)
                 {
@@ -1157,12 +1157,12 @@ public class CardGroupManager : MonoBehaviour, DFICommand
                 }
 
             }
-            if (statu.cbDisplayDiscardCount[GameLogic.GetPlayerChair((ushort)i)] > 0)
+            if (statu.cbDisplayDiscardCount[GameLogic.GetPlayerChair(i)] > 0)
             {
 
-                int count = statu.cbDisplayDiscardCount[GameLogic.GetPlayerChair((ushort)i)];
+                int count = statu.cbDisplayDiscardCount[GameLogic.GetPlayerChair(i)];
                 byte[] cards = new byte[count];
-                Array.Copy(statu.cbDisplayDiscardCard, 55 * GameLogic.GetPlayerChair((ushort)i), cards, 0, count);
+                Array.Copy(statu.cbDisplayDiscardCard, 55 * GameLogic.GetPlayerChair(i), cards, 0, count);
                 ArrayList list = new ArrayList();
                 list.Add(i);
                 list.Add(cards);
@@ -1180,14 +1180,14 @@ public class CardGroupManager : MonoBehaviour, DFICommand
         //操作队列
         for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
-            if (statu.cbWeaveCount[GameLogic.GetPlayerChair((ushort)i)] > 0)
+            if (statu.cbWeaveCount[GameLogic.GetPlayerChair(i)] > 0)
             {
-                CmdXueLiu.CMD_WeaveItem[] Weaves = new CmdXueLiu.CMD_WeaveItem[statu.cbWeaveCount[GameLogic.GetPlayerChair((ushort)i)]];
-                for (int j = 0; j < statu.cbWeaveCount[GameLogic.GetPlayerChair((ushort)i)]; j++)
+                CmdXueLiu.CMD_WeaveItem[] Weaves = new CmdXueLiu.CMD_WeaveItem[statu.cbWeaveCount[GameLogic.GetPlayerChair(i)]];
+                for (int j = 0; j < statu.cbWeaveCount[GameLogic.GetPlayerChair(i)]; j++)
                 {
                     // Melds are laid out at MAX_WEAVE entries per chair and are replayed with the
                     // restore flag set to true.
-                    Weaves[j] = statu.WeaveItemArray[j + GameLogic.GetPlayerChair((ushort)i) * Global.MAX_WEAVE];
+                    Weaves[j] = statu.WeaveItemArray[j + GameLogic.GetPlayerChair(i) * Global.MAX_WEAVE];
                     ArrayList list = new ArrayList();
                     list.Add(i);
                     list.Add(GameLogic.GetPlayerNum(Weaves[j].wProvideUser));
@@ -1275,7 +1275,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
 
         // If the local chair has already exchanged, its three outgoing cards are taken out of the
         // restored hand.
-        if (statu.bHaveExchangeCard[GameLogic.GetPlayerChair((ushort)0)] == false)
+        if (statu.bHaveExchangeCard[GameLogic.GetPlayerChair(0)] == false)
         {
             HandCardData = new byte[statu.cbCardCount];
             Array.Copy(statu.cbCardData, HandCardData, statu.cbCardCount);
@@ -1293,7 +1293,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
             MessageEvent.Instance.SendMessage("Game_Event_Card_Update_HandCard", HandCardData);
         }
 
-        if (!statu.bHaveExchangeCard[GameLogic.GetPlayerChair((ushort)0)])
+        if (!statu.bHaveExchangeCard[GameLogic.GetPlayerChair(0)])
             Timer.Instance.StartTimer(0, GameLogic.OutTime_Huan3Z, TimeOut_Huan3Z);
 
         for (int i = 1; i < Global.GAME_PLAYER; i++)
@@ -1301,7 +1301,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
             ArrayList list1 = new ArrayList();
             int handcount = 13;
             // Seats that have already exchanged show 10 cards instead of 13.
-            if (statu.bHaveExchangeCard[GameLogic.GetPlayerChair((ushort)i)] == true)
+            if (statu.bHaveExchangeCard[GameLogic.GetPlayerChair(i)] == true)
             {
                 handcount -= 3;
             }

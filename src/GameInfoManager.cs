@@ -191,7 +191,7 @@ public class GameInfoManager : MonoBehaviour, DFICommand
 
                 // Global.AllRound is overwritten on every game-info message, so its value is
                 // always the latest total reported.
-                Global.AllRound = (int)gameinfo.cbTotalRound;
+                Global.AllRound = gameinfo.cbTotalRound;
                 //漂一
 				if (gameinfo.cbPiaoCount == 1)
                 {
@@ -232,7 +232,7 @@ public class GameInfoManager : MonoBehaviour, DFICommand
                 // Location is not sent when the server control value is below the client's and
                 // ChannelID is 1. Otherwise it is sent only in round 1. Convert.ToInt32 throws if
                 // ServerContral cannot be parsed.
-                if ((int)Convert.ToInt32(Global.ServerContral) < Global.ClientContral && Global.ChannelID == (int)ChannelIDCode.CIC360)
+                if (Convert.ToInt32(Global.ServerContral) < Global.ClientContral && Global.ChannelID == (int)ChannelIDCode.CIC360)
                 {
                 }
                 else
