@@ -31,8 +31,6 @@ public class CardGroupView : MonoBehaviour, DFICommand
     /// </summary>
     private static CardGroupView _instance;
 
-    private static Dictionary<string, int> co;
-
     /// <summary>
     /// Events registered with the dispatcher. A name must be here for Execute to receive it, so
     /// adding a case to Execute alone has no effect.

@@ -75,8 +75,6 @@ public class GameEndView : MonoBehaviour ,DFICommand{
 
 	private ArrayList list = new ArrayList();
 
-	private static Dictionary<string , int > cz = null;
-
 	/// <summary>
 	/// Events this view listens for. The list is registered in Awake and removed in OnDestroy, so
 	/// both calls must use the same array.

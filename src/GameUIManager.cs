@@ -10,7 +10,6 @@ using System.Collections.Generic;
 public class GameUIManager : MonoBehaviour, DFICommand
 {
 	private static GameUIManager _instance = null;
-    private static Dictionary<string, int> dh;
     private string[] m_Messages = 
     {
 		"Show_Panel_GameEnd",        //显示游戏牌局结束界面

@@ -25,7 +25,6 @@ public class UserLocationView : MonoBehaviour , DFICommand
        "MDM_GR_USER_SUB_GR_USER_STATUS"
     };
     
-    private static Dictionary<string, int> dr;
 	private void Awake()
 	{
 		MessageEvent.Instance.RegMultiCmd(this, m_Events);

@@ -11,8 +11,6 @@ public class handcardcountManager : MonoBehaviour , DFICommand
 {
    private static handcardcountManager _instance;
    
-   private static Dictionary<string, int> ds;
-   
    private string[] m_Messages = new string[]
    {
       "MDM_GF_GAME_SUB_S_OUT_CARD",
