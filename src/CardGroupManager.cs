@@ -692,16 +692,13 @@ public class CardGroupManager : MonoBehaviour, DFICommand
         }
 
         cards = GameLogic.SortCard1(cards);
-        int tingnum = 0;
         // Every card in CardIndex is tried in turn as the extra card. A card that completes the
         // hand is added to the result only once, even if both passes accept it.
         for (int i = 0; i < GameLogic.CardIndex.Length; i++)
         {
             byte tingcard = GameLogic.CardIndex[i];
 
-            byte[] templist = cards;
-
-            templist = GameLogic.AddItem(tingcard, cards);
+            byte[] templist = GameLogic.AddItem(tingcard, cards);
             templist = GameLogic.SortCard1(templist);
 
             // TingCard walks JiangCount up to JiangNumber, and both are fields, so they must be
@@ -711,7 +708,6 @@ public class CardGroupManager : MonoBehaviour, DFICommand
             JiangNumber = 0;
             if (TingCard(FindJiangCard(templist), templist, 0))
             {
-                tingnum++;
                 //能听的牌添加到临时表里
                 int getflag = 0;
                 for (int j = 0; j < listting.Count; j++)
@@ -735,7 +731,6 @@ public class CardGroupManager : MonoBehaviour, DFICommand
                 JiangNumber = 0;
                 if (TingCard(FindJiangCard(templist), templist, 1))
                 {
-                    tingnum++;
                     //能听的牌添加到临时表里
                     int getflag = 0;
                     for (int j = 0; j < listting.Count; j++)
@@ -1229,8 +1224,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
 
             for (int j = 0; j < count; ++j)
             {
-                CmdXueLiu.CMD_HuCardOrderInfo hucard = new CmdXueLiu.CMD_HuCardOrderInfo();
-                hucard = statu.HuCardOrder[i * CmdXueLiu.MAX_HU_CARD_COUNT + j];
+                CmdXueLiu.CMD_HuCardOrderInfo hucard = statu.HuCardOrder[i * CmdXueLiu.MAX_HU_CARD_COUNT + j];
 
                 ArrayList listed = new ArrayList();
                 listed.Add(GameLogic.GetPlayerNum((ushort)i));

@@ -92,8 +92,7 @@ public class CardGroupView : MonoBehaviour, DFICommand
 
     public void Execute(Message message)
     {
-        string Name = message.Name;
-        string eventName = Name;
+        string eventName = message.Name;
         if (eventName != null)
         {
             switch (eventName)
@@ -115,8 +114,7 @@ public class CardGroupView : MonoBehaviour, DFICommand
                     return;
                 case "Game_Event_Card_Remove_OutCard":
                     {
-                        ArrayList removeArgs = new ArrayList();
-                        removeArgs = (ArrayList)message.Body;
+                        ArrayList removeArgs = (ArrayList)message.Body;
                         OnRemoveOutCard((int)removeArgs[0], (byte)removeArgs[1]);
                         return;
                     }
@@ -141,8 +139,7 @@ public class CardGroupView : MonoBehaviour, DFICommand
                     return;
                 case "Game_Event_Card_HandCard":
                     {
-                        ArrayList handArgs = new ArrayList();
-                        handArgs = (ArrayList)message.Body;
+                        ArrayList handArgs = (ArrayList)message.Body;
                         ShowHandCard((int)handArgs[0], (int)handArgs[1]);
                         return;
                     }
@@ -152,8 +149,7 @@ public class CardGroupView : MonoBehaviour, DFICommand
                     return;
                 case "Game_Event_Card_HandCardData":
                     {
-                        ArrayList dataArgs = new ArrayList();
-                        dataArgs = (ArrayList)message.Body;
+                        ArrayList dataArgs = (ArrayList)message.Body;
                         int player = (int)dataArgs[0];
                         byte[] cards = (byte[])dataArgs[1];
                         int count = (int)dataArgs[2];
@@ -220,10 +216,9 @@ public class CardGroupView : MonoBehaviour, DFICommand
             // Integer arithmetic happens before the float conversion. For example, HandWidth 100
             // gives a step of 87, not 87.5.
             float step = HandWidth * 7 / 8;
-            float posX = 0f;
             // With 14 tiles the first tile sits at slot 0. Otherwise every tile shifts one step
             // left, leaving room for a drawn tile on the right.
-            posX = ((Cards.Length != 14) ? (0f - ((float)(i + 1) * step) - 0.4f * step + step / 2f) : (0f - (float)i * step - 0.4f * step + step / 2f));
+            float posX = ((Cards.Length != 14) ? (0f - ((float)(i + 1) * step) - 0.4f * step + step / 2f) : (0f - (float)i * step - 0.4f * step + step / 2f));
             handCard.transform.localPosition = new Vector3(posX, 0f, 0f);
             handCard.GetComponent<CardManager>().SetInfo(Cards[i], GameLogic.CardSprite[Cards[i]]);
             handCard.GetComponent<UIWidget>().width = HandWidth;

@@ -124,7 +124,6 @@ public class DismissionGameView : MonoBehaviour, DFICommand {
         // A new dictionary is made each time, so a second SetInfo call won't throw on chair keys
         // added earlier.
         m_ChairMap = new Dictionary<int, UILabel>();
-        m_ChairMap.Clear();
         m_Players = players;
         UI_ApplyUser.text = "[050505FF]" + players[cmd.wChairID].Nickname + "[-][248DB7FF] 申请解散房间[-]";
         StartCoroutine(DownLoadManager.Instance.WaitLoadByID(players[cmd.wChairID].UserID, UI_ApplyUserHead));

@@ -79,9 +79,7 @@ public class GameChatPanelManager : MonoBehaviour {
             UIEventListener.Get(btn_Emotion[i]).onClick = EmotionBtnOnClick;
         }
 
-        string[] eachat = null;
- 
-        eachat = easychat_male;
+        string[] eachat = easychat_male;
 
 
         if (btn_Send != null)

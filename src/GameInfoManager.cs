@@ -256,16 +256,14 @@ public class GameInfoManager : MonoBehaviour, DFICommand
                 break;
             //交换的牌
             case "Game_Event_Get_Exchange_Card":
-                System.Collections.ArrayList list = new System.Collections.ArrayList();
-                list = (System.Collections.ArrayList)msg.Body;
+                System.Collections.ArrayList list = (System.Collections.ArrayList)msg.Body;
                 // Body must be an ArrayList with the incoming tiles at index 0 and the outgoing
                 // tiles at index 1.
                 ReConnectStatusPlay(list);
                 break;
             //换三张
             case "Game_Event_ReConnect_Get_Huan_Card":
-                System.Collections.ArrayList list2 = new System.Collections.ArrayList();
-                list2 = (System.Collections.ArrayList)msg.Body;
+                System.Collections.ArrayList list2 = (System.Collections.ArrayList)msg.Body;
                     ReConnectStatusHuan3Zhang(list2);
                 break;
             case "Game_Event_ReConnect_Que_Ding_Huan_Jia":
@@ -543,8 +541,7 @@ public class GameInfoManager : MonoBehaviour, DFICommand
             }
         }
         //播放表情
-        string strss = string.Empty;
-        strss = str;
+        string strss = str;
         // Codes "{10}" to "{29}" are emotes and go to PlayUserEmotion, which skips the chat
         // bubble. Because the quick-chat loop ran first, indexes below EC.Length in this range
         // also broadcast Game_Chat_Number.
@@ -594,7 +591,6 @@ public class GameInfoManager : MonoBehaviour, DFICommand
                 {
                     return;
                 }
-                GameObject position = Resources.Load("Prefabs/UI/GameChat/ChatBubble") as GameObject;
                 NGUITools.AddChild(bubble, parentBubble);
             }
         }

@@ -369,11 +369,9 @@ public class GameManager : MonoBehaviour, DFICommand
             string url = "http://www.game.example/e/index.html";
             Debug.LogWarning("url:" + url);
             string shareTitle = "来这玩血流 房号" + text;
-            string shareIntroduction = string.Empty;
-
             // The piao text comes from PlayerPrefs, so it reflects the last value GameInfoManager
             // stored, possibly from an earlier room.
-            shareIntroduction = "血流换3张，" + m_AllRound + "局，" + PlayerPrefs.GetString("PiaoType") + ",速度来战!";
+            string shareIntroduction = "血流换3张，" + m_AllRound + "局，" + PlayerPrefs.GetString("PiaoType") + ",速度来战!";
             Wechat.Share(url, shareTitle, shareIntroduction, text);  
         }
         else

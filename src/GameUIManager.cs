@@ -94,8 +94,7 @@ public class GameUIManager : MonoBehaviour, DFICommand
                 AddHuZhuAnimPrefabs((bool) message.Body);
                 break;
             case "Game_Event_ReConnect_Get_Huan_Card" :
-                ArrayList List = new ArrayList();
-                List = (ArrayList)message.Body;
+                ArrayList List = (ArrayList)message.Body;
                 OnStatusExchangeCard(List);
                 break;
             case "Game_Event_Card_ReConnect_Clear":
@@ -441,7 +440,6 @@ public class GameUIManager : MonoBehaviour, DFICommand
         GameEndManager.Instance.GetComponent<GameEndView>().SetInfo(GameEnd, LookOnlyuser);
         
         Debug.LogWarning("------------------游戏结束--------------");
-        List<Int64> LxUserScore = new List<Int64>();
         for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
             // wUserChajiao 1 gives the huazhu penalty with lHuaZhuGameScore, 2 the dajiao penalty

@@ -62,7 +62,7 @@ public class MingXiaUserManager : MonoBehaviour {
 			{
 				AllPage = allcount / 10 + 1;
 			}
-			int count = allcount % 10 == 0 ? 10 : allcount % 10;
+			int count;
 			if (curPage == AllPage)
 			{
 				count = allcount % 10 == 0 ? 10 : allcount % 10;

@@ -116,8 +116,6 @@ public class SoundMessage : MonoBehaviour, DFICommand
         if (gender == 0)
         {
             //女
-            System.Random alter = new System.Random();
-            int type = alter.Next(2);
                 if (operateCode == (byte)GameTableView.OperateType.OperateType_PENG)
                 {
                     SoundManager.Instance.PlaySound("gameSound/Girl/pen03");
@@ -130,8 +128,6 @@ public class SoundMessage : MonoBehaviour, DFICommand
         else if (gender == 1)
         {
             //男
-                System.Random alter = new System.Random();
-                int type = alter.Next(2);
                     if (operateCode == (byte)GameTableView.OperateType.OperateType_PENG)
                     {
                         SoundManager.Instance.PlaySound("gameSound/Boy/peng");
@@ -160,8 +156,6 @@ public class SoundMessage : MonoBehaviour, DFICommand
             }
             else
             {
-                System.Random alter = new System.Random();
-                int type = alter.Next(2);
                 SoundManager.Instance.PlaySound("gameSound/Girl/hu03");
 
             }
@@ -175,8 +169,6 @@ public class SoundMessage : MonoBehaviour, DFICommand
             }
             else
             {
-                System.Random alter = new System.Random();
-                int type = alter.Next(2);
                 SoundManager.Instance.PlaySound("gameSound/Boy/hu");
             }
         }

@@ -70,8 +70,7 @@ public class UserLocationView : MonoBehaviour , DFICommand
         CmdBaofang.CMD_S_Position DataCmd = new CmdBaofang.CMD_S_Position();
         DataCmd.Init(data);
 		
-		CmdBaofang.CPosition[] cPosition = new CmdBaofang.CPosition[4];
-        cPosition = DataCmd.cpPosition;
+		CmdBaofang.CPosition[] cPosition = DataCmd.cpPosition;
 		
 		
 		// Seat slots are 0 = me, 1 = left, 2 = opposite, 3 = right, and they index UserGPSIcon.
