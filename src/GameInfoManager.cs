@@ -579,19 +579,19 @@ public class GameInfoManager : MonoBehaviour, DFICommand
     private void PlayUserEmotion(uint userid, int num)
     {
         // Emote code 10 loads prefab Emotion0, code 29 loads Emotion19.
-        GameObject parentBubble = Resources.Load("Prefabs/UI/Anima/Emotion/Emotion" + (num - 10).ToString()) as GameObject;
+        GameObject emotion = Resources.Load("Prefabs/UI/Anima/Emotion/Emotion" + (num - 10).ToString()) as GameObject;
         TablePlayer[] mplayer = GameManager.Instance.GetTableUser();
         for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
             if (mplayer[i] != null && mplayer[i].UserID == userid)
             {
-                GameObject bubble = GameUIManager.Instance.getParentPoc((ushort)i);
+                GameObject parentBubble = GameUIManager.Instance.getParentPoc((ushort)i);
 
-                if (bubble == null)
+                if (parentBubble == null)
                 {
                     return;
                 }
-                NGUITools.AddChild(bubble, parentBubble);
+                NGUITools.AddChild(parentBubble, emotion);
             }
         }
     }

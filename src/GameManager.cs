@@ -85,7 +85,7 @@ public class GameManager : MonoBehaviour, DFICommand
     }
     //私有化控制度
     private TablePlayer[] m_player;
-    private string text = string.Empty;
+    private string roomIdText = string.Empty;
     void OnDestroy()
     {
         // Resets the round when the scene is torn down, before unregistering from messages.
@@ -164,7 +164,7 @@ public class GameManager : MonoBehaviour, DFICommand
                 shareid.Init((byte[])message.Body);
                 Log.Debug("房间号：" + shareid.dwShareServerID);
                 // This room ID text is used in the invite title and share call.
-                text = shareid.dwShareServerID.ToString("D6");
+                roomIdText = shareid.dwShareServerID.ToString("D6");
                 break;
             case "MDM_GF_FRAME_SUB_GF_OPTION":
                 CMD_GF_Option option = new CMD_GF_Option();
@@ -365,14 +365,14 @@ public class GameManager : MonoBehaviour, DFICommand
             // No link is shared before the round is known (m_CurRound is 0).
             if (m_CurRound == 0)
                 return;
-            Debug.LogWarning("邀请好友:" + text);
+            Debug.LogWarning("邀请好友:" + roomIdText);
             string url = "http://www.game.example/e/index.html";
             Debug.LogWarning("url:" + url);
-            string shareTitle = "来这玩血流 房号" + text;
+            string shareTitle = "来这玩血流 房号" + roomIdText;
             // The piao text comes from PlayerPrefs, so it reflects the last value GameInfoManager
             // stored, possibly from an earlier room.
             string shareIntroduction = "血流换3张，" + m_AllRound + "局，" + PlayerPrefs.GetString("PiaoType") + ",速度来战!";
-            Wechat.Share(url, shareTitle, shareIntroduction, text);  
+            Wechat.Share(url, shareTitle, shareIntroduction, roomIdText);  
         }
         else
         {

@@ -219,39 +219,39 @@ public class GameUIManager : MonoBehaviour, DFICommand
         GameObject Point1 = null;
         GameObject Point2 = null;
         GameObject Point3 = null;
-        GameObject Point4 = null;
+        GameObject Point0 = null;
+        Vector3 P0 = Vector3.zero;
         Vector3 P1 = Vector3.zero;
         Vector3 P2 = Vector3.zero;
         Vector3 P3 = Vector3.zero;
-        Vector3 P4 = Vector3.zero;
         // list[0] is indexed by server chair, so each screen seat is turned back into its chair
         // through GetPlayerChair before the lookup.
         bool[] isexchange = (bool[])list[0];
         if (isexchange[GameLogic.GetPlayerChair(1)])
         {
             Point1 = UIManage.Instance.ShowPrefabs("Prefabs/UI/Game/Anima/Ex3CardAnim/UserExchange3Card1", GameObject.Find("AnimaPoint"));
-            P2 = new Vector3(-600f, 50f, 0f);
-            Point1.GetComponent<userExchange3Card>().SetPo(P2);
+            P1 = new Vector3(-600f, 50f, 0f);
+            Point1.GetComponent<userExchange3Card>().SetPo(P1);
         }
         if (isexchange[GameLogic.GetPlayerChair(2)])
         {
             Point2 = UIManage.Instance.ShowPrefabs("Prefabs/UI/Game/Anima/Ex3CardAnim/UserExchange3Card2", GameObject.Find("AnimaPoint"));
-            P3 = new Vector3(0, 394f, 0f);
-            Point2.GetComponent<userExchange3Card>().SetPo(P3);
+            P2 = new Vector3(0, 394f, 0f);
+            Point2.GetComponent<userExchange3Card>().SetPo(P2);
         }
         if (isexchange[GameLogic.GetPlayerChair(3)])
         {
             Point3 = UIManage.Instance.ShowPrefabs("Prefabs/UI/Game/Anima/Ex3CardAnim/UserExchange3Card3", GameObject.Find("AnimaPoint"));
-            P4 = new Vector3(550f, 50f, 0f);
-            Point3.GetComponent<userExchange3Card>().SetPo(P4);
+            P3 = new Vector3(550f, 50f, 0f);
+            Point3.GetComponent<userExchange3Card>().SetPo(P3);
         }
         // The local seat is handled last; only when it has already swapped is the swap button
         // hidden.
         if (isexchange[GameLogic.GetPlayerChair(0)])
         {
-            Point4 = UIManage.Instance.ShowPrefabs("Prefabs/UI/Game/Anima/Ex3CardAnim/UserExchange3Card0", GameObject.Find("AnimaPoint"));
-            P1 = new Vector3(0f, -252f, 0f);
-            Point4.GetComponent<userExchange3Card>().SetPo(P1);
+            Point0 = UIManage.Instance.ShowPrefabs("Prefabs/UI/Game/Anima/Ex3CardAnim/UserExchange3Card0", GameObject.Find("AnimaPoint"));
+            P0 = new Vector3(0f, -252f, 0f);
+            Point0.GetComponent<userExchange3Card>().SetPo(P0);
             MessageEvent.Instance.SendMessage("Game_Event_Set_Hide_Huan3Btn", null);
         }
     }
@@ -431,13 +431,13 @@ public class GameUIManager : MonoBehaviour, DFICommand
         // list[0] must be the CMD_S_GameEnd and list[1] the TablePlayer array; a wrong type here
         // throws an InvalidCastException.
         CmdXueLiu.CMD_S_GameEnd GameEnd = (CmdXueLiu.CMD_S_GameEnd)list[0];
-        TablePlayer[] LookOnlyuser = (TablePlayer[])list[1];
+        TablePlayer[] players = (TablePlayer[])list[1];
         GameObject prefab = Resources.Load("Prefabs/UI/Game/GameEndPanel") as GameObject;
         // GameEndManager.Instance is read right after the panel is added, so it is expected to be
         // set while the panel is being added.
         NGUITools.AddChild(GameObject.Find("GamePanel(Clone)"), prefab);
-        GameEndManager.Instance.SetInfo(GameEnd, LookOnlyuser);
-        GameEndManager.Instance.GetComponent<GameEndView>().SetInfo(GameEnd, LookOnlyuser);
+        GameEndManager.Instance.SetInfo(GameEnd, players);
+        GameEndManager.Instance.GetComponent<GameEndView>().SetInfo(GameEnd, players);
         
         Debug.LogWarning("------------------游戏结束--------------");
         for (int i = 0; i < Global.GAME_PLAYER; i++)
@@ -569,8 +569,8 @@ public class GameUIManager : MonoBehaviour, DFICommand
     /// </summary>
     void OutCardTipAnim1(ArrayList list)
     {
-        float SineX = (float)list[0];
-        float SineY = (float)list[1];
+        float x = (float)list[0];
+        float y = (float)list[1];
         int chair = (int)list[2];
         GameObject OutCardTipPrefab = null;
          // The pointer is created once and then moved; it goes under the game panel when UIManage
@@ -588,7 +588,7 @@ public class GameUIManager : MonoBehaviour, DFICommand
             }
         }
          // Runs even when no panel was found, so OutCardTipAnim.Instance must already exist.
-         OutCardTipAnim.Instance.SetPoint(SineX, SineY ,chair);
+         OutCardTipAnim.Instance.SetPoint(x, y ,chair);
     }
     /// <summary>
     /// 获取父节点

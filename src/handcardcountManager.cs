@@ -208,7 +208,7 @@ public class handcardcountManager : MonoBehaviour , DFICommand
 	{
 		byte cbCardData = (byte)list[2];
         byte cbOpcode = (byte)list[3];
-        bool IsBuy = (bool)list[4];
+        bool isRestore = (bool)list[4];
         if(HandCardCount.ContainsKey(cbCardData) == false)
 		{
 		   return;
@@ -218,7 +218,7 @@ public class handcardcountManager : MonoBehaviour , DFICommand
 		if(cbOpcode == GameLogic.WIK_PENG)
 		{
 		    int iCardNumber = HandCardCount[cbCardData];
-		    if(IsBuy == false)
+		    if(isRestore == false)
 		    {
 		    	iCardNumber -= 2;
 		    }
