@@ -282,8 +282,8 @@ public class CardGroupManager : MonoBehaviour, DFICommand
                 if (RemoveHandCard(outcard.cbOutCardData, 1))
                 {
                     this.HandCardData = GameLogic.SortCard(this.HandCardData);
-                    List<byte> listangang = StartAnalyse(HandCardData);
-                    MessageEvent.Instance.SendMessage("Game_Event_Show_TingList0", listangang);
+                    List<byte> tingList = StartAnalyse(HandCardData);
+                    MessageEvent.Instance.SendMessage("Game_Event_Show_TingList0", tingList);
                     MessageEvent.Instance.SendMessage("Game_Event_Card_Update_HandCard", HandCardData);
                 }
                 else
@@ -321,8 +321,8 @@ public class CardGroupManager : MonoBehaviour, DFICommand
             }
 
             MessageEvent.Instance.SendMessage("Show_Anima_HuaZhu", IsHuaZhu());
-            List<byte> listangang = StartAnalyse(this.HandCardData);
-            MessageEvent.Instance.SendMessage("Game_Event_Show_TingList0", listangang);
+            List<byte> tingList = StartAnalyse(this.HandCardData);
+            MessageEvent.Instance.SendMessage("Game_Event_Show_TingList0", tingList);
             MessageEvent.Instance.SendMessage("Game_Event_Card_Update_HandCard", HandCardData);
         }
         else
@@ -1365,27 +1365,27 @@ public class CardGroupManager : MonoBehaviour, DFICommand
         Log.Debug("超时换3张");
         // The request is sent only if all three picked values pass IsValueInMap. Otherwise the
         // timeout does nothing.
-        byte[] SingleCards = GameLogic.GetHuna3Cards(HandCardData);
-        if (!GameLogic.IsValueInMap(SingleCards[0]))
+        byte[] exchangeCards = GameLogic.GetHuna3Cards(HandCardData);
+        if (!GameLogic.IsValueInMap(exchangeCards[0]))
         {
             return;
         }
-        if (!GameLogic.IsValueInMap(SingleCards[1]))
+        if (!GameLogic.IsValueInMap(exchangeCards[1]))
         {
             return;
         }
-        if (!GameLogic.IsValueInMap(SingleCards[2]))
+        if (!GameLogic.IsValueInMap(exchangeCards[2]))
         {
             return;
         }
         for (int i = 0; i < 3;i++ )
         {
-            Log.Debug("超时换3张：" + SingleCards[i]);
+            Log.Debug("超时换3张：" + exchangeCards[i]);
         }
-        MessageEvent.Instance.SendMessage("Game_Event_Send_Huan3", SingleCards);
+        MessageEvent.Instance.SendMessage("Game_Event_Send_Huan3", exchangeCards);
         for (int i = 0; i < 3; i++)
         {
-            RemoveHandCard(SingleCards[i], 1);
+            RemoveHandCard(exchangeCards[i], 1);
         }
         HandCardData = GameLogic.SortCard(HandCardData);
         MessageEvent.Instance.SendMessage("Game_Event_Card_Update_HandCard", HandCardData);
