@@ -126,7 +126,7 @@ public class MainManager : MonoBehaviour,DFICommand
         // On channel 1, when the server's control value is below the client's, the diamond label,
         // system messages and help are hidden. ServerContral must parse as an integer or Convert
         // throws.
-        if (Global.ChannelID == 1 && System.Convert.ToInt32(Global.ServerContral) < Global.ClientContral)
+        if (Global.ChannelID == (int)ChannelIDCode.CIC360 && System.Convert.ToInt32(Global.ServerContral) < Global.ClientContral)
         {
             LabelDiamond.SetActive(false);
             btnSys.SetActive(false);
