@@ -344,7 +344,7 @@ public class PlayerBackManager : MonoBehaviour,DFICommand
         // banker. Example: seat 2 as a non-banker reads indices 28 through 40. This relies on
         // CurBankUser having been set by OnHuanSanZhang in the same round; if that never ran, it
         // stays 0.
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
             string cardData = string.Empty;
             int num = CurBankUser == i ? 14 : 13;
@@ -362,7 +362,7 @@ public class PlayerBackManager : MonoBehaviour,DFICommand
         }
         // Record type 10 writes three swapped cards per seat from cbExchangeCard, read as blocks
         // of 3, e.g. seat 1 reads indices 3 through 5.
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
             string outCard = string.Empty;
             for (int j = 0; j < 3; j++)

@@ -58,7 +58,7 @@ public class PlayerBackPanelManager : MonoBehaviour
         UIEventListener.Get(btn_x2).onClick = CallBack_x2;
         UIEventListener.Get(btn_x3).onClick = CallBack_x3;
 
-        for (int i = 0; i < 4; ++i)
+        for (int i = 0; i < Global.GAME_PLAYER; ++i)
         {
             HandCard.Add(new byte[14]);
             ExchangeCard.Add(new byte[3]);
@@ -136,7 +136,7 @@ public class PlayerBackPanelManager : MonoBehaviour
         // so seats are only revealed for a complete log.
         if (CheckData() == false)
             return;
-        for (int i = 0; i < 4; ++i)
+        for (int i = 0; i < Global.GAME_PLAYER; ++i)
         {
             int index = GameLogic.GetPlayerNum((ushort)i);
             Players[index].SetActive(true);
@@ -250,7 +250,7 @@ public class PlayerBackPanelManager : MonoBehaviour
         MessageEvent.Instance.SendMessage("Show_PlayBack_Play_Anima_Huan3", m_SiceCount);
         // logs[1] is not read; logs[2] is the local card count and the cards start at logs[3].
         int _CardCount = Convert.ToInt32(logs[2]);
-        for (int i = 0; i < 4; ++i)
+        for (int i = 0; i < Global.GAME_PLAYER; ++i)
         {
             if (i == 0)//自己的牌
             {
@@ -316,7 +316,7 @@ public class PlayerBackPanelManager : MonoBehaviour
     {
         int PlayID = GameLogic.GetPlayerNum(Convert.ToUInt16(logs[1]));
         byte _CardData = Convert.ToByte(logs[2]);//出牌
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
             // The local hand goes through CardGroupManager and is read back from it; other seats
             // are edited in HandCard directly.
@@ -361,7 +361,7 @@ public class PlayerBackPanelManager : MonoBehaviour
         Timer.Instance.StartTimer(PlayID, GameLogic.OutTime_OutCard);
 
         //更新界面
-        for (int j = 0; j < 4; j++)
+        for (int j = 0; j < Global.GAME_PLAYER; j++)
         {
             if (PlayID == j && j == 0)
             {
@@ -405,8 +405,8 @@ public class PlayerBackPanelManager : MonoBehaviour
         int PlayProvideChairID = Convert.ToUInt16(logs[i++]);
         int PlayInfoChairID = Convert.ToUInt16(logs[i++]);
         byte cbCenterCardData = Convert.ToByte(logs[i++]);
-        bool[] bWin = new bool[4]; 
-        for (int j = 0; j < 4; ++j)
+        bool[] bWin = new bool[Global.GAME_PLAYER]; 
+        for (int j = 0; j < Global.GAME_PLAYER; ++j)
         {
             // bWin is indexed by raw chair number, which is why each loop below maps j through
             // GetPlayerNum.
@@ -415,7 +415,7 @@ public class PlayerBackPanelManager : MonoBehaviour
         i = i+4;
         bool bGang = Convert.ToInt32(logs[i ]) == 1;  //杠牌后胡牌，需要把牌删除
 
-        for (int j = 0; j < 4; ++j)
+        for (int j = 0; j < Global.GAME_PLAYER; ++j)
         {
             int PlayID = GameLogic.GetPlayerNum((ushort)j);
             //确定是谁胡了
@@ -433,7 +433,7 @@ public class PlayerBackPanelManager : MonoBehaviour
 
             }
         }
-        for (int j = 0; j < 4; ++j)
+        for (int j = 0; j < Global.GAME_PLAYER; ++j)
         {
             int PlayID = GameLogic.GetPlayerNum((ushort)j);
             //删除胡牌数据
@@ -464,7 +464,7 @@ public class PlayerBackPanelManager : MonoBehaviour
         if (PlayProvideChairID != PlayInfoChairID)
         {
             //出牌位置的人删除牌
-            for (int j = 0; j < 4; ++j)
+            for (int j = 0; j < Global.GAME_PLAYER; ++j)
             {
                 if (bGang && PlayInfoChairID == j)
                 {
@@ -711,7 +711,7 @@ public class PlayerBackPanelManager : MonoBehaviour
         ArrayList list1 = new ArrayList();
         list1.Add(player);
         // Seat 0 is never reduced here; SetExchanger does that through CardGroupManager.
-        for (int k = 1; k < 4;++k )
+        for (int k = 1; k < Global.GAME_PLAYER;++k )
         {
             if (player == k)
             {
