@@ -400,10 +400,9 @@ public class PlayerBackPanelManager : MonoBehaviour
     {
         int i = 1;
         // logs[1] is the winning seat and logs[2] the providing seat, both already mapped by the
-        // recorder, so PlayInfoChairID holds the provider; logs[3] the card, logs[4..7] one win
-        // flag per chair, logs[8] the gang flag.
-        int PlayProvideChairID = Convert.ToUInt16(logs[i++]);
-        int PlayInfoChairID = Convert.ToUInt16(logs[i++]);
+        // recorder; logs[3] the card, logs[4..7] one win flag per chair, logs[8] the gang flag.
+        int HuChairID = Convert.ToUInt16(logs[i++]);
+        int ProvideChairID = Convert.ToUInt16(logs[i++]);
         byte cbCenterCardData = Convert.ToByte(logs[i++]);
         bool[] bWin = new bool[Global.GAME_PLAYER]; 
         for (int j = 0; j < Global.GAME_PLAYER; ++j)
@@ -425,9 +424,9 @@ public class PlayerBackPanelManager : MonoBehaviour
                 ArrayList data = new ArrayList();
                 data.Add(PlayID);
                 data.Add(cbCenterCardData);
-                data.Add(PlayInfoChairID);
+                data.Add(ProvideChairID);
                 // Equal provider and winner chairs mean a self-drawn win.
-                data.Add(PlayProvideChairID == PlayInfoChairID);
+                data.Add(HuChairID == ProvideChairID);
                 data.Add(false);
                 MessageEvent.Instance.SendMessage("Game_Event_Card_HuCard", data);
 
@@ -437,7 +436,7 @@ public class PlayerBackPanelManager : MonoBehaviour
         {
             int PlayID = GameLogic.GetPlayerNum((ushort)j);
             //删除胡牌数据
-            if (bWin[j] && PlayProvideChairID == PlayInfoChairID)
+            if (bWin[j] && HuChairID == ProvideChairID)
             {
                 //自摸了
                 UnityEngine.Debug.Log("玩家" + GameLogic.GetPlayerNum((ushort)j) + "自摸");
@@ -461,12 +460,12 @@ public class PlayerBackPanelManager : MonoBehaviour
         }
         // On a win from another seat, the card is only removed when the gang flag is set, and then
         // from the providing seat.
-        if (PlayProvideChairID != PlayInfoChairID)
+        if (HuChairID != ProvideChairID)
         {
             //出牌位置的人删除牌
             for (int j = 0; j < Global.GAME_PLAYER; ++j)
             {
-                if (bGang && PlayInfoChairID == j)
+                if (bGang && ProvideChairID == j)
                 {
                     //是自己的位置,自己给别人的杠一张
                     if (j == 0)
