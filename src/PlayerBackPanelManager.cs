@@ -350,14 +350,13 @@ public class PlayerBackPanelManager : MonoBehaviour
     void SetOperateCard(string[] logs)
     {
         int i = 1;
-        int PlayInfo = GameLogic.GetPlayerNum(Convert.ToUInt16(logs[i++]));
+        int PlayID = GameLogic.GetPlayerNum(Convert.ToUInt16(logs[i++]));
         int PlayCenter = GameLogic.GetPlayerNum(Convert.ToUInt16(logs[i++]));
         byte cbCenterCardData = Convert.ToByte(logs[i++]);
         // logs[1] is the acting chair, logs[2] the chair the card came from, logs[3] the card,
         // logs[4] the action.
         byte wAction = Convert.ToByte(logs[i]);
 
-        int PlayID = PlayInfo;
         Timer.Instance.StartTimer(PlayID, GameLogic.OutTime_OutCard);
 
         //更新界面
@@ -388,7 +387,7 @@ public class PlayerBackPanelManager : MonoBehaviour
         }
 
         ArrayList data = new ArrayList();
-        data.Add(PlayInfo);
+        data.Add(PlayID);
         data.Add(PlayCenter);
         data.Add(cbCenterCardData);
         data.Add(wAction);
