@@ -137,34 +137,34 @@ public class DaimondLog : MonoBehaviour
         JsonData jd = JsonMapper.ToObject(content);
 
         // count is the total number of records, not the number on this page.
-        int MaxSaidString = (int)jd["count"];
+        int recordCount = (int)jd["count"];
 
-        if (MaxSaidString == 0)
+        if (recordCount == 0)
         {
             UIManage.Instance.ShowAlert(string.Empty, "没有转出记录", true, "确定");
             return;
         }
 
         // Ceiling of count/10: 25 gives 3 pages, 20 gives 2.
-        allNum = MaxSaidString / 10 + 1;
+        allNum = recordCount / 10 + 1;
 
-        if (MaxSaidString % 10 == 0)
+        if (recordCount % 10 == 0)
         {
-            allNum = MaxSaidString / 10;
+            allNum = recordCount / 10;
         }
         Debug.Log("总页数：" + allNum);
 
         lb_Page.GetComponent<UILabel>().text = curNum + "/" + allNum;
-        int Maxsaid;
+        int rowCount;
         // Last page holds the remainder: 25 records leave 5 rows on page 3, an exact multiple
         // leaves 10.
         if (curNum == allNum)
         {
-            Maxsaid = MaxSaidString % 10 == 0 ? 10 : MaxSaidString % 10;
+            rowCount = recordCount % 10 == 0 ? 10 : recordCount % 10;
         }
         else
         {
-            Maxsaid = 10;
+            rowCount = 10;
         }
         // Destroy detaches the child, so child 0 is always the next remaining row and the loop
         // ends.
@@ -172,7 +172,7 @@ public class DaimondLog : MonoBehaviour
         {
             NGUITools.Destroy(Grid.transform.GetChild(0));
         }
-        for (int i = 0; i < Maxsaid; i++)
+        for (int i = 0; i < rowCount; i++)
         {
             // Writes the labels on the loaded prefab, then clones it, so each new row copies the
             // values just set.
@@ -195,47 +195,47 @@ public class DaimondLog : MonoBehaviour
         }
         JsonData jd = JsonMapper.ToObject(content);
 
-        int MaxSaidString = (int)jd["count"];
+        int recordCount = (int)jd["count"];
 
-        if (MaxSaidString == 0)
+        if (recordCount == 0)
         {
             UIManage.Instance.ShowAlert(string.Empty, "没有转入记录", true, "确定");
             return;
         }
 
-        allNum2 = MaxSaidString / 10 + 1;
+        allNum2 = recordCount / 10 + 1;
 
-        if (MaxSaidString % 10 == 0)
+        if (recordCount % 10 == 0)
         {
-            allNum2 = MaxSaidString / 10;
+            allNum2 = recordCount / 10;
         }
 
         Debug.Log("总页数：" + allNum2);
 
         lb_Page.GetComponent<UILabel>().text = curNum2 + "/" + allNum2;
-        int Maxsaid;
+        int rowCount;
         if (curNum2 == allNum2)
         {
-            Maxsaid = MaxSaidString % 10 == 0 ? 10 : MaxSaidString % 10;
+            rowCount = recordCount % 10 == 0 ? 10 : recordCount % 10;
         }
         else
         {
-            Maxsaid = 10;
+            rowCount = 10;
         }
         while (Grid2.transform.childCount != 0)//把所有的对战列表删除
         {
             NGUITools.Destroy(Grid2.transform.GetChild(0));
         }
-        for (int i = 0; i < Maxsaid; i++)
+        for (int i = 0; i < rowCount; i++)
         {
             GameObject item = Resources.Load("Prefabs/UI/Userinfo/DaimodLogItem") as GameObject;
             item.GetComponent<DiamondLoadItem>().SetInfo((string)jd["arrays"][i]["addtime"], "来自:" + (string)jd["arrays"][i]["adduser"], "转入数量:" + (string)jd["arrays"][i]["Diamond"], "昵称:" + (string)jd["arrays"][i]["adduserAccounts"]);
             NGUITools.AddChild(Grid2, item);
         }
         // Pads the incoming list to at least 4 rows with blank items so the grid keeps its height.
-        if (Maxsaid < 4)
+        if (rowCount < 4)
         {
-            int num = 4 - Maxsaid;
+            int num = 4 - rowCount;
             for (int i = 0; i < num; i++)
             {
                 GameObject item = Resources.Load("Prefabs/UI/Userinfo/DaimodLogItem") as GameObject;
