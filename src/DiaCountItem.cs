@@ -70,8 +70,8 @@ public class DiaCountItem : MonoBehaviour
 
         if ((int)jd["code"] == 0)
         {
-            string doudizhudis = (string)jd["msg"];
-            UIManage.Instance.ShowAlert(string.Empty, "该玩家的钻石数量为：" + doudizhudis, true, "确定");
+            string diamondCount = (string)jd["msg"];
+            UIManage.Instance.ShowAlert(string.Empty, "该玩家的钻石数量为：" + diamondCount, true, "确定");
         }
         else
         {
