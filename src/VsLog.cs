@@ -176,7 +176,7 @@ public class VsLog : MonoBehaviour
             Debug.Log("提取信息成功");
             // The grid is built only after every array is filled, so a bad row leaves the list
             // empty rather than partial.
-            UpsetGrid();
+            UpdateGrid();
         }
         catch (System.Exception ex)
         {
@@ -188,7 +188,7 @@ public class VsLog : MonoBehaviour
     /// <summary>
     /// 更新grid的列表
     /// </summary>
-    private void UpsetGrid()
+    private void UpdateGrid()
     {
         if (grid != null)
         {
