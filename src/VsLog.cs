@@ -19,7 +19,7 @@ public class VsLog : MonoBehaviour
     /// <summary>
     /// 保存时间
     /// </summary>
-    private string[] RecordData;
+    private string[] RecordDate;
     /// <summary>
     /// 玩家1
     /// </summary>
@@ -141,7 +141,7 @@ public class VsLog : MonoBehaviour
             // catch skips the grid.
             count = (int)jd["count"];
             ServerID=new string[count];
-            RecordData = new string[count];
+            RecordDate = new string[count];
             Player1 = new string[count];
             Score1 = new string[count];
             UserID1 = new string[count];
@@ -157,7 +157,7 @@ public class VsLog : MonoBehaviour
             for (int i = 0; i < count; i++)
             {
                 ServerID[i] = (string)jd["arrays"][i]["TableID"];
-                RecordData[i] = (string)jd["arrays"][i]["RecordDate"];
+                RecordDate[i] = (string)jd["arrays"][i]["RecordDate"];
                 // Seat 1's name comes from "Accounts", so seat n reads "Accounts(n-1)" while
                 // scores and ids use n.
                 Player1[i] = (string)jd["arrays"][i]["Accounts"];
@@ -207,7 +207,7 @@ public class VsLog : MonoBehaviour
                 string player3 = Player3[i] + "&" + UserID3[i] + "&" + Score3[i];
                 string player4 = Player4[i] + "&" + UserID4[i] + "&" + Score4[i];
 
-                item.SetLogInfo(i, ServerID[i], RecordData[i], player1, player2, player3, player4);
+                item.SetLogInfo(i, ServerID[i], RecordDate[i], player1, player2, player3, player4);
                 // Repositions after every row, giving n layout passes for n rows.
                 grid.GetComponent<UIGrid>().repositionNow = true;
                 grid.GetComponent<UIGrid>().Reposition();
