@@ -151,10 +151,10 @@ public class SettingPanelManager : MonoBehaviour
         UIManage.Instance.HidePanel(this.gameObject);
         // The main panel is found by its instantiated clone name; renaming the prefab stops this
         // lookup from finding it.
-        GameObject UserInfoPanel = GameObject.Find("MainPanel(Clone)");
-        if (UserInfoPanel != null)
+        GameObject mainPanel = GameObject.Find("MainPanel(Clone)");
+        if (mainPanel != null)
         {
-            NGUITools.Destroy(UserInfoPanel);
+            NGUITools.Destroy(mainPanel);
         }
         UIManage.Instance.ShowPrefabs("Prefabs/UI/Login/LoginPanel", "LoginPanel", null);
     }
