@@ -243,28 +243,28 @@ public class BaoFangManager : MonoBehaviour, DFICommand {
         // Nicknames are read from GameManager, not from m_Players, and each chair number is used
         // as an index into this array.
         TablePlayer[] datas = GameManager.Instance.GetTableUser();
-        string ipChair = string.Empty;
+        string ipWarning = string.Empty;
         // The all-three match is checked first; otherwise the pair tests below would report only
         // two of the players.
         if (cmd.dwIP[back1] == cmd.dwIP[back2] && cmd.dwIP[back2] == cmd.dwIP[back3])
         {
-            ipChair = "玩家[" + datas[back1].Nickname + "]、[" + datas[back2].Nickname + "]、[" + datas[back3].Nickname + "]在同一IP下，是否继续游戏？";
+            ipWarning = "玩家[" + datas[back1].Nickname + "]、[" + datas[back2].Nickname + "]、[" + datas[back3].Nickname + "]在同一IP下，是否继续游戏？";
         }
         else if (cmd.dwIP[back1] == cmd.dwIP[back2])
         {
-            ipChair = "玩家[" + datas[back1].Nickname + "]、[" + datas[back2].Nickname + "]在同一IP下，是否继续游戏？";
+            ipWarning = "玩家[" + datas[back1].Nickname + "]、[" + datas[back2].Nickname + "]在同一IP下，是否继续游戏？";
         }
         else if (cmd.dwIP[back1] == cmd.dwIP[back3])
         {
-            ipChair = "玩家[" + datas[back1].Nickname + "]、[" + datas[back3].Nickname + "]在同一IP下，是否继续游戏？";
+            ipWarning = "玩家[" + datas[back1].Nickname + "]、[" + datas[back3].Nickname + "]在同一IP下，是否继续游戏？";
         }
         else if (cmd.dwIP[back2] == cmd.dwIP[back3])
         {
-            ipChair = "玩家[" + datas[back2].Nickname + "]、[" + datas[back3].Nickname + "]在同一IP下，是否继续游戏？";
+            ipWarning = "玩家[" + datas[back2].Nickname + "]、[" + datas[back3].Nickname + "]在同一IP下，是否继续游戏？";
         }
         // An empty message means no two of the checked players share an IP, so no warning is
         // shown.
-        if (!ipChair.Equals(string.Empty))
+        if (!ipWarning.Equals(string.Empty))
         {
             // If a warning is already open it is kept unchanged and the new text is dropped.
             if (GameObject.Find("ShowUserIP(Clone)") != null)
@@ -274,7 +274,7 @@ public class BaoFangManager : MonoBehaviour, DFICommand {
             else
             {
                 GameObject ui = UIManage.Instance.ShowPrefabs("Prefabs/UI/Game/ShowUserIP", "ShowUserIP", GameObject.Find("GamePanel(Clone)"));
-                ui.GetComponent<ShowUserIPView>().SetContent(ipChair);
+                ui.GetComponent<ShowUserIPView>().SetContent(ipWarning);
             }
         }
     }
