@@ -226,7 +226,7 @@ public class PlayerBackManager : MonoBehaviour,DFICommand
         {
             return;
         }
-        writelog = string.Format("游戏开始");
+        writelog = "游戏开始";
         string cardData = string.Empty;
         // Only the banker's starting hand has 14 cards. The count is 14 only when the local seat
         // is the banker, so the hand written here is the local player's.
@@ -250,7 +250,7 @@ public class PlayerBackManager : MonoBehaviour,DFICommand
         {
             return;
         }
-        writelog = string.Format("发牌");
+        writelog = "发牌";
         StreamWriter sr = File.AppendText(GetPath(0));
         // Record type 5 is a draw and type 4 is a discard. The type numbers do not follow the
         // order of the methods in this file, so a reader must match records by number.
@@ -268,7 +268,7 @@ public class PlayerBackManager : MonoBehaviour,DFICommand
         {
             return;
         }
-        writelog = string.Format("操作");
+        writelog = "操作";
         StreamWriter sr = File.AppendText(GetPath(0));
         sr.WriteLine(6
                + "&" + result.wOperateUser
@@ -286,7 +286,7 @@ public class PlayerBackManager : MonoBehaviour,DFICommand
         {
             return;
         }
-        writelog = string.Format("出牌");
+        writelog = "出牌";
         StreamWriter sr = File.AppendText(GetPath(0));
         sr.WriteLine(4
               + "&" + outcard.wOutCardUser
@@ -303,7 +303,7 @@ public class PlayerBackManager : MonoBehaviour,DFICommand
         {
             return;
         }
-        writelog = string.Format("胡牌");
+        writelog = "胡牌";
         // Seats are converted with GetPlayerNum here, while the other records store the raw chair
         // values.
         int iHuUser = GameLogic.GetPlayerNum(userhu.wHuUser);
@@ -338,7 +338,7 @@ public class PlayerBackManager : MonoBehaviour,DFICommand
         {
             return;
         }
-        writelog = string.Format("游戏结束");
+        writelog = "游戏结束";
         StreamWriter sr = File.AppendText(GetPath(0));
         // cbCardDataSrc is read as four blocks of 14, one per seat, taking 13 cards or 14 for the
         // banker. Example: seat 2 as a non-banker reads indices 28 through 40. This relies on
