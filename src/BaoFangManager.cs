@@ -87,7 +87,7 @@ public class BaoFangManager : MonoBehaviour, DFICommand {
                 Debug.Log("局数包长：" + roomInfoData.Length);
                 // The current and total counts are bytes widened to int; when they are equal, the
                 // next all-rounds-end is treated as the normal last round.
-                roomInfo.Init((byte[])msg.Body);
+                roomInfo.Init(roomInfoData);
                 m_CurRound = roomInfo.cbCurrentRound;
                 m_AllRound = roomInfo.cbTotalRound;
                 Debug.Log("*** gameinfo . piao = " + roomInfo.cbPiaoCount);
