@@ -37,7 +37,6 @@ public class CreateRoomManager : MonoBehaviour {
         PiaoGroup.transform.FindChild("Piao1").gameObject.GetComponent<UIToggle>().value = true;
         
         UIToggle[] allToggles = FindObjectsOfType<UIToggle>();
-        EventDelegate events = new EventDelegate(this, "OnToggleValueChange");
 
         foreach (UIToggle ti in allToggles)
             EventDelegate.Add(ti.onChange, new EventDelegate.Callback(OnToggleValueChange));
@@ -115,7 +114,6 @@ public class CreateRoomManager : MonoBehaviour {
 
     bool isCanCreateRoom()
     {
-        int ddd = round;
         return true;
     }
 
