@@ -73,7 +73,7 @@ public class HostPanelManager : MonoBehaviour {
                 allPage = allcount % 10 == 0 ? (allcount / 10) : (allcount / 10 + 1);
                 PageLabel.GetComponent<UILabel>().text = curPage + "/" + allPage;
 
-                int count = allcount % 10 == 0 ? 10 : allcount % 10;
+                int count;
 
                 if (curPage == allPage)
                 {
