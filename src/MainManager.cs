@@ -260,7 +260,7 @@ public class MainManager : MonoBehaviour,DFICommand
             return;
         }
         GameObject mResource = Resources.Load("Prefabs/UI/Common/SystemMesagePanel") as GameObject;
-        mResource = NGUITools.AddChild(GameObject.Find("UI Root"), mResource);
+        NGUITools.AddChild(GameObject.Find("UI Root"), mResource);
     }
 
     void StartDownLoadFace()

@@ -418,7 +418,7 @@ public class UIManage :MonoBehaviour
     public void ShowChatPanel()
     {
         GameObject chat = Resources.Load("Prefabs/UI/GameChat/GameChatPanel") as GameObject;
-        chat = NGUITools.AddChild(UIRoot, chat);
+        NGUITools.AddChild(UIRoot, chat);
     }
 
 

@@ -118,7 +118,7 @@ public class UserPanelManager : MonoBehaviour {
             NGUITools.Destroy(GameObject.Find("MessageBox(Clone)"));
         }
         GameObject Item = Resources.Load("Prefabs/UI/BindQunZhu/BindQunZhu") as GameObject;
-        Item = NGUITools.AddChild(GameObject.Find("UI Root"), Item);
+        NGUITools.AddChild(GameObject.Find("UI Root"), Item);
     }
     void RemoveBindQunZhuEvent(GameObject btn)
     {
@@ -214,6 +214,6 @@ public class UserPanelManager : MonoBehaviour {
 	void SearchLogCountEvent (GameObject btn)
 	{
 		GameObject Item = Resources.Load("Prefabs/UI/userinfo/VsLogCountSearch") as GameObject;
-        Item = NGUITools.AddChild(GameObject.Find("UI Root"), Item);
+        NGUITools.AddChild(GameObject.Find("UI Root"), Item);
 	}
 }
