@@ -79,7 +79,7 @@ public class UIOnOffSwitchButton : MonoBehaviour {
     /// </summary>
     public void ChangeState()
     {
-        TweenPosition switchSprite = switchButton.GetComponent<TweenPosition>();
+        TweenPosition tween = switchButton.GetComponent<TweenPosition>();
         UISprite bgSprite = background.GetComponent<UISprite>();
 
 
@@ -87,7 +87,7 @@ public class UIOnOffSwitchButton : MonoBehaviour {
         {
             UnityEngine.Debug.Log("切换到off");
             state = UIOnOffSwitchButtonState.OFF;
-            switchSprite.PlayForward();
+            tween.PlayForward();
             bgSprite.spriteName = "sound_off";
             font_label.GetComponent<UILabel>().text = "关";
         }
@@ -95,7 +95,7 @@ public class UIOnOffSwitchButton : MonoBehaviour {
         {
             UnityEngine.Debug.Log("切换到on");
             state = UIOnOffSwitchButtonState.ON;
-            switchSprite.PlayReverse();
+            tween.PlayReverse();
             bgSprite.spriteName = "sound_on";
             font_label.GetComponent<UILabel>().text = "开";
         }
