@@ -304,16 +304,16 @@ public class UIManage :MonoBehaviour
             Resources.UnloadUnusedAssets();
         }
 
-        Transform maskTran = UIRoot.transform.FindChild("SceneUIRoot(Clone)");
+        Transform sceneTran = UIRoot.transform.FindChild("SceneUIRoot(Clone)");
         GameObject scene = null;
-        if (maskTran == null)
+        if (sceneTran == null)
         {
             scene = Resources.Load("Prefabs/UI/Common/SceneUIRoot") as GameObject;
             scene = NGUITools.AddChild(UIRoot, scene);
         }
         else
         {
-            scene = maskTran.gameObject;
+            scene = sceneTran.gameObject;
         }
         GameObject pfb = Resources.Load(sceneName) as GameObject;
         pfb = NGUITools.AddChild(scene, pfb);
@@ -326,10 +326,10 @@ public class UIManage :MonoBehaviour
         NGUITools.Destroy(scene);
 
         // Like HidePanel, this destroys the shared holder along with any other children of it.
-        Transform maskTran = UIRoot.transform.FindChild("SceneUIRoot(Clone)");
-        if (maskTran != null)
+        Transform sceneTran = UIRoot.transform.FindChild("SceneUIRoot(Clone)");
+        if (sceneTran != null)
         {
-            NGUITools.Destroy(maskTran.gameObject);
+            NGUITools.Destroy(sceneTran.gameObject);
         }
 
         Resources.UnloadUnusedAssets();
