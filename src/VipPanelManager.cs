@@ -68,7 +68,7 @@ public class VipPanelManager : MonoBehaviour {
 		UIManage.Instance.HidePanel(this.gameObject);
 	}
 
-	void Action(GameObject go)
+	void SureTransferEvent(GameObject go)
 	{
 		NGUITools.Destroy(GameObject.Find("MessageBox(Clone)"));
         TranDaimodCount = System.Convert.ToInt32(countValue);        //获取转账钻石数量
@@ -159,7 +159,7 @@ public class VipPanelManager : MonoBehaviour {
             string name = (string)json["msg"];
             UIManage.Instance.ShowMessageBox(string.Empty,
                 "你确认要给玩家：\n '" + name + "' (id = " + idValue + ") \n转" + countValue + "个钻石吗？",
-                Action, null);
+                SureTransferEvent, null);
         }
         else
         {
