@@ -17,7 +17,7 @@ public class CMD_Diamond_Req : StructBase
   {
     get
     {
-        return (int)38;
+        return 38;
     }
   }
   public override byte[] ToArray()

@@ -14,7 +14,7 @@ public class CMD_GP_CheckUpdate : StructBase
     {
         get
         {
-            return (int)44;
+            return 44;
         }
     }
     public override byte[] ToArray()

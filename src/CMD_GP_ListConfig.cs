@@ -23,7 +23,7 @@ public class CMD_GP_ListConfig : StructBase
     {
         get
         {
-            return (int)(32 + (Marshal.SizeOf(typeof(ushort)) * 255));
+            return 32 + (Marshal.SizeOf(typeof(ushort)) * 255);
         }
     }
     public override void Init(byte[] data)

@@ -26,7 +26,7 @@ public class CMD_GP_LogonByAccounts : StructBase
   {
     get
     {
-        return (int)158;
+        return 158;
     }
   }
 

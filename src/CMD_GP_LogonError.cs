@@ -16,7 +16,7 @@ public class CMD_GP_LogonError : StructBase
    {
      get
      {
-         return (int)132;
+         return 132;
      }
    }
 

@@ -75,7 +75,7 @@ public class CMD_GP_LogonSuccess : StructBase
   {
     get
     {
-        return (int)119;
+        return 119;
     }
   }
 

@@ -18,7 +18,7 @@ public class CMD_GP_Version : StructBase
     {
         get
         {
-            return (int)(2058);
+            return 2058;
         }
     }
 

@@ -12,7 +12,7 @@ public class tagDataDescribe : StructBase
     {
         get
         {
-            return (int)4;
+            return 4;
         }
     }
 

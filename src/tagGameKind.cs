@@ -21,7 +21,7 @@ public class tagGameKind : StructBase
     {
         get
         {
-            return (int)(14 + (Marshal.SizeOf(typeof(byte)) * 32) + 32 + 128 + 4);
+            return 14 + (Marshal.SizeOf(typeof(byte)) * 32) + 32 + 128 + 4;
         }
     }
 

@@ -16,7 +16,7 @@ public class tagGameStation : StructBase
     {
         get
         {
-            return (int)(8 + (Marshal.SizeOf(typeof(byte)) * 32));
+            return 8 + (Marshal.SizeOf(typeof(byte)) * 32);
         }
     }
 

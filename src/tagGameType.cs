@@ -14,7 +14,7 @@ public class tagGameType : StructBase
     {
         get
         {
-            return (int)(4 + (Marshal.SizeOf(typeof(byte)) * 32));
+            return 4 + (Marshal.SizeOf(typeof(byte)) * 32);
         }
     }
 
