@@ -42,11 +42,10 @@ public class CMD_GP_LogonByAccounts : StructBase
     WriteString(szUserEntryPoint, 16);
     WriteDWord(dwDeviceType);
     WriteString(strComputerID, 33);
-    // A 4-byte record header (size 1, tag 1004 = DTP_CHANNEL_ID) framing the one-byte channel ID
-    // written next.
+    // A record header (size 1, tag DTP_CHANNEL_ID) framing the one-byte channel ID written next.
     tagDescribe.wDataSize = 1;
-    tagDescribe.wDataDescribe = 1004;
-    WriteBytes(tagDescribe.ToArray(), 4);
+    tagDescribe.wDataDescribe = CmdPlatform.DTP_CHANNEL_ID;
+    WriteBytes(tagDescribe.ToArray(), tagDataDescribe.Size);
     WriteByte(cbChannelID);
     return base.ToArray(); 
   }
