@@ -258,10 +258,7 @@ public partial class CmdBaofang
         {
             get
             {
-                // This reuses the command code SUB_C_SEND_PLAYER_POSITION (10) as a byte size.
-                // Init reads 2 + 4 + 4 = 10 bytes, so the value matches only by coincidence and
-                // must change if either changes.
-                return SUB_C_SEND_PLAYER_POSITION;
+                return 2 + 4 + 4;
             }
         }
         //初始化从字节数组到结构(Server通知客户端状态场景)
@@ -536,7 +533,7 @@ public partial class CmdBaofang
             {
                 // The layout is the same as CPosition, but this type can only be written. It is
                 // the payload sent with SUB_C_SEND_PLAYER_POSITION.
-                return sizeof(float) * 2; ;
+                return sizeof(float) * 2;
             }
         }
 
