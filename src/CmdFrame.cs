@@ -258,54 +258,54 @@ class CmdFrame
                 MessageEvent.Instance.SendMessage("Game_Event_Get_User_Location", data);
                 break;
             //以下为游戏命令
-            case 115:
+            case CmdXueLiu.SUB_S_BANKER:
                 MessageEvent.Instance.SendMessage("MDM_GF_GAME_SUB_S_BANKER", data);
                 break;
-            case 117:
+            case CmdXueLiu.SUB_S_CARD_EXCHANGE_RESULT:
                 MessageEvent.Instance.SendMessage("MDM_GF_GAME_SUB_S_CARD_EXCHANGE_RESULT", data);
                 break;
-            case 116:
+            case CmdXueLiu.SUB_S_CARD_EXCHANGER:
                 MessageEvent.Instance.SendMessage("MDM_GF_GAME_SUB_S_CARD_EXCHANGER", data);
                 break;
-            case 114:
+            case CmdXueLiu.SUB_S_DING_RULE:
                 MessageEvent.Instance.SendMessage("MDM_GF_GAME_SUB_S_DING_RULE", data);
                 break;
-            case 106:
+            case CmdXueLiu.SUB_S_GAME_END:
                 MessageEvent.Instance.SendMessage("MDM_GF_GAME_SUB_S_GAME_END", data);
                 break;
-            case 100:
+            case CmdXueLiu.SUB_S_GAME_START:
                 MessageEvent.Instance.SendMessage("MDM_GF_GAME_SUB_S_GAME_START", data);
                 break;
-            case 113:
+            case CmdXueLiu.SUB_S_GAME_TYPE:
                 MessageEvent.Instance.SendMessage("MDM_GF_GAME_SUB_S_GAME_TYPE", data);
                 break;
-            case 109:
+            case CmdXueLiu.SUB_S_HUAN_SAN_ZHANG:
                 MessageEvent.Instance.SendMessage("MDM_GF_GAME_SUB_S_HUAN_SAN_ZHANG", data);
                 break;
-            case 110:
+            case CmdXueLiu.SUB_S_HUAN_SAN_ZHANG_RESULT:
                 break;
-            case 107:                     
+            case CmdXueLiu.SUB_S_NOTIFY_USER_HU:                     
                 MessageEvent.Instance.SendMessage("MDM_GF_GAME_SUB_S_NOTIFY_USER_HU", data);
                 break;
-            case 103:
+            case CmdXueLiu.SUB_S_OPERATE_NOTIFY:
                 MessageEvent.Instance.SendMessage("MDM_GF_GAME_SUB_S_OPERATE_NOTIFY", data);
                 break;
-            case 104:
+            case CmdXueLiu.SUB_S_OPERATE_RESULT:
                 MessageEvent.Instance.SendMessage("MDM_GF_GAME_SUB_S_OPERATE_RESULT", data);
                 break;
-            case 101:
+            case CmdXueLiu.SUB_S_OUT_CARD:
                 MessageEvent.Instance.SendMessage("MDM_GF_GAME_SUB_S_OUT_CARD", data);
                 break;
-            case 112:
+            case CmdXueLiu.SUB_S_QUE_DING_HUAN_JIA:
                 MessageEvent.Instance.SendMessage("MDM_GF_GAME_SUB_S_QUE_DING_HUAN_JIA", data);
                 break;
-            case 111:
+            case CmdXueLiu.SUB_S_QUE_DING_PAI_DUN:
                 MessageEvent.Instance.SendMessage("MDM_GF_GAME_SUB_S_QUE_DING_PAI_DUN", data);
                 break;
-            case 102:
+            case CmdXueLiu.SUB_S_SEND_CARD:
                 MessageEvent.Instance.SendMessage("MDM_GF_GAME_SUB_S_SEND_CARD", data);
                 break;
-            case 108:
+            case CmdXueLiu.SUB_S_TRUSTEE:
                 MessageEvent.Instance.SendMessage("MDM_GF_GAME_SUB_S_TRUSTEE", data);
                 break;
             default:
