@@ -135,13 +135,11 @@ class CmdFrame
                 }
             case SUB_GF_USER_CHAT:            //用户聊天
                 {
-                    // Parsed as CMD_GR_UserChat, which is not the CMD_GF_UserChat layout defined
-                    // in this file.
-                    CMD_GR_UserChat cv_cmdData = new CMD_GR_UserChat();
-                    cv_cmdData.Init(data);
+                    CMD_GR_UserChat chat = new CMD_GR_UserChat();
+                    chat.Init(data);
 
-                    Log.Debug("游戏中,用户聊天：" + Utility.GetPlatfromEncodingString(cv_cmdData.szChatMessage));
-                    MessageEvent.Instance.SendMessage("Game_Event_Show_UserEmotion", cv_cmdData);
+                    Log.Debug("游戏中,用户聊天：" + Utility.GetPlatfromEncodingString(chat.szChatMessage));
+                    MessageEvent.Instance.SendMessage("Game_Event_Show_UserEmotion", chat);
                     break;
                 }
             case SUB_GF_MATCH_ARRANGE:       //比赛安排
@@ -318,11 +316,11 @@ class CmdFrame
     {
         // Pads to the full 1028-byte layout so the fixed-length content read cannot run short.
         data = CmdStruct.PolishingStruct(data, CMD_GF_Message.Size);
-        CMD_GF_Message subScenc = new CMD_GF_Message();
-        subScenc.Init(data);
-        if (subScenc.wMessageType == CmdFrame.SMT_GLOBAL && MsgPanelManager.Instance != null)
+        CMD_GF_Message message = new CMD_GF_Message();
+        message.Init(data);
+        if (message.wMessageType == CmdFrame.SMT_GLOBAL && MsgPanelManager.Instance != null)
         {
-            UIManage.Instance.ShowSysMsg(Utility.GetPlatfromEncodingString(subScenc.szContent));
+            UIManage.Instance.ShowSysMsg(Utility.GetPlatfromEncodingString(message.szContent));
         }
     }
 }
