@@ -610,9 +610,9 @@ class CmdPlatform
                 break;
             case SUB_GP_DELETE_FACE_RESULT://删除头像结果
                 break;
-            // 152 has no named constant; it answers the request sent with sub 151 in
-            // SendUserOffline and forwards the raw bytes without decoding.
-            case 152://查询离线用户信息返回
+            // Answers the request that SendUserOffline sends and forwards the raw bytes without
+            // decoding.
+            case CmdBaofang.SUB_GP_USER_OGGLINE_INFO_ACK://查询离线用户信息返回
                 MessageEvent.Instance.SendMessage("Game_Event_USER_OGGLINE_INFO_ACK", data);
                 break;
             default:
