@@ -215,7 +215,7 @@ class CmdPlatform
                     // bytes become '\0' characters inside the string rather than ending it.
                     for (int i = 0; i < 33; ++i)
                     {
-                        token += "" + (char)cmdLogonSuccess.szToken[i];
+                        token += (char)cmdLogonSuccess.szToken[i];
                     }
 
                     UserData userData = DataManager.Instance.UserData;
