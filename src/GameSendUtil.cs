@@ -118,18 +118,18 @@ public class GameSendUtil : MonoBehaviour, DFICommand
         gameinfo.bAllowLookon = Convert.ToByte(false);
         gameinfo.szComputerID = Device.GetDeviceUniqueIdentifier();
         gameinfo.szPass = DataManager.Instance.UserData.password;
-        SocketManage.Instance.SendData(SocketCode.GameServer, 401, 1, gameinfo.ToArray(),true);
+        SocketManage.Instance.SendData(SocketCode.GameServer, CmdFrame.MDM_GF_FRAME, CmdFrame.SUB_GF_INFO, gameinfo.ToArray(),true);
     }
 	//send起立
 	public static void SendStandup()
 	{
-		SocketManage.Instance.SendCmd(SocketCode.GameServer, 202, 103,true);
+		SocketManage.Instance.SendCmd(SocketCode.GameServer, (int)MainCmdGameRoom.MDM_GR_USER, 103,true);
 	}
 	//send请求准备
 	public static void SendUserReady()
 	{
 		Log.Debug("发送准备消息");
-		SocketManage.Instance.SendCmd(SocketCode.GameServer, 401, 2,true);
+		SocketManage.Instance.SendCmd(SocketCode.GameServer, CmdFrame.MDM_GF_FRAME, CmdFrame.SUB_GF_USER_READY,true);
 	}
 	/// 请求钻石
 	private void SendGetDia()
@@ -138,7 +138,7 @@ public class GameSendUtil : MonoBehaviour, DFICommand
 		CmdBaofang.CMD_GR_GetUserAttr pdata = new  CmdBaofang.CMD_GR_GetUserAttr ();
 		pdata.dwAttrID = (uint)EPlayerAttrID.PLAER_ATTR_GAME_POINT_INT64;
 		byte[] data = pdata.ToArray ();
-		SocketManage.Instance.SendData (SocketCode.GameServer, 202, 106, data, true);
+		SocketManage.Instance.SendData (SocketCode.GameServer, (int)MainCmdGameRoom.MDM_GR_USER, CmdBaofang.SUB_GR_USER_GET_PLAYER_ATTR_REQ, data, true);
 	}
 	//send创建游戏类型>小局数
 	public static void  SendGameType(ArrayList list)
@@ -150,21 +150,21 @@ public class GameSendUtil : MonoBehaviour, DFICommand
 		CmdBaofang.CMD_C_GameType GameType = new CmdBaofang.CMD_C_GameType();
 		GameType.iStartType = two;
 		GameType.cbRoundNumer =  (byte)one;
-		SocketManage.Instance.SendData(SocketCode.GameServer, 400, 6,GameType.ToArray(), true);
+		SocketManage.Instance.SendData(SocketCode.GameServer, CmdFrame.MDM_GF_GAME, CmdBaofang.SUB_C_GAME_TYPE,GameType.ToArray(), true);
     }
    //send获取总局数
     public static void SendGetRound()
     {
-        SocketManage.Instance.SendCmd(SocketCode.GameServer, 400, 8, true);
+        SocketManage.Instance.SendCmd(SocketCode.GameServer, CmdFrame.MDM_GF_GAME, CmdBaofang.SUB_C_GET_GAME_INFORMATION, true);
     }
     public static void SendGetRoomID()
     {
-        SocketManage.Instance.SendCmd(SocketCode.GameServer, 400, 9, true);
+        SocketManage.Instance.SendCmd(SocketCode.GameServer, CmdFrame.MDM_GF_GAME, CmdBaofang.SUB_C_GET_SHARE_SERVERID, true);
     }
     //发送要求解散房间
     public static void SendDismission()
     {
-        SocketManage.Instance.SendCmd(SocketCode.GameServer, 400, 12, true);
+        SocketManage.Instance.SendCmd(SocketCode.GameServer, CmdFrame.MDM_GF_GAME, CmdBaofang.SUB_C_APPLY_DISMISSION_GAME, true);
     }
 
     //查发是否同意解散游戏
@@ -173,7 +173,7 @@ public class GameSendUtil : MonoBehaviour, DFICommand
         // Replies to a dissolve request with agree or refuse.
         CmdBaofang.CMD_C_ApplyDissmissionReply pdata = new CmdBaofang.CMD_C_ApplyDissmissionReply();
         pdata.bAgree = isAgree;
-        SocketManage.Instance.SendData(SocketCode.GameServer, 400, 13, pdata.ToArray(), true);
+        SocketManage.Instance.SendData(SocketCode.GameServer, CmdFrame.MDM_GF_GAME, CmdBaofang.SUB_C_APPLY_DISMISSION_RESULT, pdata.ToArray(), true);
     }
     //发送用户断线标识
     public static void SendUserOffline(uint UserID)
@@ -181,7 +181,7 @@ public class GameSendUtil : MonoBehaviour, DFICommand
         CmdBaofang.CMD_GP_OfflineUser pdata = new CmdBaofang.CMD_GP_OfflineUser();
         pdata.dwUserID = UserID;
         byte[] data = pdata.ToArray();
-        SocketManage.Instance.SendData(SocketCode.GameServer, 104, 151, pdata.ToArray(), true);
+        SocketManage.Instance.SendData(SocketCode.GameServer, CmdPlatform.MDM_GP_USER, CmdBaofang.SUB_GP_USER_OGGLINE_INFO_REQ, pdata.ToArray(), true);
     }
 
     /// send發送位置信息
@@ -193,7 +193,7 @@ public class GameSendUtil : MonoBehaviour, DFICommand
         data.fy = Global.UserLocationInfo.latitude;
         byte[] pdata = new byte[CmdBaofang.CMD_C_Position.Size];
         pdata = data.ToArray ();
-        SocketManage.Instance.SendData(SocketCode.GameServer, 400, 10,pdata, true);
+        SocketManage.Instance.SendData(SocketCode.GameServer, CmdFrame.MDM_GF_GAME, CmdBaofang.SUB_C_SEND_PLAYER_POSITION,pdata, true);
     }
 
 	/// <summary>
@@ -204,7 +204,7 @@ public class GameSendUtil : MonoBehaviour, DFICommand
 	{
 		CmdXueLiu.CMD_C_OutCard pData = new CmdXueLiu.CMD_C_OutCard();
 		pData.cbCardData = card;
-		SocketManage.Instance.SendData(SocketCode.GameServer, 400, 1,pData.ToArray() , true);
+		SocketManage.Instance.SendData(SocketCode.GameServer, CmdFrame.MDM_GF_GAME, CmdXueLiu.SUB_C_OUT_CARD,pData.ToArray() , true);
 	}
 
 	/// <summary>
@@ -213,7 +213,7 @@ public class GameSendUtil : MonoBehaviour, DFICommand
 	/// <param name="operate"></param>
 	public static void SendOperateCard(CmdXueLiu.CMD_C_OperateCard operate)
 	{
-		SocketManage.Instance.SendData(SocketCode.GameServer, 400, 2,operate.ToArray() ,true);
+		SocketManage.Instance.SendData(SocketCode.GameServer, CmdFrame.MDM_GF_GAME, CmdXueLiu.SUB_C_OPERATE_CARD,operate.ToArray() ,true);
 	}
 
 	/// <summary>
@@ -224,7 +224,7 @@ public class GameSendUtil : MonoBehaviour, DFICommand
 	{
 		CmdXueLiu.CMD_C_Trustee pData = new CmdXueLiu.CMD_C_Trustee();
 		pData.bTrustee = trustee;
-		SocketManage.Instance.SendData(SocketCode.GameServer, 400, 4,pData.ToArray() ,true);
+		SocketManage.Instance.SendData(SocketCode.GameServer, CmdFrame.MDM_GF_GAME, CmdXueLiu.SUB_C_TRUSTEE,pData.ToArray() ,true);
 	}
 
 	/// <summary>
@@ -238,7 +238,7 @@ public class GameSendUtil : MonoBehaviour, DFICommand
 		pData.cbCardData[1] = cards[1];
 		pData.cbCardData[2] = cards[2];
 		PlayerPrefs.SetString("Change3CardData", cards[0] + "&" + cards[1] + "&" + cards[2]);
-		SocketManage.Instance.SendData(SocketCode.GameServer, 400, 5,pData.ToArray() ,true);
+		SocketManage.Instance.SendData(SocketCode.GameServer, CmdFrame.MDM_GF_GAME, CmdXueLiu.SUB_C_HUAN_SAN_ZHANG,pData.ToArray() ,true);
 	}
 
 	/// 游戏中聊天
