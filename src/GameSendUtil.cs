@@ -145,11 +145,11 @@ public class GameSendUtil : MonoBehaviour, DFICommand
     {
 		// list[0] is the round count and list[1] is the start type. Both must be boxed ints, or
 		// the casts throw. A round count above 255 wraps when narrowed to a byte.
-		int one = (int)list [0];
-		int two = (int)list [1];
+		int roundCount = (int)list [0];
+		int startType = (int)list [1];
 		CmdBaofang.CMD_C_GameType GameType = new CmdBaofang.CMD_C_GameType();
-		GameType.iStartType = two;
-		GameType.cbRoundNumer =  (byte)one;
+		GameType.iStartType = startType;
+		GameType.cbRoundNumer =  (byte)roundCount;
 		SocketManage.Instance.SendData(SocketCode.GameServer, CmdFrame.MDM_GF_GAME, CmdBaofang.SUB_C_GAME_TYPE,GameType.ToArray(), true);
     }
    //send获取总局数
@@ -180,7 +180,6 @@ public class GameSendUtil : MonoBehaviour, DFICommand
     {
         CmdBaofang.CMD_GP_OfflineUser pdata = new CmdBaofang.CMD_GP_OfflineUser();
         pdata.dwUserID = UserID;
-        byte[] data = pdata.ToArray();
         SocketManage.Instance.SendData(SocketCode.GameServer, CmdPlatform.MDM_GP_USER, CmdBaofang.SUB_GP_USER_OGGLINE_INFO_REQ, pdata.ToArray(), true);
     }
 
@@ -188,12 +187,11 @@ public class GameSendUtil : MonoBehaviour, DFICommand
     public static void SendUserLocation()
     {
         // fx carries longitude and fy carries latitude.
-        CmdBaofang.CMD_C_Position data = new CmdBaofang.CMD_C_Position ();
-        data.fx = Global.UserLocationInfo.longitude;
-        data.fy = Global.UserLocationInfo.latitude;
-        byte[] pdata = new byte[CmdBaofang.CMD_C_Position.Size];
-        pdata = data.ToArray ();
-        SocketManage.Instance.SendData(SocketCode.GameServer, CmdFrame.MDM_GF_GAME, CmdBaofang.SUB_C_SEND_PLAYER_POSITION,pdata, true);
+        CmdBaofang.CMD_C_Position position = new CmdBaofang.CMD_C_Position ();
+        position.fx = Global.UserLocationInfo.longitude;
+        position.fy = Global.UserLocationInfo.latitude;
+        byte[] data = position.ToArray ();
+        SocketManage.Instance.SendData(SocketCode.GameServer, CmdFrame.MDM_GF_GAME, CmdBaofang.SUB_C_SEND_PLAYER_POSITION,data, true);
     }
 
 	/// <summary>
