@@ -27,9 +27,8 @@ class SendUtilsPlatform
         CMD_GR_UserSitReq req = new CMD_GR_UserSitReq();
         int index = 0;
         byte[] bytes = null;
-        // 65535 is the all-ones ushort, used for both table and chair in this sit request.
-        req.wChairID = 65535;
-        req.wTableID = 65535;
+        req.wChairID = CMD.INVALID_CHAIR;
+        req.wTableID = CMD.INVALID_TABLE;
         // An empty password gives a zero-length byte array, so cbPassLen is 0.
         req.szTablePass = Encoding.GetEncoding((int)GameEncoding.GB_2312).GetBytes(string.Empty);
         req.cbPassLen = (byte)req.szTablePass.Length;
@@ -40,7 +39,7 @@ class SendUtilsPlatform
         bytes = new byte[index];
         Memory.CopyMemory(bData, 0, bytes, 0, index);
 
-        SocketManage.Instance.SendData(SocketCode.GameServer, 202,
+        SocketManage.Instance.SendData(SocketCode.GameServer, (int)MainCmdGameRoom.MDM_GR_USER,
             101, bytes, true);
     }
     #endregion
@@ -109,12 +108,11 @@ class SendUtilsPlatform
         // length.
         req.wChatLength = (ushort)req.szChatMessage.Length;
 
-        // The struct's 128-byte message buffer is cut down to the real text length; e.g. 10 GBK
-        // bytes send Size - 118 bytes.
-        var bytes = new byte[CMD_GR_UserChat.Size - 128 + req.wChatLength];
-        Memory.CopyMemory(req.ToArray(), 0, bytes, 0, CMD_GR_UserChat.Size - 128 + req.wChatLength);
+        // The struct's message buffer is cut down to the real text length.
+        var bytes = new byte[CMD_GR_UserChat.Size - CMD.MAX_CHAT_LEN + req.wChatLength];
+        Memory.CopyMemory(req.ToArray(), 0, bytes, 0, CMD_GR_UserChat.Size - CMD.MAX_CHAT_LEN + req.wChatLength);
 
-        SocketManage.Instance.SendData(SocketCode.LoginSever, 202, 120, bytes, true);
+        SocketManage.Instance.SendData(SocketCode.LoginSever, (int)MainCmdGameRoom.MDM_GR_USER, 120, bytes, true);
     }
 
     public static void SendGameChat(string content)
@@ -127,13 +125,13 @@ class SendUtilsPlatform
         req.szChatMessage = Utility.UTF8ToGBKBytes(content);
         req.wChatLength = (ushort)req.szChatMessage.Length;
 
-        var bytes = new byte[CMD_GR_UserChat.Size - 128 + req.wChatLength];
-        Memory.CopyMemory(req.ToArray(), 0, bytes, 0, CMD_GR_UserChat.Size - 128 + req.wChatLength);
+        var bytes = new byte[CMD_GR_UserChat.Size - CMD.MAX_CHAT_LEN + req.wChatLength];
+        Memory.CopyMemory(req.ToArray(), 0, bytes, 0, CMD_GR_UserChat.Size - CMD.MAX_CHAT_LEN + req.wChatLength);
 
         // The same chat layout as SendChat, but sent to the game server under 401/200 instead of
         // the lobby.
-        SocketManage.Instance.SendData(SocketCode.GameServer, 401,
-                200, bytes, true);
+        SocketManage.Instance.SendData(SocketCode.GameServer, CmdFrame.MDM_GF_FRAME,
+                CmdFrame.SUB_GF_USER_CHAT, bytes, true);
     }
     #endregion
 
@@ -142,7 +140,7 @@ class SendUtilsPlatform
         CmdBaofang.CMD_GP_OfflineUser req = new CmdBaofang.CMD_GP_OfflineUser();
         req.dwUserID = UserID;
         byte[] bytes = req.ToArray();
-        SocketManage.Instance.SendData(SocketCode.LoginSever, CmdPlatform.MDM_GP_USER, 151, bytes, true);
+        SocketManage.Instance.SendData(SocketCode.LoginSever, CmdPlatform.MDM_GP_USER, CmdBaofang.SUB_GP_USER_OGGLINE_INFO_REQ, bytes, true);
     }
     public static void SendCheckUpdate()
     {
