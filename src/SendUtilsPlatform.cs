@@ -25,8 +25,6 @@ class SendUtilsPlatform
     public static void SendSitRequest()
     {
         CMD_GR_UserSitReq req = new CMD_GR_UserSitReq();
-        int index = 0;
-        byte[] bytes = null;
         req.wChairID = CMD.INVALID_CHAIR;
         req.wTableID = CMD.INVALID_TABLE;
         // An empty password gives a zero-length byte array, so cbPassLen is 0.
@@ -35,9 +33,9 @@ class SendUtilsPlatform
         byte[] bData = req.ToArray();
         // Drops the last 33 bytes of the struct, the fixed password area, so only the header part
         // is sent.
-        index = CMD_GR_UserSitReq.Size - 33;
-        bytes = new byte[index];
-        Memory.CopyMemory(bData, 0, bytes, 0, index);
+        int length = CMD_GR_UserSitReq.Size - 33;
+        byte[] bytes = new byte[length];
+        Memory.CopyMemory(bData, 0, bytes, 0, length);
 
         SocketManage.Instance.SendData(SocketCode.GameServer, (int)MainCmdGameRoom.MDM_GR_USER,
             101, bytes, true);
