@@ -10,10 +10,10 @@ public class GameData
     public Dictionary<uint, GamePlayer> playersByUserID = new Dictionary<uint, GamePlayer>();    //游戏玩家  key=dwUserID
     public readonly object playersByUserIDLocker = new object();                                //加锁，防止游戏玩家切换房间导致添加和移除玩家被锁定
     /// <summary>
-    /// 65535 marks no chair or table; Reset restores it.
+    /// No chair or table until seated; Reset restores that.
     /// </summary>
-    public int meChairID = 65535;        //我的椅子位置
-    public int meTableID = 65535;        //我的桌子号
+    public int meChairID = CMD.INVALID_CHAIR;        //我的椅子位置
+    public int meTableID = CMD.INVALID_TABLE;        //我的桌子号
 
     /*
         根据userID获取玩家 
@@ -119,8 +119,8 @@ public class GameData
     public void Reset()
     {
         ClearPlayer();
-        meTableID = 65535;
-        meChairID = 65535;
+        meTableID = CMD.INVALID_TABLE;
+        meChairID = CMD.INVALID_CHAIR;
     }
 
     void Show()

@@ -212,9 +212,8 @@ public class GameSceneManager : MonoBehaviour, DFICommand
     private void OnUserLogonFinish()
     {
         GamePlayer player = RoomManager.Instance.GetPlayer(DataManager.Instance.UserData.userID);
-        // 65535 is the unsigned 16-bit all-ones value, checked here for chair or table, and either
-        // one ends the session instead of sitting.
-        if (player.wChairID == 65535 || player.wTableID == 65535)
+        // No chair or no table ends the session instead of sitting.
+        if (player.wChairID == CMD.INVALID_CHAIR || player.wTableID == CMD.INVALID_TABLE)
         {                          
             m_Statu = ConnectStatu.NONE;
             UIManage.Instance.ShowMessageBox(string.Empty, "断开连接！", ExitGame, ExitGame);
