@@ -92,16 +92,16 @@ public class RoomOperateManager : MonoBehaviour, DFICommand
     {
         SoundManager.Instance.PlayButtonSound();
         type = 0;
-        List<tagGameServer> ss = GetServers(GameServerType.PrivateRoom, kindID);
-        if (ss.Count == 0)
+        List<tagGameServer> servers = GetServers(GameServerType.PrivateRoom, kindID);
+        if (servers.Count == 0)
         {
             UIManage.Instance.ShowAlert("提示", "未开启该类别房间", true, "确定", null);
             UIManage.Instance.HideLoading();
             return;
         }
-        int ran = UnityEngine.Random.Range(0, ss.Count);
-        tagGameServer gameS = ss[ran];
-        ConnectGameServer(gameS);
+        int index = UnityEngine.Random.Range(0, servers.Count);
+        tagGameServer server = servers[index];
+        ConnectGameServer(server);
     }
 
     void JoinOnClick(GameObject go) {
@@ -115,27 +115,27 @@ public class RoomOperateManager : MonoBehaviour, DFICommand
         Debug.Log("断线重连进来服务器前2位:" + serverid);
         SoundManager.Instance.PlayButtonSound();
 
-        List<tagGameServer> ss = GetServers(GameServerType.PrivateRoom, kindID);
-        tagGameServer gameS = null;
-        if (ss.Count == 0)
+        List<tagGameServer> servers = GetServers(GameServerType.PrivateRoom, kindID);
+        tagGameServer server = null;
+        if (servers.Count == 0)
         {
             UIManage.Instance.ShowAlert("提示", "未开启该类别房间", true, "确定", null);
             UIManage.Instance.HideLoading();
             return;
         }
-        foreach (var serverSettings in ss)
+        foreach (var candidate in servers)
         {
-            if (serverSettings.wServerID - serverSettings.wKindID * 100 == serverid)
+            if (candidate.wServerID - candidate.wKindID * 100 == serverid)
             {
-                gameS = serverSettings;
-                Debug.Log("有可用的服务器：" + gameS.wServerID);
+                server = candidate;
+                Debug.Log("有可用的服务器：" + server.wServerID);
             }
         }
-        if (gameS == null)
+        if (server == null)
         {
             return;
         }
-        ConnectGameServer(gameS);
+        ConnectGameServer(server);
     }
 
     private void CreateRoom(ArrayList list)
@@ -153,31 +153,30 @@ public class RoomOperateManager : MonoBehaviour, DFICommand
 
     private void JoinRoom(string room_number)
     {
-        char[] ss = room_number.ToCharArray();
         m_roomid = room_number;
         try
         {
             int serverid = int.Parse(room_number[0].ToString() + room_number[1].ToString());
             int tableid = int.Parse(room_number[2].ToString() + room_number[3].ToString());
-            List<tagGameServer> li = GetServers(GameServerType.PrivateRoom, kindID);
-            if (li.Count <= 0)
+            List<tagGameServer> servers = GetServers(GameServerType.PrivateRoom, kindID);
+            if (servers.Count <= 0)
             {
                 UIManage.Instance.ShowAlert("提示", "房间暂未开启", true, "确定", null);
                 return;
             }
-            bool b = false;
-            foreach (var server in li)
+            bool found = false;
+            foreach (var server in servers)
             {
                 if (server.wServerID - server.wKindID * 100 == serverid)
                 {
-                    b = true;
+                    found = true;
                     m_TableID = tableid;
                     UIManage.Instance.HidePrefabs(m_JoinGamePanel);
                     ConnectGameServer(server);
                     break;
                 }
             }
-            if (!b)
+            if (!found)
             {
                 UIManage.Instance.ShowAlert("提示", "没有可用的服务器,请确认房间号是否正确", true, "确定", null);
                 return;
