@@ -253,7 +253,7 @@ public class RoomOperateManager : MonoBehaviour, DFICommand
     {
         UIManage.Instance.ShowLoading(20f);
         SocketManage.Instance.CloseSoket(SocketCode.GameServer);
-        Global.GameRoomIP = Utility.Int2IP((int)m_GameServer.dwServerAddr).ToString();
+        Global.GameRoomIP = Utility.Int2IP((int)m_GameServer.dwServerAddr);
         Invoke("ConnectOSSServer", 5f);
         m_TryNum = m_GameServer.wServerID % 100;
         m_TryIP = Global.GameRoomIP;
@@ -302,7 +302,7 @@ public class RoomOperateManager : MonoBehaviour, DFICommand
 
         cmd.szComputerID = Device.GetDeviceUniqueIdentifier();
         cmd.dwUserID = DataManager.Instance.UserData.userID;
-        cmd.szPassWord = MD5Tool.Encrypt(DataManager.Instance.UserData.password).ToString();
+        cmd.szPassWord = MD5Tool.Encrypt(DataManager.Instance.UserData.password);
         cmd.cbChannelID = (byte)Global.ChannelID;
         Log.Debug("DataManager.Instance.UserData.userID:" + DataManager.Instance.UserData.userID);
         return cmd.ToArray();
@@ -363,8 +363,7 @@ public class RoomOperateManager : MonoBehaviour, DFICommand
         {
             Debug.Log(e.Message);
         }
-        List<tagGameServer> list1 = new List<tagGameServer>();
-        return list1;
+        return new List<tagGameServer>();
     }
 
     public void Execute(Message message)
@@ -463,7 +462,7 @@ public class RoomOperateManager : MonoBehaviour, DFICommand
                     {
                         UIManage.Instance.ShowLoading(0);
                         CMD_GR_UserSitReq sit = new CMD_GR_UserSitReq();
-                        sit.wTableID = (ushort)ushort.MaxValue;
+                        sit.wTableID = ushort.MaxValue;
                         sit.wChairID = ushort.MaxValue;
                         sit.dwSharedServerID = (uint)Convert.ToInt32(m_roomid);
                         sit.cbPassLen = 0;
