@@ -148,7 +148,7 @@ public class RoomOperateManager : MonoBehaviour, DFICommand
         cmd.cbRoundNumber = (byte)list[0];
         cmd.cbPiao = (byte)list[1];
         cmd.cbArrayLen = 0;
-        SocketManage.Instance.SendData(SocketCode.GameServer, (byte)MainCmdGameRoom.MDM_GR_USER, 105, cmd.ToArray());
+        SocketManage.Instance.SendData(SocketCode.GameServer, (byte)MainCmdGameRoom.MDM_GR_USER, SUB_GR_USER_HOST_SIT_REQ, cmd.ToArray());
     }
 
     private void JoinRoom(string room_number)
@@ -320,37 +320,37 @@ public class RoomOperateManager : MonoBehaviour, DFICommand
                 switch (type)
                 {
                     case GameServerType.Gold:
-                        if (server.cbRoomLev == 0 && server.wServerType == 2)
+                        if (server.cbRoomLev == 0 && server.wServerType == CMD.GAME_GENRE_GOLD)
                         {
                             list.Add(server);
                         }
                         break;
                     case GameServerType.Match:
-                        if (server.wServerType == 4)
+                        if (server.wServerType == CMD.GAME_GENRE_MATCH)
                         {
                             list.Add(server);
                         }
                         break;
                     case GameServerType.MatchT:
-                        if (server.wServerType == 16)
+                        if (server.wServerType == CMD.GAME_GENRE_MATCH_T)
                         {
                             list.Add(server);
                         }
                         break;
                     case GameServerType.Tailor:
-                        if (server.cbRoomLev == 1 && server.wServerType == 2)
+                        if (server.cbRoomLev == 1 && server.wServerType == CMD.GAME_GENRE_GOLD)
                         {
                             list.Add(server);
                         }
                         break;
                     case GameServerType.Free:
-                        if (server.cbRoomLev == 2 && server.wServerType == 2)
+                        if (server.cbRoomLev == 2 && server.wServerType == CMD.GAME_GENRE_GOLD)
                         {
                             list.Add(server);
                         }
                         break;
                     case GameServerType.PrivateRoom:
-                        if (server.wServerType == 64)
+                        if (server.wServerType == CMD.GAME_GENRE_PRIVATE_ROOM)
                         {
                             list.Add(server);
                         }
