@@ -16,7 +16,6 @@ public class RoomManager : MonoBehaviour, DFICommand
     /// goes through these locks.
     /// </summary>
     private readonly object m_RoomPlayersLocker = new object();
-    private readonly object m_RoomTablesLocker = new object();
     private Queue<CMD_GR_UserStatus> m_GameUserStatus = new Queue<CMD_GR_UserStatus>();
     private readonly object m_GameUserStatusLocker = new object();
     private UserData m_UserData;
