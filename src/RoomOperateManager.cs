@@ -452,7 +452,7 @@ public class RoomOperateManager : MonoBehaviour, DFICommand
                         sit.wChairID = ushort.MaxValue;
                         sit.dwSharedServerID = (uint)Convert.ToInt32(m_roomid);
                         sit.cbPassLen = 0;
-                        sit.szTablePass = System.Text.Encoding.GetEncoding(936).GetBytes("123456");
+                        sit.szTablePass = System.Text.Encoding.GetEncoding((int)GameEncoding.GB_2312).GetBytes("123456");
                         int size = CMD_GR_UserSitReq.Size - 33;
                         byte[] buff = new byte[size];
                         Array.Copy(sit.ToArray(), buff, size);
@@ -466,7 +466,7 @@ public class RoomOperateManager : MonoBehaviour, DFICommand
                         sit.wChairID = ushort.MaxValue;
                         sit.dwSharedServerID = (uint)Convert.ToInt32(m_roomid);
                         sit.cbPassLen = 0;
-                        sit.szTablePass = System.Text.Encoding.GetEncoding(936).GetBytes("123456");
+                        sit.szTablePass = System.Text.Encoding.GetEncoding((int)GameEncoding.GB_2312).GetBytes("123456");
                         int size = CMD_GR_UserSitReq.Size - 33;
                         byte[] buff = new byte[size];
                         Array.Copy(sit.ToArray(), buff, size);
