@@ -28,7 +28,7 @@ public class AppManager : MonoBehaviour, DFICommand
 		Device.Run();
 
 		// Keeps the screen from dimming or locking during play.
-		Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         // Caps rendering at 30 frames per second.
         Application.targetFrameRate = 30;

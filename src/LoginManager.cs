@@ -371,7 +371,7 @@ public class LoginManager : MonoBehaviour, DFICommand
 
     void OnCheckUpdate()
     {
-        if (Convert.ToInt32(Global.ServerContral) < Global.ClientContral && Global.ChannelID == (int)ChannelIDCode.CIC360)
+        if (Global.ServerContral < Global.ClientContral && Global.ChannelID == (int)ChannelIDCode.CIC360)
         {
             loginPanel.SetActive(true);
         }
@@ -383,11 +383,11 @@ public class LoginManager : MonoBehaviour, DFICommand
 
         if (!string.IsNullOrEmpty(username) && !string.IsNullOrEmpty(password))
         {
-            SendUtilsPlatform.SendLoginCmd(username, MD5Tool.Encrypt(password).ToString());
+            SendUtilsPlatform.SendLoginCmd(username, MD5Tool.Encrypt(password));
         }
 
 
-        if (Convert.ToInt32(Global.ServerContral) < Global.ClientContral && Global.ChannelID == (int)ChannelIDCode.CIC360)
+        if (Global.ServerContral < Global.ClientContral && Global.ChannelID == (int)ChannelIDCode.CIC360)
         {
             /* 正常 */
         }

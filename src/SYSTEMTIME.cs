@@ -18,7 +18,7 @@ public class SYSTEMTIME : StructBase
     {
         get
         {
-            return (int)16;
+            return 16;
         }
     }
 
