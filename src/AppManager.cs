@@ -86,7 +86,7 @@ public class AppManager : MonoBehaviour, DFICommand
         GameObject login = Resources.Load("Prefabs/UI/Login/LoginPanel")as GameObject;
         // The login panel is parented under the object named "UI Root", which must exist at this
         // point.
-        login = NGUITools.AddChild(GameObject.Find("UI Root"), login);
+        NGUITools.AddChild(GameObject.Find("UI Root"), login);
 
     }
 

@@ -120,13 +120,12 @@ public class FindPasswordManager : MonoBehaviour {
                  UIManage.Instance.ShowAlert(string.Empty, "两次密码不一致！", true, "确定", null);
                  return;
              }
-             string newpass = NewPwd;
              string confirms = Ip_Iden.value;
              string url = Define.Web_server + "/webservice/forgetPassword.aspx";
              Dictionary<string, string> dic = new Dictionary<string, string>();
              dic.Add("accounts", Ip_Account.value);
              dic.Add("smsid", smsid.ToString());
-             dic.Add("newpass", newpass);
+             dic.Add("newpass", NewPwd);
              dic.Add("confirms", confirms);
              dic.Add("type","2");
              HttpManage.Instance.Post(url, dic, HttpChangeFinish);

@@ -174,7 +174,7 @@ public class LoginManager : MonoBehaviour, DFICommand
     void UserAgreeEvent(GameObject btn)
     {
         GameObject agreePanel = Resources.Load("Prefabs/UI/Login/UserAgreePanel") as GameObject;
-        agreePanel = NGUITools.AddChild(GameObject.Find("UI Root"), agreePanel);
+        NGUITools.AddChild(GameObject.Find("UI Root"), agreePanel);
     }
 
     void OnWechatClick(GameObject go)
@@ -247,7 +247,6 @@ public class LoginManager : MonoBehaviour, DFICommand
         if (ipt.value == string.Empty || ipt.value == null)
         {
             UIManage.Instance.ShowAlert("错误", "请输入用户名", true, "确定", null);
-            ipt = null;
             return;
 
         }
@@ -258,7 +257,6 @@ public class LoginManager : MonoBehaviour, DFICommand
         if (ipt.value == string.Empty || ipt.value == null)
         {
             UIManage.Instance.ShowAlert("错误", "请输入密码", true, "确定", null);
-            ipt = null;
             return;
         }
         password = ipt.value;
