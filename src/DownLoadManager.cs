@@ -56,14 +56,14 @@ public class DownLoadManager : MonoBehaviour
         WWW www = new WWW(headUrl);
         yield return www;
 
-        byte[] tex = www.bytes;
-        if (tex == null || tex.Length == 0 || www == null)
+        byte[] bytes = www.bytes;
+        if (bytes == null || bytes.Length == 0 || www == null)
         {
         }
         else
         {
             Debug.Log("下载头像完成：" + headpath + "/head" + UserID.ToString() + ".jpg");
-            File.WriteAllBytes(headpath + "/head" + UserID.ToString() + ".jpg", tex);
+            File.WriteAllBytes(headpath + "/head" + UserID.ToString() + ".jpg", bytes);
             MessageEvent.Instance.SendMessage("Common_Event_DownLoadFace_Finish", UserID);
         }
     }
@@ -74,10 +74,10 @@ public class DownLoadManager : MonoBehaviour
         string path = headpath + "/head" + userid + ".jpg";
         if (File.Exists(path))
         {
-            byte[] tex = File.ReadAllBytes(path);
-            Texture2D temp = new Texture2D(1, 1);
-            temp.LoadImage(tex);
-            headimg.GetComponent<UITexture>().mainTexture = temp;
+            byte[] bytes = File.ReadAllBytes(path);
+            Texture2D texture = new Texture2D(1, 1);
+            texture.LoadImage(bytes);
+            headimg.GetComponent<UITexture>().mainTexture = texture;
         }
     }
 
@@ -101,8 +101,8 @@ public class DownLoadManager : MonoBehaviour
     {
         PackageWWW = new WWW(url);
         yield return PackageWWW;
-        byte[] tex = PackageWWW.bytes;
-        if (tex == null || tex.Length == 0 || PackageWWW == null)
+        byte[] bytes = PackageWWW.bytes;
+        if (bytes == null || bytes.Length == 0 || PackageWWW == null)
         {
             if (GameObject.Find("LoadBar(Clone)") != null)
             {
@@ -112,7 +112,7 @@ public class DownLoadManager : MonoBehaviour
         }
         else
         {
-            File.WriteAllBytes(headpath + "/lorlelix.apk", tex);
+            File.WriteAllBytes(headpath + "/lorlelix.apk", bytes);
 
             // 隐藏进度条
             if (BarManager.Instance != null)

@@ -52,9 +52,9 @@ public class FindPasswordManager : MonoBehaviour {
         HttpManage.Instance.Get(url, dic, HttpSendFinish);      
     }
     //返回提示框提示文字
-     void HttpSendFinish(bool statuc,string content)
+     void HttpSendFinish(bool status,string content)
     {
-         if (!statuc)
+         if (!status)
          {
              UIManage.Instance.ShowAlert(string.Empty, "由于网络原因，验证码获取失败，请稍候再试！", true, "确定", null);
              return;

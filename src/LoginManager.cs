@@ -316,10 +316,10 @@ public class LoginManager : MonoBehaviour, DFICommand
     }
 
     /* 处理登陆失败 */
-    void OnLogonFail(string msh)
+    void OnLogonFail(string msg)
     {
         UIManage.Instance.HideLoading();
-        UIManage.Instance.ShowAlert("错误", msh, true, "确定", null);
+        UIManage.Instance.ShowAlert("错误", msg, true, "确定", null);
     }
 
 
@@ -347,11 +347,11 @@ public class LoginManager : MonoBehaviour, DFICommand
         WWW www = new WWW(Define.Web_server + "/xueliu/login.txt");
         yield return www;
         Debug.Log(www.text);
-        string dectyip = CryptoHelper.DecryptDes(www.text, "CHANGEME");
+        string serverList = CryptoHelper.DecryptDes(www.text, "CHANGEME");
         string ip = string.Empty;
-        if (dectyip.Contains("|"))
+        if (serverList.Contains("|"))
         {
-            string[] ips = dectyip.Split('|');
+            string[] ips = serverList.Split('|');
             ip = ips[m_TryCount++];
             if (m_TryCount < ips.Length)
             {
@@ -360,7 +360,7 @@ public class LoginManager : MonoBehaviour, DFICommand
         }
         else
         {
-            ip = dectyip;
+            ip = serverList;
         }
         Global.LoginIP = ip;
 

@@ -65,7 +65,7 @@ public class RegisterManager : MonoBehaviour {
 		ReSurPwd = ReSurPwdInput.value;
 		
 		string model = Device.GetDeviceModel();
-		string _number = Device.GetDeviceUniqueIdentifier();
+		string machineSerial = Device.GetDeviceUniqueIdentifier();
 		string IP = DataManager.Instance.UserData.ip;
 		string url = Define.Web_server + "/webservice/PhoneRegwebservice.aspx";
 		System.Collections.Generic.Dictionary<string,string> datas = new System.Collections.Generic.Dictionary<string,string> ();
@@ -73,7 +73,7 @@ public class RegisterManager : MonoBehaviour {
 		// Only the MD5 hash of the password is sent.
 		datas.Add("pwd",MD5Tool.Encrypt(RePwd));
 		datas.Add("point",model);
-		datas.Add("MachineSerial",_number);
+		datas.Add("MachineSerial",machineSerial);
 		datas.Add("IP",IP);
 		HttpManage.Instance.Post(url ,datas,HttpFinish);
 

@@ -14,7 +14,7 @@ public class UserAgreeManager : MonoBehaviour
     /// Each element becomes one paragraph in the list, in this order. Leading spaces on some
     /// entries are shown as they are.
     /// </summary>
-    string[] explainmethod = new string[] {
+    string[] agreement = new string[] {
     "一、协议定义",
     " 1.1 本协议：指本协议正文、各款游戏的游戏规则及其修订版本。本协议同时还包括文化部依据《网络游戏管理暂行办法》（文化部令第49号）制定的《网络游戏服务格式化协议必备条款》。",
     "1.2来这玩血流游戏服务：指来这玩血流向玩家提供的与数字产品销售相关的各项在线运营服务。",
@@ -100,9 +100,9 @@ public class UserAgreeManager : MonoBehaviour
     /// </summary>
     private void setText()
     {
-        for (int i = 0; i < explainmethod.Length; i++)
+        for (int i = 0; i < agreement.Length; i++)
         {
-            problem_textlist.Add(explainmethod[i]);
+            problem_textlist.Add(agreement[i]);
             // The empty entry after each paragraph leaves a blank line between paragraphs.
             problem_textlist.Add(string.Empty);
         }
