@@ -17,7 +17,7 @@ public class DownLoadFaceBar : MonoBehaviour {
     /// 0 means loading: the bar creeps to just under full and stays there. 1 means downloading: it
     /// fills quickly, then resets and hides. 2 means idle.
     /// </summary>
-    int IsLoad = 2; // 0 表示加载 1 表示下载
+    int loadMode = 2; // 0 表示加载 1 表示下载
 
     public static DownLoadFaceBar Instance
     {
@@ -54,7 +54,7 @@ public class DownLoadFaceBar : MonoBehaviour {
             // 减去使掉的时间
             mFrameTime -= frame * deltaTime;
             int BarWidth = Bar.GetComponent<UIWidget>().width;
-            if (IsLoad == 0)
+            if (loadMode == 0)
             {
                 if (BarWidth < maxLength - 10)
                 {
@@ -63,7 +63,7 @@ public class DownLoadFaceBar : MonoBehaviour {
                 // Integer percent: width 150 with maxLength 160 shows 93%.
                 Lable.GetComponent<UILabel>().text = (Bar.GetComponent<UIWidget>().width *100 / maxLength).ToString() + "%";
             }
-            else if (IsLoad == 1)
+            else if (loadMode == 1)
             {
                 // Stops growing once width reaches maxLength-20, then resets to 0, hides and goes
                 // idle.
@@ -75,7 +75,7 @@ public class DownLoadFaceBar : MonoBehaviour {
                 {
                     Bar.GetComponent<UIWidget>().width = 0;
                     Panel.SetActive(false);
-                    IsLoad = 2;
+                    loadMode = 2;
                 }
                 Lable.GetComponent<UILabel>().text = (Bar.GetComponent<UIWidget>().width * 100 / maxLength).ToString() + "%";
             }
@@ -87,7 +87,7 @@ public class DownLoadFaceBar : MonoBehaviour {
     /// </summary>
     public void SetLoad(int load)
     {
-        IsLoad = load;
+        loadMode = load;
         Panel.SetActive(true);
     }
 

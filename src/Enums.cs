@@ -88,7 +88,7 @@ public enum ChatBtnID { btn_1, btn_2, btn_3, btn_4, btn_5, btn_6, btn_7, btn_8, 
 /// Round-end checks as GameUIManager numbers them: 1 for the flower-pig scores, 2 for the
 /// ready-hand (da jiao) scores.
 /// </summary>
-public enum CHATYPE { HUAZHU = 1, CHAOHUA = 2 }
+public enum CHATYPE { HUAZHU = 1, DAJIAO = 2 }
 
 /// <summary>
 /// As the logon reply's cbGender: 0 female, otherwise male.

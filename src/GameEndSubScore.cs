@@ -43,7 +43,7 @@ public class GameEndSubScore : MonoBehaviour {
     /// Only the two check kinds set the text; any other type keeps the label as it was.
     /// </summary>
     public void SetInfo(long Score,int type){
-        if (type == (int)CHATYPE.CHAOHUA)
+        if (type == (int)CHATYPE.DAJIAO)
         {
             lb_Score.GetComponent<UILabel>().text = "查大叫" + Score.ToString();
         }

@@ -35,7 +35,7 @@ class Utils
     /// Sorts numbers in place and returns the same array. Both left and right are inclusive
     /// indexes.
     /// </summary>
-    public static int[] UnitsDigitQuickSort(int[] numbers, int left, int right)
+    public static int[] QuickSort(int[] numbers, int left, int right)
     {
         if (left < right)
         {
@@ -53,8 +53,8 @@ class Utils
                 Swap(numbers, i, j);
             }
 
-            UnitsDigitQuickSort(numbers, left, i - 1);
-            UnitsDigitQuickSort(numbers, j + 1, right);
+            QuickSort(numbers, left, i - 1);
+            QuickSort(numbers, j + 1, right);
         }
         return numbers;
     }
