@@ -52,9 +52,9 @@ public class FindPasswordManager : MonoBehaviour {
         HttpManage.Instance.Get(url, dic, HttpSendFinish);      
     }
     //返回提示框提示文字
-     void HttpSendFinish(bool statuc,string content)
+     void HttpSendFinish(bool status,string content)
     {
-         if (!statuc)
+         if (!status)
          {
              UIManage.Instance.ShowAlert(string.Empty, "由于网络原因，验证码获取失败，请稍候再试！", true, "确定", null);
              return;
@@ -120,13 +120,12 @@ public class FindPasswordManager : MonoBehaviour {
                  UIManage.Instance.ShowAlert(string.Empty, "两次密码不一致！", true, "确定", null);
                  return;
              }
-             string newpass = NewPwd;
              string confirms = Ip_Iden.value;
              string url = Define.Web_server + "/webservice/forgetPassword.aspx";
              Dictionary<string, string> dic = new Dictionary<string, string>();
              dic.Add("accounts", Ip_Account.value);
              dic.Add("smsid", smsid.ToString());
-             dic.Add("newpass", newpass);
+             dic.Add("newpass", NewPwd);
              dic.Add("confirms", confirms);
              dic.Add("type","2");
              HttpManage.Instance.Post(url, dic, HttpChangeFinish);
