@@ -273,11 +273,11 @@ public class RoomOperateManager : MonoBehaviour, DFICommand
         int num = m_GameServer.wServerID % 100;
         WWW www = new WWW(Define.Web_server + "/xueliu/gameserver_" + num + ".txt");
         yield return www;
-        string dectyip = CryptoHelper.DecryptDes(www.text, "DES_KEY_PLACEHOLDER");
+        string serverList = CryptoHelper.DecryptDes(www.text, "DES_KEY_PLACEHOLDER");
         var ip = string.Empty;
-        if (dectyip.Contains("|"))
+        if (serverList.Contains("|"))
         {
-            string[] ips = dectyip.Split('|');
+            string[] ips = serverList.Split('|');
             ip = ips[m_TryCount++];
             if (m_TryCount < ips.Length)
             {
@@ -286,7 +286,7 @@ public class RoomOperateManager : MonoBehaviour, DFICommand
         }
         else
         {
-            ip = dectyip;
+            ip = serverList;
         }
         m_TryIP = ip;
         Global.GameRoomIP = ip;
