@@ -28,7 +28,7 @@ public class AppManager : MonoBehaviour, DFICommand
 		Device.Run();
 
 		// Keeps the screen from dimming or locking during play.
-		Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         // Caps rendering at 30 frames per second.
         Application.targetFrameRate = 30;
@@ -86,7 +86,7 @@ public class AppManager : MonoBehaviour, DFICommand
         GameObject login = Resources.Load("Prefabs/UI/Login/LoginPanel")as GameObject;
         // The login panel is parented under the object named "UI Root", which must exist at this
         // point.
-        login = NGUITools.AddChild(GameObject.Find("UI Root"), login);
+        NGUITools.AddChild(GameObject.Find("UI Root"), login);
 
     }
 

@@ -92,16 +92,16 @@ public class RoomOperateManager : MonoBehaviour, DFICommand
     {
         SoundManager.Instance.PlayButtonSound();
         type = 0;
-        List<tagGameServer> ss = GetServers(GameServerType.PrivateRoom, kindID);
-        if (ss.Count == 0)
+        List<tagGameServer> servers = GetServers(GameServerType.PrivateRoom, kindID);
+        if (servers.Count == 0)
         {
             UIManage.Instance.ShowAlert("提示", "未开启该类别房间", true, "确定", null);
             UIManage.Instance.HideLoading();
             return;
         }
-        int ran = UnityEngine.Random.Range(0, ss.Count);
-        tagGameServer gameS = ss[ran];
-        ConnectGameServer(gameS);
+        int index = UnityEngine.Random.Range(0, servers.Count);
+        tagGameServer server = servers[index];
+        ConnectGameServer(server);
     }
 
     void JoinOnClick(GameObject go) {
@@ -115,27 +115,27 @@ public class RoomOperateManager : MonoBehaviour, DFICommand
         Debug.Log("断线重连进来服务器前2位:" + serverid);
         SoundManager.Instance.PlayButtonSound();
 
-        List<tagGameServer> ss = GetServers(GameServerType.PrivateRoom, kindID);
-        tagGameServer gameS = null;
-        if (ss.Count == 0)
+        List<tagGameServer> servers = GetServers(GameServerType.PrivateRoom, kindID);
+        tagGameServer server = null;
+        if (servers.Count == 0)
         {
             UIManage.Instance.ShowAlert("提示", "未开启该类别房间", true, "确定", null);
             UIManage.Instance.HideLoading();
             return;
         }
-        foreach (var serverSettings in ss)
+        foreach (var candidate in servers)
         {
-            if (serverSettings.wServerID - serverSettings.wKindID * 100 == serverid)
+            if (candidate.wServerID - candidate.wKindID * 100 == serverid)
             {
-                gameS = serverSettings;
-                Debug.Log("有可用的服务器：" + gameS.wServerID);
+                server = candidate;
+                Debug.Log("有可用的服务器：" + server.wServerID);
             }
         }
-        if (gameS == null)
+        if (server == null)
         {
             return;
         }
-        ConnectGameServer(gameS);
+        ConnectGameServer(server);
     }
 
     private void CreateRoom(ArrayList list)
@@ -148,36 +148,35 @@ public class RoomOperateManager : MonoBehaviour, DFICommand
         cmd.cbRoundNumber = (byte)list[0];
         cmd.cbPiao = (byte)list[1];
         cmd.cbArrayLen = 0;
-        SocketManage.Instance.SendData(SocketCode.GameServer, (byte)MainCmdGameRoom.MDM_GR_USER, 105, cmd.ToArray());
+        SocketManage.Instance.SendData(SocketCode.GameServer, (byte)MainCmdGameRoom.MDM_GR_USER, SUB_GR_USER_HOST_SIT_REQ, cmd.ToArray());
     }
 
     private void JoinRoom(string room_number)
     {
-        char[] ss = room_number.ToCharArray();
         m_roomid = room_number;
         try
         {
             int serverid = int.Parse(room_number[0].ToString() + room_number[1].ToString());
             int tableid = int.Parse(room_number[2].ToString() + room_number[3].ToString());
-            List<tagGameServer> li = GetServers(GameServerType.PrivateRoom, kindID);
-            if (li.Count <= 0)
+            List<tagGameServer> servers = GetServers(GameServerType.PrivateRoom, kindID);
+            if (servers.Count <= 0)
             {
                 UIManage.Instance.ShowAlert("提示", "房间暂未开启", true, "确定", null);
                 return;
             }
-            bool b = false;
-            foreach (var server in li)
+            bool found = false;
+            foreach (var server in servers)
             {
                 if (server.wServerID - server.wKindID * 100 == serverid)
                 {
-                    b = true;
+                    found = true;
                     m_TableID = tableid;
                     UIManage.Instance.HidePrefabs(m_JoinGamePanel);
                     ConnectGameServer(server);
                     break;
                 }
             }
-            if (!b)
+            if (!found)
             {
                 UIManage.Instance.ShowAlert("提示", "没有可用的服务器,请确认房间号是否正确", true, "确定", null);
                 return;
@@ -254,7 +253,7 @@ public class RoomOperateManager : MonoBehaviour, DFICommand
     {
         UIManage.Instance.ShowLoading(20f);
         SocketManage.Instance.CloseSoket(SocketCode.GameServer);
-        Global.GameRoomIP = Utility.Int2IP((int)m_GameServer.dwServerAddr).ToString();
+        Global.GameRoomIP = Utility.Int2IP((int)m_GameServer.dwServerAddr);
         Invoke("ConnectOSSServer", 5f);
         m_TryNum = m_GameServer.wServerID % 100;
         m_TryIP = Global.GameRoomIP;
@@ -274,11 +273,11 @@ public class RoomOperateManager : MonoBehaviour, DFICommand
         int num = m_GameServer.wServerID % 100;
         WWW www = new WWW(Define.Web_server + "/xueliu/gameserver_" + num + ".txt");
         yield return www;
-        string dectyip = CryptoHelper.DecryptDes(www.text, "DES_KEY_PLACEHOLDER");
+        string serverList = CryptoHelper.DecryptDes(www.text, "DES_KEY_PLACEHOLDER");
         var ip = string.Empty;
-        if (dectyip.Contains("|"))
+        if (serverList.Contains("|"))
         {
-            string[] ips = dectyip.Split('|');
+            string[] ips = serverList.Split('|');
             ip = ips[m_TryCount++];
             if (m_TryCount < ips.Length)
             {
@@ -287,7 +286,7 @@ public class RoomOperateManager : MonoBehaviour, DFICommand
         }
         else
         {
-            ip = dectyip;
+            ip = serverList;
         }
         m_TryIP = ip;
         Global.GameRoomIP = ip;
@@ -303,7 +302,7 @@ public class RoomOperateManager : MonoBehaviour, DFICommand
 
         cmd.szComputerID = Device.GetDeviceUniqueIdentifier();
         cmd.dwUserID = DataManager.Instance.UserData.userID;
-        cmd.szPassWord = MD5Tool.Encrypt(DataManager.Instance.UserData.password).ToString();
+        cmd.szPassWord = MD5Tool.Encrypt(DataManager.Instance.UserData.password);
         cmd.cbChannelID = (byte)Global.ChannelID;
         Log.Debug("DataManager.Instance.UserData.userID:" + DataManager.Instance.UserData.userID);
         return cmd.ToArray();
@@ -321,37 +320,37 @@ public class RoomOperateManager : MonoBehaviour, DFICommand
                 switch (type)
                 {
                     case GameServerType.Gold:
-                        if (server.cbRoomLev == 0 && server.wServerType == 2)
+                        if (server.cbRoomLev == 0 && server.wServerType == CMD.GAME_GENRE_GOLD)
                         {
                             list.Add(server);
                         }
                         break;
                     case GameServerType.Match:
-                        if (server.wServerType == 4)
+                        if (server.wServerType == CMD.GAME_GENRE_MATCH)
                         {
                             list.Add(server);
                         }
                         break;
                     case GameServerType.MatchT:
-                        if (server.wServerType == 16)
+                        if (server.wServerType == CMD.GAME_GENRE_MATCH_T)
                         {
                             list.Add(server);
                         }
                         break;
                     case GameServerType.Tailor:
-                        if (server.cbRoomLev == 1 && server.wServerType == 2)
+                        if (server.cbRoomLev == 1 && server.wServerType == CMD.GAME_GENRE_GOLD)
                         {
                             list.Add(server);
                         }
                         break;
                     case GameServerType.Free:
-                        if (server.cbRoomLev == 2 && server.wServerType == 2)
+                        if (server.cbRoomLev == 2 && server.wServerType == CMD.GAME_GENRE_GOLD)
                         {
                             list.Add(server);
                         }
                         break;
                     case GameServerType.PrivateRoom:
-                        if (server.wServerType == 64)
+                        if (server.wServerType == CMD.GAME_GENRE_PRIVATE_ROOM)
                         {
                             list.Add(server);
                         }
@@ -364,8 +363,7 @@ public class RoomOperateManager : MonoBehaviour, DFICommand
         {
             Debug.Log(e.Message);
         }
-        List<tagGameServer> list1 = new List<tagGameServer>();
-        return list1;
+        return new List<tagGameServer>();
     }
 
     public void Execute(Message message)
@@ -454,7 +452,7 @@ public class RoomOperateManager : MonoBehaviour, DFICommand
                         sit.wChairID = ushort.MaxValue;
                         sit.dwSharedServerID = (uint)Convert.ToInt32(m_roomid);
                         sit.cbPassLen = 0;
-                        sit.szTablePass = System.Text.Encoding.GetEncoding(936).GetBytes("123456");
+                        sit.szTablePass = System.Text.Encoding.GetEncoding((int)GameEncoding.GB_2312).GetBytes("123456");
                         int size = CMD_GR_UserSitReq.Size - 33;
                         byte[] buff = new byte[size];
                         Array.Copy(sit.ToArray(), buff, size);
@@ -464,11 +462,11 @@ public class RoomOperateManager : MonoBehaviour, DFICommand
                     {
                         UIManage.Instance.ShowLoading(0);
                         CMD_GR_UserSitReq sit = new CMD_GR_UserSitReq();
-                        sit.wTableID = (ushort)ushort.MaxValue;
+                        sit.wTableID = ushort.MaxValue;
                         sit.wChairID = ushort.MaxValue;
                         sit.dwSharedServerID = (uint)Convert.ToInt32(m_roomid);
                         sit.cbPassLen = 0;
-                        sit.szTablePass = System.Text.Encoding.GetEncoding(936).GetBytes("123456");
+                        sit.szTablePass = System.Text.Encoding.GetEncoding((int)GameEncoding.GB_2312).GetBytes("123456");
                         int size = CMD_GR_UserSitReq.Size - 33;
                         byte[] buff = new byte[size];
                         Array.Copy(sit.ToArray(), buff, size);
