@@ -122,7 +122,7 @@ public class CreateRoomManager : MonoBehaviour {
         SoundManager.Instance.PlayButtonSound();
         Transform trans = UIToggle.current.transform;
 
-        if (Convert.ToInt32(Global.ServerContral) < Global.ClientContral && Global.ChannelID == (int)ChannelIDCode.CIC360)
+        if (Global.ServerContral < Global.ClientContral && Global.ChannelID == (int)ChannelIDCode.CIC360)
         {
             Remove2Dia.SetActive(false);
             Remove4Dia.SetActive(false);

@@ -124,9 +124,8 @@ public class MainManager : MonoBehaviour,DFICommand
         SocketManage.Instance.CloseSoket(SocketCode.GameServer);
         
         // On channel 1, when the server's control value is below the client's, the diamond label,
-        // system messages and help are hidden. ServerContral must parse as an integer or Convert
-        // throws.
-        if (Global.ChannelID == (int)ChannelIDCode.CIC360 && System.Convert.ToInt32(Global.ServerContral) < Global.ClientContral)
+        // system messages and help are hidden.
+        if (Global.ChannelID == (int)ChannelIDCode.CIC360 && Global.ServerContral < Global.ClientContral)
         {
             LabelDiamond.SetActive(false);
             btnSys.SetActive(false);

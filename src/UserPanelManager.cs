@@ -59,7 +59,7 @@ public class UserPanelManager : MonoBehaviour {
 			UIEventListener.Get(btn_SearchLogCount).onClick = SearchLogCountEvent;	
 		}
 		//屏蔽部分功能
-		if ((System.Convert.ToInt32(Global.ServerContral) < Global.ClientContral) && Global.ChannelID == (int)ChannelIDCode.CIC360)
+		if ((Global.ServerContral < Global.ClientContral) && Global.ChannelID == (int)ChannelIDCode.CIC360)
 		{
 			uiPlayerDiamond.transform.parent.gameObject.SetActive(false);
 			btn_Vip.SetActive(false);
