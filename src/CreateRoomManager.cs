@@ -37,7 +37,6 @@ public class CreateRoomManager : MonoBehaviour {
         PiaoGroup.transform.FindChild("Piao1").gameObject.GetComponent<UIToggle>().value = true;
         
         UIToggle[] allToggles = FindObjectsOfType<UIToggle>();
-        EventDelegate events = new EventDelegate(this, "OnToggleValueChange");
 
         foreach (UIToggle ti in allToggles)
             EventDelegate.Add(ti.onChange, new EventDelegate.Callback(OnToggleValueChange));
@@ -115,7 +114,6 @@ public class CreateRoomManager : MonoBehaviour {
 
     bool isCanCreateRoom()
     {
-        int ddd = round;
         return true;
     }
 
@@ -124,7 +122,7 @@ public class CreateRoomManager : MonoBehaviour {
         SoundManager.Instance.PlayButtonSound();
         Transform trans = UIToggle.current.transform;
 
-        if (Convert.ToInt32(Global.ServerContral) < Global.ClientContral && Global.ChannelID == 1)
+        if (Global.ServerContral < Global.ClientContral && Global.ChannelID == (int)ChannelIDCode.CIC360)
         {
             Remove2Dia.SetActive(false);
             Remove4Dia.SetActive(false);

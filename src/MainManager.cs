@@ -124,9 +124,8 @@ public class MainManager : MonoBehaviour,DFICommand
         SocketManage.Instance.CloseSoket(SocketCode.GameServer);
         
         // On channel 1, when the server's control value is below the client's, the diamond label,
-        // system messages and help are hidden. ServerContral must parse as an integer or Convert
-        // throws.
-        if (Global.ChannelID == 1 && System.Convert.ToInt32(Global.ServerContral) < Global.ClientContral)
+        // system messages and help are hidden.
+        if (Global.ChannelID == (int)ChannelIDCode.CIC360 && Global.ServerContral < Global.ClientContral)
         {
             LabelDiamond.SetActive(false);
             btnSys.SetActive(false);
@@ -260,7 +259,7 @@ public class MainManager : MonoBehaviour,DFICommand
             return;
         }
         GameObject mResource = Resources.Load("Prefabs/UI/Common/SystemMesagePanel") as GameObject;
-        mResource = NGUITools.AddChild(GameObject.Find("UI Root"), mResource);
+        NGUITools.AddChild(GameObject.Find("UI Root"), mResource);
     }
 
     void StartDownLoadFace()

@@ -58,7 +58,7 @@ public class PlayerBackPanelManager : MonoBehaviour
         UIEventListener.Get(btn_x2).onClick = CallBack_x2;
         UIEventListener.Get(btn_x3).onClick = CallBack_x3;
 
-        for (int i = 0; i < 4; ++i)
+        for (int i = 0; i < Global.GAME_PLAYER; ++i)
         {
             HandCard.Add(new byte[14]);
             ExchangeCard.Add(new byte[3]);
@@ -136,7 +136,7 @@ public class PlayerBackPanelManager : MonoBehaviour
         // so seats are only revealed for a complete log.
         if (CheckData() == false)
             return;
-        for (int i = 0; i < 4; ++i)
+        for (int i = 0; i < Global.GAME_PLAYER; ++i)
         {
             int index = GameLogic.GetPlayerNum((ushort)i);
             Players[index].SetActive(true);
@@ -250,7 +250,7 @@ public class PlayerBackPanelManager : MonoBehaviour
         MessageEvent.Instance.SendMessage("Show_PlayBack_Play_Anima_Huan3", m_SiceCount);
         // logs[1] is not read; logs[2] is the local card count and the cards start at logs[3].
         int _CardCount = Convert.ToInt32(logs[2]);
-        for (int i = 0; i < 4; ++i)
+        for (int i = 0; i < Global.GAME_PLAYER; ++i)
         {
             if (i == 0)//自己的牌
             {
@@ -316,7 +316,7 @@ public class PlayerBackPanelManager : MonoBehaviour
     {
         int PlayID = GameLogic.GetPlayerNum(Convert.ToUInt16(logs[1]));
         byte _CardData = Convert.ToByte(logs[2]);//出牌
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
             // The local hand goes through CardGroupManager and is read back from it; other seats
             // are edited in HandCard directly.
@@ -350,18 +350,17 @@ public class PlayerBackPanelManager : MonoBehaviour
     void SetOperateCard(string[] logs)
     {
         int i = 1;
-        int PlayInfo = GameLogic.GetPlayerNum(Convert.ToUInt16(logs[i++]));
+        int PlayID = GameLogic.GetPlayerNum(Convert.ToUInt16(logs[i++]));
         int PlayCenter = GameLogic.GetPlayerNum(Convert.ToUInt16(logs[i++]));
         byte cbCenterCardData = Convert.ToByte(logs[i++]);
         // logs[1] is the acting chair, logs[2] the chair the card came from, logs[3] the card,
         // logs[4] the action.
         byte wAction = Convert.ToByte(logs[i]);
 
-        int PlayID = PlayInfo;
         Timer.Instance.StartTimer(PlayID, GameLogic.OutTime_OutCard);
 
         //更新界面
-        for (int j = 0; j < 4; j++)
+        for (int j = 0; j < Global.GAME_PLAYER; j++)
         {
             if (PlayID == j && j == 0)
             {
@@ -388,7 +387,7 @@ public class PlayerBackPanelManager : MonoBehaviour
         }
 
         ArrayList data = new ArrayList();
-        data.Add(PlayInfo);
+        data.Add(PlayID);
         data.Add(PlayCenter);
         data.Add(cbCenterCardData);
         data.Add(wAction);
@@ -400,13 +399,12 @@ public class PlayerBackPanelManager : MonoBehaviour
     {
         int i = 1;
         // logs[1] is the winning seat and logs[2] the providing seat, both already mapped by the
-        // recorder, so PlayInfoChairID holds the provider; logs[3] the card, logs[4..7] one win
-        // flag per chair, logs[8] the gang flag.
-        int PlayProvideChairID = Convert.ToUInt16(logs[i++]);
-        int PlayInfoChairID = Convert.ToUInt16(logs[i++]);
+        // recorder; logs[3] the card, logs[4..7] one win flag per chair, logs[8] the gang flag.
+        int HuChairID = Convert.ToUInt16(logs[i++]);
+        int ProvideChairID = Convert.ToUInt16(logs[i++]);
         byte cbCenterCardData = Convert.ToByte(logs[i++]);
-        bool[] bWin = new bool[4]; 
-        for (int j = 0; j < 4; ++j)
+        bool[] bWin = new bool[Global.GAME_PLAYER]; 
+        for (int j = 0; j < Global.GAME_PLAYER; ++j)
         {
             // bWin is indexed by raw chair number, which is why each loop below maps j through
             // GetPlayerNum.
@@ -415,7 +413,7 @@ public class PlayerBackPanelManager : MonoBehaviour
         i = i+4;
         bool bGang = Convert.ToInt32(logs[i ]) == 1;  //杠牌后胡牌，需要把牌删除
 
-        for (int j = 0; j < 4; ++j)
+        for (int j = 0; j < Global.GAME_PLAYER; ++j)
         {
             int PlayID = GameLogic.GetPlayerNum((ushort)j);
             //确定是谁胡了
@@ -425,19 +423,19 @@ public class PlayerBackPanelManager : MonoBehaviour
                 ArrayList data = new ArrayList();
                 data.Add(PlayID);
                 data.Add(cbCenterCardData);
-                data.Add(PlayInfoChairID);
+                data.Add(ProvideChairID);
                 // Equal provider and winner chairs mean a self-drawn win.
-                data.Add(PlayProvideChairID == PlayInfoChairID);
+                data.Add(HuChairID == ProvideChairID);
                 data.Add(false);
                 MessageEvent.Instance.SendMessage("Game_Event_Card_HuCard", data);
 
             }
         }
-        for (int j = 0; j < 4; ++j)
+        for (int j = 0; j < Global.GAME_PLAYER; ++j)
         {
             int PlayID = GameLogic.GetPlayerNum((ushort)j);
             //删除胡牌数据
-            if (bWin[j] && PlayProvideChairID == PlayInfoChairID)
+            if (bWin[j] && HuChairID == ProvideChairID)
             {
                 //自摸了
                 UnityEngine.Debug.Log("玩家" + GameLogic.GetPlayerNum((ushort)j) + "自摸");
@@ -461,12 +459,12 @@ public class PlayerBackPanelManager : MonoBehaviour
         }
         // On a win from another seat, the card is only removed when the gang flag is set, and then
         // from the providing seat.
-        if (PlayProvideChairID != PlayInfoChairID)
+        if (HuChairID != ProvideChairID)
         {
             //出牌位置的人删除牌
-            for (int j = 0; j < 4; ++j)
+            for (int j = 0; j < Global.GAME_PLAYER; ++j)
             {
-                if (bGang && PlayInfoChairID == j)
+                if (bGang && ProvideChairID == j)
                 {
                     //是自己的位置,自己给别人的杠一张
                     if (j == 0)
@@ -711,7 +709,7 @@ public class PlayerBackPanelManager : MonoBehaviour
         ArrayList list1 = new ArrayList();
         list1.Add(player);
         // Seat 0 is never reduced here; SetExchanger does that through CardGroupManager.
-        for (int k = 1; k < 4;++k )
+        for (int k = 1; k < Global.GAME_PLAYER;++k )
         {
             if (player == k)
             {

@@ -59,7 +59,7 @@ public class UserPanelManager : MonoBehaviour {
 			UIEventListener.Get(btn_SearchLogCount).onClick = SearchLogCountEvent;	
 		}
 		//屏蔽部分功能
-		if ((System.Convert.ToInt32(Global.ServerContral) < Global.ClientContral) && Global.ChannelID == 1)
+		if ((Global.ServerContral < Global.ClientContral) && Global.ChannelID == (int)ChannelIDCode.CIC360)
 		{
 			uiPlayerDiamond.transform.parent.gameObject.SetActive(false);
 			btn_Vip.SetActive(false);
@@ -118,7 +118,7 @@ public class UserPanelManager : MonoBehaviour {
             NGUITools.Destroy(GameObject.Find("MessageBox(Clone)"));
         }
         GameObject Item = Resources.Load("Prefabs/UI/BindQunZhu/BindQunZhu") as GameObject;
-        Item = NGUITools.AddChild(GameObject.Find("UI Root"), Item);
+        NGUITools.AddChild(GameObject.Find("UI Root"), Item);
     }
     void RemoveBindQunZhuEvent(GameObject btn)
     {
@@ -214,6 +214,6 @@ public class UserPanelManager : MonoBehaviour {
 	void SearchLogCountEvent (GameObject btn)
 	{
 		GameObject Item = Resources.Load("Prefabs/UI/userinfo/VsLogCountSearch") as GameObject;
-        Item = NGUITools.AddChild(GameObject.Find("UI Root"), Item);
+        NGUITools.AddChild(GameObject.Find("UI Root"), Item);
 	}
 }
