@@ -174,7 +174,7 @@ public class LoginManager : MonoBehaviour, DFICommand
     void UserAgreeEvent(GameObject btn)
     {
         GameObject agreePanel = Resources.Load("Prefabs/UI/Login/UserAgreePanel") as GameObject;
-        agreePanel = NGUITools.AddChild(GameObject.Find("UI Root"), agreePanel);
+        NGUITools.AddChild(GameObject.Find("UI Root"), agreePanel);
     }
 
     void OnWechatClick(GameObject go)
@@ -247,7 +247,6 @@ public class LoginManager : MonoBehaviour, DFICommand
         if (ipt.value == string.Empty || ipt.value == null)
         {
             UIManage.Instance.ShowAlert("错误", "请输入用户名", true, "确定", null);
-            ipt = null;
             return;
 
         }
@@ -258,7 +257,6 @@ public class LoginManager : MonoBehaviour, DFICommand
         if (ipt.value == string.Empty || ipt.value == null)
         {
             UIManage.Instance.ShowAlert("错误", "请输入密码", true, "确定", null);
-            ipt = null;
             return;
         }
         password = ipt.value;
@@ -318,10 +316,10 @@ public class LoginManager : MonoBehaviour, DFICommand
     }
 
     /* 处理登陆失败 */
-    void OnLogonFail(string msh)
+    void OnLogonFail(string msg)
     {
         UIManage.Instance.HideLoading();
-        UIManage.Instance.ShowAlert("错误", msh, true, "确定", null);
+        UIManage.Instance.ShowAlert("错误", msg, true, "确定", null);
     }
 
 
@@ -349,11 +347,11 @@ public class LoginManager : MonoBehaviour, DFICommand
         WWW www = new WWW(Define.Web_server + "/xueliu/login.txt");
         yield return www;
         Debug.Log(www.text);
-        string dectyip = CryptoHelper.DecryptDes(www.text, "CHANGEME");
+        string serverList = CryptoHelper.DecryptDes(www.text, "CHANGEME");
         string ip = string.Empty;
-        if (dectyip.Contains("|"))
+        if (serverList.Contains("|"))
         {
-            string[] ips = dectyip.Split('|');
+            string[] ips = serverList.Split('|');
             ip = ips[m_TryCount++];
             if (m_TryCount < ips.Length)
             {
@@ -362,7 +360,7 @@ public class LoginManager : MonoBehaviour, DFICommand
         }
         else
         {
-            ip = dectyip;
+            ip = serverList;
         }
         Global.LoginIP = ip;
 
@@ -371,7 +369,7 @@ public class LoginManager : MonoBehaviour, DFICommand
 
     void OnCheckUpdate()
     {
-        if (Convert.ToInt32(Global.ServerContral) < Global.ClientContral && Global.ChannelID == (int)ChannelIDCode.CIC360)
+        if (Global.ServerContral < Global.ClientContral && Global.ChannelID == (int)ChannelIDCode.CIC360)
         {
             loginPanel.SetActive(true);
         }
@@ -383,11 +381,11 @@ public class LoginManager : MonoBehaviour, DFICommand
 
         if (!string.IsNullOrEmpty(username) && !string.IsNullOrEmpty(password))
         {
-            SendUtilsPlatform.SendLoginCmd(username, MD5Tool.Encrypt(password).ToString());
+            SendUtilsPlatform.SendLoginCmd(username, MD5Tool.Encrypt(password));
         }
 
 
-        if (Convert.ToInt32(Global.ServerContral) < Global.ClientContral && Global.ChannelID == (int)ChannelIDCode.CIC360)
+        if (Global.ServerContral < Global.ClientContral && Global.ChannelID == (int)ChannelIDCode.CIC360)
         {
             /* 正常 */
         }
