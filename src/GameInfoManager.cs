@@ -230,9 +230,8 @@ public class GameInfoManager : MonoBehaviour, DFICommand
                 }
 
                 // Location is not sent when the server control value is below the client's and
-                // ChannelID is 1. Otherwise it is sent only in round 1. Convert.ToInt32 throws if
-                // ServerContral cannot be parsed.
-                if (Convert.ToInt32(Global.ServerContral) < Global.ClientContral && Global.ChannelID == (int)ChannelIDCode.CIC360)
+                // ChannelID is 1. Otherwise it is sent only in round 1.
+                if (Global.ServerContral < Global.ClientContral && Global.ChannelID == (int)ChannelIDCode.CIC360)
                 {
                 }
                 else

@@ -445,7 +445,7 @@ public class GameUIManager : MonoBehaviour, DFICommand
             // wUserChajiao 1 gives the huazhu penalty with lHuaZhuGameScore, 2 the dajiao penalty
             // with lDaJiaoGameScore; any other value adds both scores and shows a gain only when
             // the sum is positive, e.g. 4 + 0 shows +4.
-            if (GameEnd.wUserChajiao[i] == 1)
+            if (GameEnd.wUserChajiao[i] == (int)CHATYPE.HUAZHU)
             {
                 GameObject ParentPoc = getParentPoc((ushort)i);
                 if (ParentPoc == null)
@@ -456,9 +456,9 @@ public class GameUIManager : MonoBehaviour, DFICommand
                 }
                 GameObject prefab1 = Resources.Load("Prefabs/UI/Game/Anima/GameEndHuaZhuAnim") as GameObject;
                 NGUITools.AddChild(ParentPoc, prefab1);
-                ShowGameEndSubScoreAnim(i, GameEnd.lHuaZhuGameScore[i],1);
+                ShowGameEndSubScoreAnim(i, GameEnd.lHuaZhuGameScore[i], (int)CHATYPE.HUAZHU);
             }
-            else if (GameEnd.wUserChajiao[i] == 2)
+            else if (GameEnd.wUserChajiao[i] == (int)CHATYPE.DAJIAO)
             {
                 GameObject ParentPoc = getParentPoc((ushort)i);
                 if (ParentPoc == null)
@@ -467,7 +467,7 @@ public class GameUIManager : MonoBehaviour, DFICommand
                 }
                 GameObject prefab1 = Resources.Load("Prefabs/UI/Game/Anima/GameEndBigCallAnim") as GameObject;
                 NGUITools.AddChild(ParentPoc, prefab1);
-                ShowGameEndSubScoreAnim(i, GameEnd.lDaJiaoGameScore[i],2);
+                ShowGameEndSubScoreAnim(i, GameEnd.lDaJiaoGameScore[i], (int)CHATYPE.DAJIAO);
             }
             else
             {

@@ -59,7 +59,7 @@ public class GameView : MonoBehaviour,DFICommand
 		UIManage.Instance.ShowPrefabs("Prefabs/UI/Game/GameInfoPanel","GameInfoPanel",this.gameObject);
 		// The invite button is hidden only on channel 1, and only while the server value is below
 		// the client value.
-		if (System.Convert.ToInt32 (Global.ServerContral) < Global.ClientContral && Global.ChannelID == (int)ChannelIDCode.CIC360) {
+		if (Global.ServerContral < Global.ClientContral && Global.ChannelID == (int)ChannelIDCode.CIC360) {
 			btn_Invite.SetActive (false);
 		}
 		// Gives seat data five seconds to arrive before CheckUserActive runs.

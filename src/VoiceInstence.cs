@@ -31,7 +31,7 @@ public class VoiceInstence : MonoBehaviour
 		InvokeRepeating("TimeUpdate", 0, 0.3f);
 		// The button is hidden when the server control value is below the client's and the channel
 		// is 1.
-		if(Convert.ToInt32(Global.ServerContral) < Global.ClientContral && Global.ChannelID == (int)ChannelIDCode.CIC360)
+		if(Global.ServerContral < Global.ClientContral && Global.ChannelID == (int)ChannelIDCode.CIC360)
 		{
 		    this.gameObject.SetActive(false);
 		}
