@@ -57,7 +57,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
         {
             if (GameManager.Instance != null)
             {
-                return (int)GameManager.Instance.GetGameStatu();
+                return GameManager.Instance.GetGameStatu();
             }
             else
             {
@@ -178,7 +178,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
         OutCardData.Clear();
 
         Debug.Log("分发手牌");
-        for (int i = 1; i < 4; i++)
+        for (int i = 1; i < Global.GAME_PLAYER; i++)
         {
             ArrayList list = new ArrayList();
             list.Add(i);
@@ -233,7 +233,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
     {
         OutCardData.Clear();
 
-        for (int i = 1; i < 4; i++)
+        for (int i = 1; i < Global.GAME_PLAYER; i++)
         {
             ArrayList list = new ArrayList();
             list.Add(i);
@@ -277,13 +277,13 @@ public class CardGroupManager : MonoBehaviour, DFICommand
             // auto-play is off. Otherwise the method returns before the discard is animated,
             // because the click path in OnOutCard0 already sends Game_Event_Card_OutCard for seat
             // 0.
-            if (m_GameStatu == 108 && !Global.IsTrustee)
+            if (m_GameStatu == Global.GS_AREADY_HU && !Global.IsTrustee)
             {
                 if (RemoveHandCard(outcard.cbOutCardData, 1))
                 {
                     this.HandCardData = GameLogic.SortCard(this.HandCardData);
-                    List<byte> listangang = StartAnalyse(HandCardData);
-                    MessageEvent.Instance.SendMessage("Game_Event_Show_TingList0", listangang);
+                    List<byte> tingList = StartAnalyse(HandCardData);
+                    MessageEvent.Instance.SendMessage("Game_Event_Show_TingList0", tingList);
                     MessageEvent.Instance.SendMessage("Game_Event_Card_Update_HandCard", HandCardData);
                 }
                 else
@@ -321,8 +321,8 @@ public class CardGroupManager : MonoBehaviour, DFICommand
             }
 
             MessageEvent.Instance.SendMessage("Show_Anima_HuaZhu", IsHuaZhu());
-            List<byte> listangang = StartAnalyse(this.HandCardData);
-            MessageEvent.Instance.SendMessage("Game_Event_Show_TingList0", listangang);
+            List<byte> tingList = StartAnalyse(this.HandCardData);
+            MessageEvent.Instance.SendMessage("Game_Event_Show_TingList0", tingList);
             MessageEvent.Instance.SendMessage("Game_Event_Card_Update_HandCard", HandCardData);
         }
         else
@@ -366,7 +366,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
         {
             // Operate code 8 takes two copies of the card from the hand; every other code takes
             // four.
-            if (result.cbOperateCode == 8)
+            if (result.cbOperateCode == GameLogic.WIK_PENG)
             {
                 MessageEvent.Instance.SendMessage("Game_Event_Show_Tip", "请出牌");
                 if (RemoveHandCard(result.cbOperateCard, 2))
@@ -406,11 +406,11 @@ public class CardGroupManager : MonoBehaviour, DFICommand
     {
         int huUser = GameLogic.GetPlayerNum(userhu.wHuUser);
         int provideUser = GameLogic.GetPlayerNum(userhu.wProvideUser);
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
             // bWinUser is indexed by chair, while i is the view seat, so each seat is mapped back
             // to its chair first.
-            if (userhu.bWinUser[GameLogic.GetPlayerChair((ushort)(i))])
+            if (userhu.bWinUser[GameLogic.GetPlayerChair(i)])
             {
                 ArrayList listed = new ArrayList();
                 listed.Add(i);
@@ -424,7 +424,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
 
         MessageEvent.Instance.SendMessage("Show_Anima_Hu", userhu);
 
-        if (userhu.bWinUser[GameLogic.GetPlayerChair((ushort)0)])
+        if (userhu.bWinUser[GameLogic.GetPlayerChair(0)])
         {
            HandCardGroup[0].BroadcastMessage("ShowMask");
 
@@ -692,16 +692,13 @@ public class CardGroupManager : MonoBehaviour, DFICommand
         }
 
         cards = GameLogic.SortCard1(cards);
-        int tingnum = 0;
         // Every card in CardIndex is tried in turn as the extra card. A card that completes the
         // hand is added to the result only once, even if both passes accept it.
         for (int i = 0; i < GameLogic.CardIndex.Length; i++)
         {
             byte tingcard = GameLogic.CardIndex[i];
 
-            byte[] templist = cards;
-
-            templist = GameLogic.AddItem(tingcard, cards);
+            byte[] templist = GameLogic.AddItem(tingcard, cards);
             templist = GameLogic.SortCard1(templist);
 
             // TingCard walks JiangCount up to JiangNumber, and both are fields, so they must be
@@ -711,7 +708,6 @@ public class CardGroupManager : MonoBehaviour, DFICommand
             JiangNumber = 0;
             if (TingCard(FindJiangCard(templist), templist, 0))
             {
-                tingnum++;
                 //能听的牌添加到临时表里
                 int getflag = 0;
                 for (int j = 0; j < listting.Count; j++)
@@ -735,7 +731,6 @@ public class CardGroupManager : MonoBehaviour, DFICommand
                 JiangNumber = 0;
                 if (TingCard(FindJiangCard(templist), templist, 1))
                 {
-                    tingnum++;
                     //能听的牌添加到临时表里
                     int getflag = 0;
                     for (int j = 0; j < listting.Count; j++)
@@ -1024,7 +1019,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
     {
         if (statu.bHaveHu)
         {
-            m_GameStatu = 108;
+            m_GameStatu = Global.GS_AREADY_HU;
         }
         Log.Debug("游戏状态");
         MessageEvent.Instance.SendMessage("Show_Anima_Head", null);
@@ -1046,7 +1041,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
 
         // When wCurrentUser is 0xFFFF, no seat holds the turn. Only a pending action is restored,
         // and the last discard is shown at the end of the method.
-        if (statu.wCurrentUser == 0xFFFF)
+        if (statu.wCurrentUser == CMD.INVALID_CHAIR)
         {
             if (statu.cbActionMask != GameLogic.WIK_NULL)
             {
@@ -1125,7 +1120,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
             }
         }
 
-        for (int i = 1; i < 4; i++)
+        for (int i = 1; i < Global.GAME_PLAYER; i++)
         {
             ArrayList list = new ArrayList();
             list.Add(i);
@@ -1138,13 +1133,13 @@ public class CardGroupManager : MonoBehaviour, DFICommand
         //出牌队列
         for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
-            if (statu.cbDiscardCount[GameLogic.GetPlayerChair((ushort)i)] > 0)
+            if (statu.cbDiscardCount[GameLogic.GetPlayerChair(i)] > 0)
             {
-                int count = statu.cbDiscardCount[GameLogic.GetPlayerChair((ushort)i)];
+                int count = statu.cbDiscardCount[GameLogic.GetPlayerChair(i)];
                 byte[] cards = new byte[count];
                 // Discard arrays are laid out at 55 entries per chair. The real discards feed
                 // OutCardData, and the displayed ones go to the table.
-                Array.Copy(statu.cbDiscardCard, 55 * GameLogic.GetPlayerChair((ushort)i), cards, 0, count);
+                Array.Copy(statu.cbDiscardCard, 55 * GameLogic.GetPlayerChair(i), cards, 0, count);
                 string str = "cbDiscardCard 玩家" + i + "出牌列表 count = " + count + "：";
                 for (int j = 0; j < cards.Length; j++)
                 {
@@ -1157,12 +1152,12 @@ public class CardGroupManager : MonoBehaviour, DFICommand
                 }
 
             }
-            if (statu.cbDisplayDiscardCount[GameLogic.GetPlayerChair((ushort)i)] > 0)
+            if (statu.cbDisplayDiscardCount[GameLogic.GetPlayerChair(i)] > 0)
             {
 
-                int count = statu.cbDisplayDiscardCount[GameLogic.GetPlayerChair((ushort)i)];
+                int count = statu.cbDisplayDiscardCount[GameLogic.GetPlayerChair(i)];
                 byte[] cards = new byte[count];
-                Array.Copy(statu.cbDisplayDiscardCard, 55 * GameLogic.GetPlayerChair((ushort)i), cards, 0, count);
+                Array.Copy(statu.cbDisplayDiscardCard, 55 * GameLogic.GetPlayerChair(i), cards, 0, count);
                 ArrayList list = new ArrayList();
                 list.Add(i);
                 list.Add(cards);
@@ -1180,14 +1175,14 @@ public class CardGroupManager : MonoBehaviour, DFICommand
         //操作队列
         for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
-            if (statu.cbWeaveCount[GameLogic.GetPlayerChair((ushort)i)] > 0)
+            if (statu.cbWeaveCount[GameLogic.GetPlayerChair(i)] > 0)
             {
-                CmdXueLiu.CMD_WeaveItem[] Weaves = new CmdXueLiu.CMD_WeaveItem[statu.cbWeaveCount[GameLogic.GetPlayerChair((ushort)i)]];
-                for (int j = 0; j < statu.cbWeaveCount[GameLogic.GetPlayerChair((ushort)i)]; j++)
+                CmdXueLiu.CMD_WeaveItem[] Weaves = new CmdXueLiu.CMD_WeaveItem[statu.cbWeaveCount[GameLogic.GetPlayerChair(i)]];
+                for (int j = 0; j < statu.cbWeaveCount[GameLogic.GetPlayerChair(i)]; j++)
                 {
                     // Melds are laid out at MAX_WEAVE entries per chair and are replayed with the
                     // restore flag set to true.
-                    Weaves[j] = statu.WeaveItemArray[j + GameLogic.GetPlayerChair((ushort)i) * Global.MAX_WEAVE];
+                    Weaves[j] = statu.WeaveItemArray[j + GameLogic.GetPlayerChair(i) * Global.MAX_WEAVE];
                     ArrayList list = new ArrayList();
                     list.Add(i);
                     list.Add(GameLogic.GetPlayerNum(Weaves[j].wProvideUser));
@@ -1229,8 +1224,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
 
             for (int j = 0; j < count; ++j)
             {
-                CmdXueLiu.CMD_HuCardOrderInfo hucard = new CmdXueLiu.CMD_HuCardOrderInfo();
-                hucard = statu.HuCardOrder[i * 200 + j];
+                CmdXueLiu.CMD_HuCardOrderInfo hucard = statu.HuCardOrder[i * CmdXueLiu.MAX_HU_CARD_COUNT + j];
 
                 ArrayList listed = new ArrayList();
                 listed.Add(GameLogic.GetPlayerNum((ushort)i));
@@ -1244,7 +1238,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
             }
         }
 
-        if (statu.wCurrentUser == 0xFFFF)
+        if (statu.wCurrentUser == CMD.INVALID_CHAIR)
         {
             // The last discard is shown only for chairs 0 to 3, and only when no seat holds the
             // turn.
@@ -1275,7 +1269,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
 
         // If the local chair has already exchanged, its three outgoing cards are taken out of the
         // restored hand.
-        if (statu.bHaveExchangeCard[GameLogic.GetPlayerChair((ushort)0)] == false)
+        if (statu.bHaveExchangeCard[GameLogic.GetPlayerChair(0)] == false)
         {
             HandCardData = new byte[statu.cbCardCount];
             Array.Copy(statu.cbCardData, HandCardData, statu.cbCardCount);
@@ -1293,15 +1287,15 @@ public class CardGroupManager : MonoBehaviour, DFICommand
             MessageEvent.Instance.SendMessage("Game_Event_Card_Update_HandCard", HandCardData);
         }
 
-        if (!statu.bHaveExchangeCard[GameLogic.GetPlayerChair((ushort)0)])
+        if (!statu.bHaveExchangeCard[GameLogic.GetPlayerChair(0)])
             Timer.Instance.StartTimer(0, GameLogic.OutTime_Huan3Z, TimeOut_Huan3Z);
 
-        for (int i = 1; i < 4; i++)
+        for (int i = 1; i < Global.GAME_PLAYER; i++)
         {
             ArrayList list1 = new ArrayList();
             int handcount = 13;
             // Seats that have already exchanged show 10 cards instead of 13.
-            if (statu.bHaveExchangeCard[GameLogic.GetPlayerChair((ushort)i)] == true)
+            if (statu.bHaveExchangeCard[GameLogic.GetPlayerChair(i)] == true)
             {
                 handcount -= 3;
             }
@@ -1371,27 +1365,27 @@ public class CardGroupManager : MonoBehaviour, DFICommand
         Log.Debug("超时换3张");
         // The request is sent only if all three picked values pass IsValueInMap. Otherwise the
         // timeout does nothing.
-        byte[] SingleCards = GameLogic.GetHuna3Cards(HandCardData);
-        if (!GameLogic.IsValueInMap(SingleCards[0]))
+        byte[] exchangeCards = GameLogic.GetHuna3Cards(HandCardData);
+        if (!GameLogic.IsValueInMap(exchangeCards[0]))
         {
             return;
         }
-        if (!GameLogic.IsValueInMap(SingleCards[1]))
+        if (!GameLogic.IsValueInMap(exchangeCards[1]))
         {
             return;
         }
-        if (!GameLogic.IsValueInMap(SingleCards[2]))
+        if (!GameLogic.IsValueInMap(exchangeCards[2]))
         {
             return;
         }
         for (int i = 0; i < 3;i++ )
         {
-            Log.Debug("超时换3张：" + SingleCards[i]);
+            Log.Debug("超时换3张：" + exchangeCards[i]);
         }
-        MessageEvent.Instance.SendMessage("Game_Event_Send_Huan3", SingleCards);
+        MessageEvent.Instance.SendMessage("Game_Event_Send_Huan3", exchangeCards);
         for (int i = 0; i < 3; i++)
         {
-            RemoveHandCard(SingleCards[i], 1);
+            RemoveHandCard(exchangeCards[i], 1);
         }
         HandCardData = GameLogic.SortCard(HandCardData);
         MessageEvent.Instance.SendMessage("Game_Event_Card_Update_HandCard", HandCardData);
@@ -1401,7 +1395,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
     {
         // Auto-play only discards the card in the drawn-card slot, and only while the status is
         // 108.
-        if (Global.IsTrustee && m_GameStatu == 108 && SendCard0.transform.childCount > 0)
+        if (Global.IsTrustee && m_GameStatu == Global.GS_AREADY_HU && SendCard0.transform.childCount > 0)
         {
             byte card = SendCard0.transform.GetChild(0).GetComponent<CardManager>().CardData;
             MessageEvent.Instance.SendMessage("Game_Event_OutCard_OnClick", card);
@@ -1412,7 +1406,7 @@ public class CardGroupManager : MonoBehaviour, DFICommand
 
     public void HuTimeOut_OutCard()
     {
-        if (Global.IsTrustee && m_GameStatu == 108 && SendCard0.transform.childCount > 0)
+        if (Global.IsTrustee && m_GameStatu == Global.GS_AREADY_HU && SendCard0.transform.childCount > 0)
         {
             byte card = SendCard0.transform.GetChild(0).GetComponent<CardManager>().CardData;
             MessageEvent.Instance.SendMessage("Game_Event_OutCard_OnClick", card);

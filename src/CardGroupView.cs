@@ -31,8 +31,6 @@ public class CardGroupView : MonoBehaviour, DFICommand
     /// </summary>
     private static CardGroupView _instance;
 
-    private static Dictionary<string, int> co;
-
     /// <summary>
     /// Events registered with the dispatcher. A name must be here for Execute to receive it, so
     /// adding a case to Execute alone has no effect.
@@ -94,8 +92,7 @@ public class CardGroupView : MonoBehaviour, DFICommand
 
     public void Execute(Message message)
     {
-        string Name = message.Name;
-        string eventName = Name;
+        string eventName = message.Name;
         if (eventName != null)
         {
             switch (eventName)
@@ -117,8 +114,7 @@ public class CardGroupView : MonoBehaviour, DFICommand
                     return;
                 case "Game_Event_Card_Remove_OutCard":
                     {
-                        ArrayList removeArgs = new ArrayList();
-                        removeArgs = (ArrayList)message.Body;
+                        ArrayList removeArgs = (ArrayList)message.Body;
                         OnRemoveOutCard((int)removeArgs[0], (byte)removeArgs[1]);
                         return;
                     }
@@ -143,8 +139,7 @@ public class CardGroupView : MonoBehaviour, DFICommand
                     return;
                 case "Game_Event_Card_HandCard":
                     {
-                        ArrayList handArgs = new ArrayList();
-                        handArgs = (ArrayList)message.Body;
+                        ArrayList handArgs = (ArrayList)message.Body;
                         ShowHandCard((int)handArgs[0], (int)handArgs[1]);
                         return;
                     }
@@ -154,8 +149,7 @@ public class CardGroupView : MonoBehaviour, DFICommand
                     return;
                 case "Game_Event_Card_HandCardData":
                     {
-                        ArrayList dataArgs = new ArrayList();
-                        dataArgs = (ArrayList)message.Body;
+                        ArrayList dataArgs = (ArrayList)message.Body;
                         int player = (int)dataArgs[0];
                         byte[] cards = (byte[])dataArgs[1];
                         int count = (int)dataArgs[2];
@@ -222,17 +216,16 @@ public class CardGroupView : MonoBehaviour, DFICommand
             // Integer arithmetic happens before the float conversion. For example, HandWidth 100
             // gives a step of 87, not 87.5.
             float step = HandWidth * 7 / 8;
-            float posX = 0f;
             // With 14 tiles the first tile sits at slot 0. Otherwise every tile shifts one step
             // left, leaving room for a drawn tile on the right.
-            posX = ((Cards.Length != 14) ? (0f - ((float)(i + 1) * step) - 0.4f * step + step / 2f) : (0f - (float)i * step - 0.4f * step + step / 2f));
+            float posX = ((Cards.Length != 14) ? (0f - ((float)(i + 1) * step) - 0.4f * step + step / 2f) : (0f - (float)i * step - 0.4f * step + step / 2f));
             handCard.transform.localPosition = new Vector3(posX, 0f, 0f);
             handCard.GetComponent<CardManager>().SetInfo(Cards[i], GameLogic.CardSprite[Cards[i]]);
             handCard.GetComponent<UIWidget>().width = HandWidth;
         }
         // When the status is 108 the hand is greyed out and locked against selection through
         // ShowMask.
-        if (m_GameStatu == 108)
+        if (m_GameStatu == Global.GS_AREADY_HU)
         {
             HandCardGroup[0].BroadcastMessage("ShowMask");
         }
@@ -347,7 +340,7 @@ public class CardGroupView : MonoBehaviour, DFICommand
         }
         // For code 32, an existing group with the same tile is a peng being upgraded, so it is
         // destroyed and replaced by a gang group.
-        if (operateCode == 32)
+        if (operateCode == GameLogic.WIK_GANG)
         {
             for (int i = 0; i < OperateCardGrid[player].transform.childCount; i++)
             {
@@ -360,7 +353,7 @@ public class CardGroupView : MonoBehaviour, DFICommand
             }
         }
         string prefabName;
-        if (operateCode == 8)
+        if (operateCode == GameLogic.WIK_PENG)
         {
             prefabName = ((player == 0 || player == 2) ? "PengGroup_H" : "PengGroup_V");
         }
@@ -475,7 +468,7 @@ public class CardGroupView : MonoBehaviour, DFICommand
 
     private void ClearOutCard()
     {
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
             // Each loop assumes NGUITools.Destroy detaches the child at once. Otherwise childCount
             // never drops and the loop does not end.
@@ -488,7 +481,7 @@ public class CardGroupView : MonoBehaviour, DFICommand
 
     private void ClearOperateCard()
     {
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
             while (OperateCardGrid[i].transform.childCount > 0)
             {
@@ -507,7 +500,7 @@ public class CardGroupView : MonoBehaviour, DFICommand
 
     private void ClearCurOutCard()
     {
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
             while (CurOutCardGroup[i].transform.childCount > 0)
             {
@@ -518,7 +511,7 @@ public class CardGroupView : MonoBehaviour, DFICommand
 
     private void ClearHuCard()
     {
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
             while (HuCardGroup[i].transform.childCount > 0)
             {
@@ -529,7 +522,7 @@ public class CardGroupView : MonoBehaviour, DFICommand
 
     private void ClearSendCard()
     {
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
             while (SendCardGroup[i].transform.childCount > 0)
             {
@@ -612,7 +605,7 @@ public class CardGroupView : MonoBehaviour, DFICommand
                 leftCount--;
             }
         }
-        for (int j = 0; j < 4; j++)
+        for (int j = 0; j < Global.GAME_PLAYER; j++)
         {
             int childCount = HuCardGroup[j].transform.childCount;
             for (int k = 0; k < childCount; k++)
@@ -627,7 +620,7 @@ public class CardGroupView : MonoBehaviour, DFICommand
                 }
             }
         }
-        for (int l = 0; l < 4; l++)
+        for (int l = 0; l < Global.GAME_PLAYER; l++)
         {
             int childCount2 = OperateCardGrid[l].transform.childCount;
             for (int m = 0; m < childCount2; m++)

@@ -191,7 +191,7 @@ public class GameInfoManager : MonoBehaviour, DFICommand
 
                 // Global.AllRound is overwritten on every game-info message, so its value is
                 // always the latest total reported.
-                Global.AllRound = (int)gameinfo.cbTotalRound;
+                Global.AllRound = gameinfo.cbTotalRound;
                 //漂一
 				if (gameinfo.cbPiaoCount == 1)
                 {
@@ -230,9 +230,8 @@ public class GameInfoManager : MonoBehaviour, DFICommand
                 }
 
                 // Location is not sent when the server control value is below the client's and
-                // ChannelID is 1. Otherwise it is sent only in round 1. Convert.ToInt32 throws if
-                // ServerContral cannot be parsed.
-                if ((int)Convert.ToInt32(Global.ServerContral) < Global.ClientContral && Global.ChannelID == 1)
+                // ChannelID is 1. Otherwise it is sent only in round 1.
+                if (Global.ServerContral < Global.ClientContral && Global.ChannelID == (int)ChannelIDCode.CIC360)
                 {
                 }
                 else
@@ -256,16 +255,14 @@ public class GameInfoManager : MonoBehaviour, DFICommand
                 break;
             //交换的牌
             case "Game_Event_Get_Exchange_Card":
-                System.Collections.ArrayList list = new System.Collections.ArrayList();
-                list = (System.Collections.ArrayList)msg.Body;
+                System.Collections.ArrayList list = (System.Collections.ArrayList)msg.Body;
                 // Body must be an ArrayList with the incoming tiles at index 0 and the outgoing
                 // tiles at index 1.
                 ReConnectStatusPlay(list);
                 break;
             //换三张
             case "Game_Event_ReConnect_Get_Huan_Card":
-                System.Collections.ArrayList list2 = new System.Collections.ArrayList();
-                list2 = (System.Collections.ArrayList)msg.Body;
+                System.Collections.ArrayList list2 = (System.Collections.ArrayList)msg.Body;
                     ReConnectStatusHuan3Zhang(list2);
                 break;
             case "Game_Event_ReConnect_Que_Ding_Huan_Jia":
@@ -312,7 +309,7 @@ public class GameInfoManager : MonoBehaviour, DFICommand
             case "MDM_GF_FRAME_SUB_GF_SCENE":
                 // A scene message with a non-zero game status means play is under way, so the
                 // location panel is removed. While idle (status 0) it stays.
-                if(GameManager.Instance.GetGameStatu() != 0)
+                if(GameManager.Instance.GetGameStatu() != Global.GS_MJ_FREE)
                 {
                     DestroyUserLocationPanel();
                 }              
@@ -325,7 +322,7 @@ public class GameInfoManager : MonoBehaviour, DFICommand
             case "Game_Event_Get_User_Location":
                 // The location panel is created only in round 1 while the game is idle. The name
                 // lookup stops a second panel from being created.
-                if(InfoArray[1] ==1 && GameManager.Instance.GetGameStatu() == 0)
+                if(InfoArray[1] ==1 && GameManager.Instance.GetGameStatu() == Global.GS_MJ_FREE)
                 {
                     if(GameObject.Find("UserLocationView(Clone)") == null)
                     {
@@ -483,7 +480,7 @@ public class GameInfoManager : MonoBehaviour, DFICommand
     private void ShowUserVoicePanel(string UserID)
     {
         TablePlayer[] mplayer = GameManager.Instance.GetTableUser();
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
             // Convert.ToUInt32 is called on every loop pass and throws on non-numeric text. The
             // loop skips an empty seat.
@@ -543,8 +540,7 @@ public class GameInfoManager : MonoBehaviour, DFICommand
             }
         }
         //播放表情
-        string strss = string.Empty;
-        strss = str;
+        string strss = str;
         // Codes "{10}" to "{29}" are emotes and go to PlayUserEmotion, which skips the chat
         // bubble. Because the quick-chat loop ran first, indexes below EC.Length in this range
         // also broadcast Game_Chat_Number.
@@ -558,7 +554,7 @@ public class GameInfoManager : MonoBehaviour, DFICommand
         }
 
         TablePlayer[] mplayer = GameManager.Instance.GetTableUser();
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
             if (mplayer[i] != null && mplayer[i].UserID == chat.dwSendUserID)
             {
@@ -582,20 +578,19 @@ public class GameInfoManager : MonoBehaviour, DFICommand
     private void PlayUserEmotion(uint userid, int num)
     {
         // Emote code 10 loads prefab Emotion0, code 29 loads Emotion19.
-        GameObject parentBubble = Resources.Load("Prefabs/UI/Anima/Emotion/Emotion" + (num - 10).ToString()) as GameObject;
+        GameObject emotion = Resources.Load("Prefabs/UI/Anima/Emotion/Emotion" + (num - 10).ToString()) as GameObject;
         TablePlayer[] mplayer = GameManager.Instance.GetTableUser();
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
             if (mplayer[i] != null && mplayer[i].UserID == userid)
             {
-                GameObject bubble = GameUIManager.Instance.getParentPoc((ushort)i);
+                GameObject parentBubble = GameUIManager.Instance.getParentPoc((ushort)i);
 
-                if (bubble == null)
+                if (parentBubble == null)
                 {
                     return;
                 }
-                GameObject position = Resources.Load("Prefabs/UI/GameChat/ChatBubble") as GameObject;
-                NGUITools.AddChild(bubble, parentBubble);
+                NGUITools.AddChild(parentBubble, emotion);
             }
         }
     }
@@ -605,7 +600,7 @@ public class GameInfoManager : MonoBehaviour, DFICommand
     private void ShowHeadMask(uint UserID)
     {
         TablePlayer[] mplayer = GameManager.Instance.GetTableUser();
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
             if (mplayer[i] != null && mplayer[i].UserID == UserID)
             {
@@ -619,7 +614,7 @@ public class GameInfoManager : MonoBehaviour, DFICommand
     private void HideHeadMask(uint UserID)
     {
         TablePlayer[] mplayer = GameManager.Instance.GetTableUser();
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
             if (mplayer[i] != null && mplayer[i].UserID == UserID)
             {

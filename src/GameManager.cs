@@ -67,7 +67,7 @@ public class GameManager : MonoBehaviour, DFICommand
         _instance = this;
         // The table array is created with the registration, so a Game_Event_Table_User message
         // arriving before Start finds it.
-        m_player = new TablePlayer[4];
+        m_player = new TablePlayer[Global.GAME_PLAYER];
         MessageEvent.Instance.RegMultiCmd(this, m_Messages);
     }
 
@@ -85,7 +85,7 @@ public class GameManager : MonoBehaviour, DFICommand
     }
     //私有化控制度
     private TablePlayer[] m_player;
-    private string text = string.Empty;
+    private string roomIdText = string.Empty;
     void OnDestroy()
     {
         // Resets the round when the scene is torn down, before unregistering from messages.
@@ -164,7 +164,7 @@ public class GameManager : MonoBehaviour, DFICommand
                 shareid.Init((byte[])message.Body);
                 Log.Debug("房间号：" + shareid.dwShareServerID);
                 // This room ID text is used in the invite title and share call.
-                text = shareid.dwShareServerID.ToString("D6");
+                roomIdText = shareid.dwShareServerID.ToString("D6");
                 break;
             case "MDM_GF_FRAME_SUB_GF_OPTION":
                 CMD_GF_Option option = new CMD_GF_Option();
@@ -197,9 +197,9 @@ public class GameManager : MonoBehaviour, DFICommand
             m_UserStatu = status.cbUserStatus;
             // Status values 0 and 1 for the local user, while in round 1 with an idle game, take
             // the player back to the lobby.
-            if (status.cbUserStatus == 0 || status.cbUserStatus == 1)
+            if (status.cbUserStatus == Global.US_NULL || status.cbUserStatus == Global.US_FREE)
             {
-                if (m_CurRound == 1 && m_GameStatu == 0)
+                if (m_CurRound == 1 && m_GameStatu == Global.GS_MJ_FREE)
                 {
                     LeftGameScene();
                 }
@@ -260,7 +260,7 @@ public class GameManager : MonoBehaviour, DFICommand
         // Status codes set by this class: 101 game start, 103 swap three, 104 after the local
         // player's exchange, 108 after the local player wins. Option messages overwrite the status
         // with the server's value.
-        m_GameStatu = 103;
+        m_GameStatu = Global.GS_MJ_XUAN_SAN_ZHANG;
         // 骰子数
         MessageEvent.Instance.SendMessage("Show_Anima_SiceCount", data.wSiceCount);
     }
@@ -274,7 +274,7 @@ public class GameManager : MonoBehaviour, DFICommand
         // Only the exchange by view position 0, the local player, moves the status to 104.
         if (num == 0)
         {
-            m_GameStatu = 104;
+            m_GameStatu = Global.GS_MJ_QUE_DING_HUAN_JIA;
         }
         MessageEvent.Instance.SendMessage("Show_Anima_Huan3", data);
 
@@ -297,7 +297,7 @@ public class GameManager : MonoBehaviour, DFICommand
     /// <param name="start"></param>
     private void OnGameStart(CmdXueLiu.CMD_S_GameStart start)
     {
-        m_GameStatu = 101;
+        m_GameStatu = Global.GS_MJ_PLAY;
         //庄家标识显示
         MessageEvent.Instance.SendMessage("Game_Event_Set_Zhuang_User", start.wBankerUser);
     }
@@ -309,7 +309,7 @@ public class GameManager : MonoBehaviour, DFICommand
     {
         if (userhu.bWinUser[GameLogic.GetPlayerChair(0)])
         {
-            m_GameStatu = 108;
+            m_GameStatu = Global.GS_AREADY_HU;
         }
     }
     /// <summary>
@@ -335,7 +335,7 @@ public class GameManager : MonoBehaviour, DFICommand
         // The server's status replaces any local status code. Zero means idle and turns the timer
         // off.
         m_GameStatu = option.bGameStatus;
-        if (option.bGameStatus == 0)//空闲状态
+        if (option.bGameStatus == Global.GS_MJ_FREE)//空闲状态
         {
             MessageEvent.Instance.SendMessage("Game_Event_Set_Timer_Active", false);
         }
@@ -365,16 +365,14 @@ public class GameManager : MonoBehaviour, DFICommand
             // No link is shared before the round is known (m_CurRound is 0).
             if (m_CurRound == 0)
                 return;
-            Debug.LogWarning("邀请好友:" + text);
+            Debug.LogWarning("邀请好友:" + roomIdText);
             string url = "http://www.game.example/e/index.html";
             Debug.LogWarning("url:" + url);
-            string shareTitle = "来这玩血流 房号" + text;
-            string shareIntroduction = string.Empty;
-
+            string shareTitle = "来这玩血流 房号" + roomIdText;
             // The piao text comes from PlayerPrefs, so it reflects the last value GameInfoManager
             // stored, possibly from an earlier room.
-            shareIntroduction = "血流换3张，" + m_AllRound + "局，" + PlayerPrefs.GetString("PiaoType") + ",速度来战!";
-            Wechat.Share(url, shareTitle, shareIntroduction, text);  
+            string shareIntroduction = "血流换3张，" + m_AllRound + "局，" + PlayerPrefs.GetString("PiaoType") + ",速度来战!";
+            Wechat.Share(url, shareTitle, shareIntroduction, roomIdText);  
         }
         else
         {
@@ -429,7 +427,7 @@ public class GameManager : MonoBehaviour, DFICommand
         Log.Debug("解散房间");
         // In round 1 while idle, the player simply leaves. Otherwise a dismiss request is sent to
         // the server.
-        if (m_CurRound == 1 && m_GameStatu == 0)
+        if (m_CurRound == 1 && m_GameStatu == Global.GS_MJ_FREE)
         {
             MessageEvent.Instance.SendMessage("Common_Event_ExitGame", null);
         }

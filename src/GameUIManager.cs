@@ -10,7 +10,6 @@ using System.Collections.Generic;
 public class GameUIManager : MonoBehaviour, DFICommand
 {
 	private static GameUIManager _instance = null;
-    private static Dictionary<string, int> dh;
     private string[] m_Messages = 
     {
 		"Show_Panel_GameEnd",        //显示游戏牌局结束界面
@@ -95,8 +94,7 @@ public class GameUIManager : MonoBehaviour, DFICommand
                 AddHuZhuAnimPrefabs((bool) message.Body);
                 break;
             case "Game_Event_ReConnect_Get_Huan_Card" :
-                ArrayList List = new ArrayList();
-                List = (ArrayList)message.Body;
+                ArrayList List = (ArrayList)message.Body;
                 OnStatusExchangeCard(List);
                 break;
             case "Game_Event_Card_ReConnect_Clear":
@@ -221,39 +219,39 @@ public class GameUIManager : MonoBehaviour, DFICommand
         GameObject Point1 = null;
         GameObject Point2 = null;
         GameObject Point3 = null;
-        GameObject Point4 = null;
+        GameObject Point0 = null;
+        Vector3 P0 = Vector3.zero;
         Vector3 P1 = Vector3.zero;
         Vector3 P2 = Vector3.zero;
         Vector3 P3 = Vector3.zero;
-        Vector3 P4 = Vector3.zero;
         // list[0] is indexed by server chair, so each screen seat is turned back into its chair
         // through GetPlayerChair before the lookup.
         bool[] isexchange = (bool[])list[0];
         if (isexchange[GameLogic.GetPlayerChair(1)])
         {
             Point1 = UIManage.Instance.ShowPrefabs("Prefabs/UI/Game/Anima/Ex3CardAnim/UserExchange3Card1", GameObject.Find("AnimaPoint"));
-            P2 = new Vector3(-600f, 50f, 0f);
-            Point1.GetComponent<userExchange3Card>().SetPo(P2);
+            P1 = new Vector3(-600f, 50f, 0f);
+            Point1.GetComponent<userExchange3Card>().SetPo(P1);
         }
         if (isexchange[GameLogic.GetPlayerChair(2)])
         {
             Point2 = UIManage.Instance.ShowPrefabs("Prefabs/UI/Game/Anima/Ex3CardAnim/UserExchange3Card2", GameObject.Find("AnimaPoint"));
-            P3 = new Vector3(0, 394f, 0f);
-            Point2.GetComponent<userExchange3Card>().SetPo(P3);
+            P2 = new Vector3(0, 394f, 0f);
+            Point2.GetComponent<userExchange3Card>().SetPo(P2);
         }
         if (isexchange[GameLogic.GetPlayerChair(3)])
         {
             Point3 = UIManage.Instance.ShowPrefabs("Prefabs/UI/Game/Anima/Ex3CardAnim/UserExchange3Card3", GameObject.Find("AnimaPoint"));
-            P4 = new Vector3(550f, 50f, 0f);
-            Point3.GetComponent<userExchange3Card>().SetPo(P4);
+            P3 = new Vector3(550f, 50f, 0f);
+            Point3.GetComponent<userExchange3Card>().SetPo(P3);
         }
         // The local seat is handled last; only when it has already swapped is the swap button
         // hidden.
         if (isexchange[GameLogic.GetPlayerChair(0)])
         {
-            Point4 = UIManage.Instance.ShowPrefabs("Prefabs/UI/Game/Anima/Ex3CardAnim/UserExchange3Card0", GameObject.Find("AnimaPoint"));
-            P1 = new Vector3(0f, -252f, 0f);
-            Point4.GetComponent<userExchange3Card>().SetPo(P1);
+            Point0 = UIManage.Instance.ShowPrefabs("Prefabs/UI/Game/Anima/Ex3CardAnim/UserExchange3Card0", GameObject.Find("AnimaPoint"));
+            P0 = new Vector3(0f, -252f, 0f);
+            Point0.GetComponent<userExchange3Card>().SetPo(P0);
             MessageEvent.Instance.SendMessage("Game_Event_Set_Hide_Huan3Btn", null);
         }
     }
@@ -346,7 +344,7 @@ public class GameUIManager : MonoBehaviour, DFICommand
     {
         GameObject ParentPoc = getParentPoc(result.wOperateUser);
         //碰
-        if (result.cbOperateCode == 0x08)
+        if (result.cbOperateCode == GameLogic.WIK_PENG)
         {
             if (ParentPoc == null)
             {
@@ -356,7 +354,7 @@ public class GameUIManager : MonoBehaviour, DFICommand
             NGUITools.AddChild(ParentPoc, prefab);
         }
         //杠牌
-        else if (result.cbOperateCode == 0x20)
+        else if (result.cbOperateCode == GameLogic.WIK_GANG)
         {
             if (ParentPoc == null)
             {
@@ -396,7 +394,7 @@ public class GameUIManager : MonoBehaviour, DFICommand
         if (NotifyHu.wProvideUser == NotifyHu.wHuUser)
         {
             // Assumes four seats and a lHuScore of at least four entries.
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < Global.GAME_PLAYER; i++)
             {
                 if (NotifyHu.wProvideUser != i)
                 {
@@ -411,7 +409,7 @@ public class GameUIManager : MonoBehaviour, DFICommand
         }
         else
         {
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < Global.GAME_PLAYER; i++)
             {
                 if (NotifyHu.wProvideUser == i)
                 {
@@ -433,22 +431,21 @@ public class GameUIManager : MonoBehaviour, DFICommand
         // list[0] must be the CMD_S_GameEnd and list[1] the TablePlayer array; a wrong type here
         // throws an InvalidCastException.
         CmdXueLiu.CMD_S_GameEnd GameEnd = (CmdXueLiu.CMD_S_GameEnd)list[0];
-        TablePlayer[] LookOnlyuser = (TablePlayer[])list[1];
+        TablePlayer[] players = (TablePlayer[])list[1];
         GameObject prefab = Resources.Load("Prefabs/UI/Game/GameEndPanel") as GameObject;
         // GameEndManager.Instance is read right after the panel is added, so it is expected to be
         // set while the panel is being added.
         NGUITools.AddChild(GameObject.Find("GamePanel(Clone)"), prefab);
-        GameEndManager.Instance.SetInfo(GameEnd, LookOnlyuser);
-        GameEndManager.Instance.GetComponent<GameEndView>().SetInfo(GameEnd, LookOnlyuser);
+        GameEndManager.Instance.SetInfo(GameEnd, players);
+        GameEndManager.Instance.GetComponent<GameEndView>().SetInfo(GameEnd, players);
         
         Debug.LogWarning("------------------游戏结束--------------");
-        List<Int64> LxUserScore = new List<Int64>();
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Global.GAME_PLAYER; i++)
         {
             // wUserChajiao 1 gives the huazhu penalty with lHuaZhuGameScore, 2 the dajiao penalty
             // with lDaJiaoGameScore; any other value adds both scores and shows a gain only when
             // the sum is positive, e.g. 4 + 0 shows +4.
-            if (GameEnd.wUserChajiao[i] == 1)
+            if (GameEnd.wUserChajiao[i] == (int)CHATYPE.HUAZHU)
             {
                 GameObject ParentPoc = getParentPoc((ushort)i);
                 if (ParentPoc == null)
@@ -459,9 +456,9 @@ public class GameUIManager : MonoBehaviour, DFICommand
                 }
                 GameObject prefab1 = Resources.Load("Prefabs/UI/Game/Anima/GameEndHuaZhuAnim") as GameObject;
                 NGUITools.AddChild(ParentPoc, prefab1);
-                ShowGameEndSubScoreAnim(i, GameEnd.lHuaZhuGameScore[i],1);
+                ShowGameEndSubScoreAnim(i, GameEnd.lHuaZhuGameScore[i], (int)CHATYPE.HUAZHU);
             }
-            else if (GameEnd.wUserChajiao[i] == 2)
+            else if (GameEnd.wUserChajiao[i] == (int)CHATYPE.DAJIAO)
             {
                 GameObject ParentPoc = getParentPoc((ushort)i);
                 if (ParentPoc == null)
@@ -470,7 +467,7 @@ public class GameUIManager : MonoBehaviour, DFICommand
                 }
                 GameObject prefab1 = Resources.Load("Prefabs/UI/Game/Anima/GameEndBigCallAnim") as GameObject;
                 NGUITools.AddChild(ParentPoc, prefab1);
-                ShowGameEndSubScoreAnim(i, GameEnd.lDaJiaoGameScore[i],2);
+                ShowGameEndSubScoreAnim(i, GameEnd.lDaJiaoGameScore[i], (int)CHATYPE.DAJIAO);
             }
             else
             {
@@ -487,11 +484,11 @@ public class GameUIManager : MonoBehaviour, DFICommand
                 }
             }
         }
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < Global.GAME_PLAYER; i++)
             {
                 if (GameEnd.wUserChajiao[i] == 0)
                 {
-                    for (int j = 0; j < 4; j++)
+                    for (int j = 0; j < Global.GAME_PLAYER; j++)
                     {
                         if (GameEnd.wUserChajiao[j] == 1)
                         {
@@ -572,8 +569,8 @@ public class GameUIManager : MonoBehaviour, DFICommand
     /// </summary>
     void OutCardTipAnim1(ArrayList list)
     {
-        float SineX = (float)list[0];
-        float SineY = (float)list[1];
+        float x = (float)list[0];
+        float y = (float)list[1];
         int chair = (int)list[2];
         GameObject OutCardTipPrefab = null;
          // The pointer is created once and then moved; it goes under the game panel when UIManage
@@ -591,7 +588,7 @@ public class GameUIManager : MonoBehaviour, DFICommand
             }
         }
          // Runs even when no panel was found, so OutCardTipAnim.Instance must already exist.
-         OutCardTipAnim.Instance.SetPoint(SineX, SineY ,chair);
+         OutCardTipAnim.Instance.SetPoint(x, y ,chair);
     }
     /// <summary>
     /// 获取父节点

@@ -59,7 +59,7 @@ public class GameView : MonoBehaviour,DFICommand
 		UIManage.Instance.ShowPrefabs("Prefabs/UI/Game/GameInfoPanel","GameInfoPanel",this.gameObject);
 		// The invite button is hidden only on channel 1, and only while the server value is below
 		// the client value.
-		if (System.Convert.ToInt32 (Global.ServerContral) < Global.ClientContral && Global.ChannelID == 1) {
+		if (Global.ServerContral < Global.ClientContral && Global.ChannelID == (int)ChannelIDCode.CIC360) {
 			btn_Invite.SetActive (false);
 		}
 		// Gives seat data five seconds to arrive before CheckUserActive runs.
@@ -171,7 +171,7 @@ public class GameView : MonoBehaviour,DFICommand
 	{
 		// Only a status of 3 for the local user hides the ready button. Other users' statuses are
 		// ignored here.
-		if (status.dwUserID == DataManager.Instance.UserData.userID && status.cbUserStatus == 3)
+		if (status.dwUserID == DataManager.Instance.UserData.userID && status.cbUserStatus == Global.US_READY)
 		{
 			btn_Ready.SetActive(false);
 		}
@@ -202,12 +202,12 @@ public class GameView : MonoBehaviour,DFICommand
 	void OnGameOption(CMD_GF_Option option)
 	{
 		// Status 0 shows the ready button.
-		if (option.bGameStatus == 0)
+		if (option.bGameStatus == Global.GS_MJ_FREE)
 		{
 			btn_Ready.SetActive(true);
 		}
 		// Status 103 is the only one that shows the swap button. Every other status hides it.
-		if (option.bGameStatus == 103)
+		if (option.bGameStatus == Global.GS_MJ_XUAN_SAN_ZHANG)
 		{
 			btn_Huan3_OK.SetActive(true);
 		}

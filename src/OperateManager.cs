@@ -112,7 +112,7 @@ public class OperateManager : MonoBehaviour, DFICommand
         if (go == btn_Peng)
         {
             Timer.Instance.StopTimer();
-            SendOperate(8, m_CurCard);
+            SendOperate(GameLogic.WIK_PENG, m_CurCard);
         }
         else if (go == btn_Gang)
         {
@@ -120,12 +120,12 @@ public class OperateManager : MonoBehaviour, DFICommand
             // A gang on the player's own turn uses cards from the hand. Outside status 108 the
             // player picks among them; otherwise it gangs the card that was just played. With an
             // empty list nothing is sent and the panel is not opened.
-            if (GetIsMyTurn() && m_GameStatu != 108)
+            if (GetIsMyTurn() && m_GameStatu != Global.GS_AREADY_HU)
             {
                 List<byte> gangcardlist = CardGroupManager.Instance.GetAllGangCard();
                 if (gangcardlist.Count == 1)
                 {
-                    SendOperate(32, gangcardlist[0]);
+                    SendOperate(GameLogic.WIK_GANG, gangcardlist[0]);
                 }
                 if (gangcardlist.Count > 1)
                 {
@@ -137,13 +137,13 @@ public class OperateManager : MonoBehaviour, DFICommand
             }
             else
             {
-                SendOperate(32, m_CurCard);
+                SendOperate(GameLogic.WIK_GANG, m_CurCard);
             }
         }
         else if (go == btn_Hu)
         {
             Timer.Instance.StopTimer();
-            SendOperate(64, m_CurCard);
+            SendOperate(GameLogic.WIK_CHI_HU, m_CurCard);
         }
         else if (go == btn_Qi)
         {
@@ -151,22 +151,22 @@ public class OperateManager : MonoBehaviour, DFICommand
             // is sent to the server.
             if (GetIsMyTurn() == false)
             {
-                if (m_GameStatu != 108)
+                if (m_GameStatu != Global.GS_AREADY_HU)
                 {
                     Timer.Instance.StopTimer();
-                    SendOperate(0, m_CurCard);
+                    SendOperate(GameLogic.WIK_NULL, m_CurCard);
                 }
             }
             else
             {
                 // On the player's own turn in status 108 with no hu bit, passing a gang discards
                 // m_CurCard straight away with server command 400/1, so the turn moves on.
-                if (m_GameStatu == 108 && ((m_CurMask & 64) == 0))
+                if (m_GameStatu == Global.GS_AREADY_HU && ((m_CurMask & GameLogic.WIK_CHI_HU) == 0))
                 {
                     Log.Debug("托管状态 放弃杠牌");
                     CmdXueLiu.CMD_C_OutCard msg = new CmdXueLiu.CMD_C_OutCard();
                     msg.cbCardData = m_CurCard;
-                    SocketManage.Instance.SendData(SocketCode.GameServer, 400, 1, msg.ToArray(), true);
+                    SocketManage.Instance.SendData(SocketCode.GameServer, CmdFrame.MDM_GF_GAME, CmdXueLiu.SUB_C_OUT_CARD, msg.ToArray(), true);
                 }
             }
             // The payload is a byte 0 boxed as byte, and listeners must unbox it as byte. In the
@@ -265,9 +265,9 @@ public class OperateManager : MonoBehaviour, DFICommand
             {
                 IStart();
 
-                if ((start.cbUserAction & 32) != 0)
+                if ((start.cbUserAction & GameLogic.WIK_GANG) != 0)
                     SetEnableBtn(btn_Gang, true);
-                if ((start.cbUserAction & 64) != 0)
+                if ((start.cbUserAction & GameLogic.WIK_CHI_HU) != 0)
                     SetEnableBtn(btn_Hu, true);
             }
         }
@@ -298,7 +298,7 @@ public class OperateManager : MonoBehaviour, DFICommand
             {
                 // With nothing to claim in status 108, timeout uses HuTimeOut_OutCard instead of
                 // the normal auto-discard.
-                if (m_GameStatu == 108)
+                if (m_GameStatu == Global.GS_AREADY_HU)
                 {
                     Timer.Instance.StartTimer(0, GameLogic.OutTime_OutCard, CardGroupManager.Instance.HuTimeOut_OutCard);
                 }
@@ -313,21 +313,21 @@ public class OperateManager : MonoBehaviour, DFICommand
                 // Later StartTimer calls below replace this one. The timer that wins depends on
                 // the order gang → hu → status 108, so keep that order.
                 Timer.Instance.StartTimer(0, GameLogic.OutTime_OutCard, CardGroupManager.Instance.TimeOut_OutCard);
-                if ((sendcard.cbActionMask & 32) != 0)
+                if ((sendcard.cbActionMask & GameLogic.WIK_GANG) != 0)
                 {
                     SetEnableBtn(btn_Gang, true);
-                    if (m_GameStatu == 108)
+                    if (m_GameStatu == Global.GS_AREADY_HU)
                     {
                         Timer.Instance.StartTimer(0, GameLogic.OutTime_OperateCard, CardGroupManager.Instance.TimeOut_OutCard);
                     }
                 }
-                if ((sendcard.cbActionMask & 64) != 0)
+                if ((sendcard.cbActionMask & GameLogic.WIK_CHI_HU) != 0)
                 {
                     SetEnableBtn(btn_Hu, true);
                     Timer.Instance.StartTimer(0, GameLogic.OutTime_OperateCard, TrusteeSendHu);
-                    if (m_GameStatu == 108)
+                    if (m_GameStatu == Global.GS_AREADY_HU)
                     {
-                        if ((sendcard.cbActionMask & 32) != 0)
+                        if ((sendcard.cbActionMask & GameLogic.WIK_GANG) != 0)
                             Timer.Instance.StartTimer(0, GameLogic.OutTime_OperateCard, TrusteeSendHu);
                         else
                             Timer.Instance.StartTimer(0, GameLogic.OutTime_OutCard, TrusteeSendHu);
@@ -362,19 +362,19 @@ public class OperateManager : MonoBehaviour, DFICommand
         // TrusteeSendOperate does nothing, so when this timer runs out no operation is sent.
         Timer.Instance.StartTimer(0, GameLogic.OutTime_OperateCard, TrusteeSendOperate);
 
-        if ((notify.cbActionMask & 8) != 0)
+        if ((notify.cbActionMask & GameLogic.WIK_PENG) != 0)
         {
             SetEnableBtn(btn_Peng, true);
             MessageEvent.Instance.SendMessage("Game_Event_Show_Operate_Move", m_CurCard);
         }
 
-        if ((notify.cbActionMask & 32)!=0)
+        if ((notify.cbActionMask & GameLogic.WIK_GANG)!=0)
         {
             SetEnableBtn(btn_Gang, true);
             MessageEvent.Instance.SendMessage("Game_Event_Show_Operate_Move", m_CurCard);
         }
         
-        if ((notify.cbActionMask & 64) != 0)
+        if ((notify.cbActionMask & GameLogic.WIK_CHI_HU) != 0)
         {
             SetEnableBtn(btn_Hu, true);
             if (notify.bRobingGangHU)
@@ -398,7 +398,7 @@ public class OperateManager : MonoBehaviour, DFICommand
         int playernum = GameLogic.GetPlayerNum(result.wOperateUser);
         // Only peng hands the turn to the claimer and starts a discard timer. After gang or hu the
         // server sends a card or a hu notice instead.
-        if (result.cbOperateCode == 8)
+        if (result.cbOperateCode == GameLogic.WIK_PENG)
         {
             if (playernum == 0)
             {
@@ -471,24 +471,24 @@ public class OperateManager : MonoBehaviour, DFICommand
         m_CurMask = notify.cbActionMask;
         m_CurCard = notify.cbActionCard;
 
-        if ((notify.cbActionMask & 8) != 0)
+        if ((notify.cbActionMask & GameLogic.WIK_PENG) != 0)
         {
             SetEnableBtn(btn_Peng, true);
             MessageEvent.Instance.SendMessage("Game_Event_Show_Operate_Move", m_CurCard);
         }
 
-        if ((notify.cbActionMask & 32) != 0)
+        if ((notify.cbActionMask & GameLogic.WIK_GANG) != 0)
         {
             SetEnableBtn(btn_Gang, true);
             MessageEvent.Instance.SendMessage("Game_Event_Show_Operate_Move", m_CurCard);
         }
 
-        if ((notify.cbActionMask & 64) != 0)
+        if ((notify.cbActionMask & GameLogic.WIK_CHI_HU) != 0)
         {
             SetEnableBtn(btn_Hu, true);
             // In status 108 the hu timer replaces the one above and auto-sends hu when the player
             // is in trustee mode.
-            if (m_GameStatu == 108)
+            if (m_GameStatu == Global.GS_AREADY_HU)
             {
                 Timer.Instance.StartTimer(0, GameLogic.OutTime_OutCard, TrusteeSendHu);
             }
@@ -517,7 +517,7 @@ public class OperateManager : MonoBehaviour, DFICommand
         {
             // In status 108 the gang button also brings up pass and the background. Hu appears
             // only when gang is already active, so callers must enable gang before hu.
-            if (m_GameStatu == 108)
+            if (m_GameStatu == Global.GS_AREADY_HU)
             {
                 if (btn == btn_Gang)
                 {
@@ -555,7 +555,7 @@ public class OperateManager : MonoBehaviour, DFICommand
         SetEnableBtn(btn_Peng, false);
         SetEnableBtn(btn_Hu, false);
 
-        if (m_GameStatu == 108)
+        if (m_GameStatu == Global.GS_AREADY_HU)
         {
             SetEnableBtn(btn_Qi, false);
         }
@@ -612,12 +612,12 @@ public class OperateManager : MonoBehaviour, DFICommand
     {
         // Fires only when the game is trusteed and in status 108; otherwise the timeout does
         // nothing.
-        if (Global.IsTrustee && m_GameStatu == 108)
+        if (Global.IsTrustee && m_GameStatu == Global.GS_AREADY_HU)
         {
             Debug.Log("托管发送胡");
             IStop();
             CmdXueLiu.CMD_C_OperateCard OperateCard = new CmdXueLiu.CMD_C_OperateCard();
-            OperateCard.cbOperateCode = 64;
+            OperateCard.cbOperateCode = GameLogic.WIK_CHI_HU;
             OperateCard.cbOperateCard = m_CurCard;
             MessageEvent.Instance.SendMessage("Game_Event_Operate_OnClick", OperateCard);
         }

@@ -25,7 +25,6 @@ public class UserLocationView : MonoBehaviour , DFICommand
        "MDM_GR_USER_SUB_GR_USER_STATUS"
     };
     
-    private static Dictionary<string, int> dr;
 	private void Awake()
 	{
 		MessageEvent.Instance.RegMultiCmd(this, m_Events);
@@ -71,8 +70,7 @@ public class UserLocationView : MonoBehaviour , DFICommand
         CmdBaofang.CMD_S_Position DataCmd = new CmdBaofang.CMD_S_Position();
         DataCmd.Init(data);
 		
-		CmdBaofang.CPosition[] cPosition = new CmdBaofang.CPosition[4];
-        cPosition = DataCmd.cpPosition;
+		CmdBaofang.CPosition[] cPosition = DataCmd.cpPosition;
 		
 		
 		// Seat slots are 0 = me, 1 = left, 2 = opposite, 3 = right, and they index UserGPSIcon.
@@ -304,8 +302,8 @@ public class UserLocationView : MonoBehaviour , DFICommand
 	{
 		 // Only status values 0 and 1 count here, and only during the first round. Later rounds
 		 // keep the last shown state.
-		 if(status.cbUserStatus == 0 
-			|| status.cbUserStatus == 1)
+		 if(status.cbUserStatus == Global.US_NULL 
+			|| status.cbUserStatus == Global.US_FREE)
 		 {  
 		
 			 if(BaoFangManager.m_CurRound == 1)

@@ -11,8 +11,6 @@ public class handcardcountManager : MonoBehaviour , DFICommand
 {
    private static handcardcountManager _instance;
    
-   private static Dictionary<string, int> ds;
-   
    private string[] m_Messages = new string[]
    {
       "MDM_GF_GAME_SUB_S_OUT_CARD",
@@ -210,17 +208,17 @@ public class handcardcountManager : MonoBehaviour , DFICommand
 	{
 		byte cbCardData = (byte)list[2];
         byte cbOpcode = (byte)list[3];
-        bool IsBuy = (bool)list[4];
+        bool isRestore = (bool)list[4];
         if(HandCardCount.ContainsKey(cbCardData) == false)
 		{
 		   return;
 		}
 		// For opcode 8 the count drops by 2 if the flag is false and by 3 if true, clamped at 0.
 		// Opcode 32 zeroes the tile outright, and other opcodes change nothing.
-		if(cbOpcode == 8)
+		if(cbOpcode == GameLogic.WIK_PENG)
 		{
 		    int iCardNumber = HandCardCount[cbCardData];
-		    if(IsBuy == false)
+		    if(isRestore == false)
 		    {
 		    	iCardNumber -= 2;
 		    }
@@ -235,7 +233,7 @@ public class handcardcountManager : MonoBehaviour , DFICommand
             }
             HandCardCount[cbCardData] = iCardNumber;
 		}
-		else if(cbOpcode == 32)
+		else if(cbOpcode == GameLogic.WIK_GANG)
 		{
 			HandCardCount[cbCardData] = 0;
 		}
