@@ -378,7 +378,8 @@ public class GameEndView : MonoBehaviour ,DFICommand{
 			// This view is destroyed before the summary is shown, so the fill runs on the summary.
 			NGUITools.Destroy(gameObject);
 			GameObject handle = UIManage.Instance.ShowPrefabs ("Prefabs/UI/Game/AllGameRoundEndPrefabs");
-			handle.GetComponent<allGameEndManager> ().StartCoroutine(handle.GetComponent<allGameEndManager> ().SetInfo ((CmdBaofang.CMD_S_AllGameRoundsEnd)list[0], (TablePlayer[])list[2], (int)list[1]));
+			allGameEndManager summary = handle.GetComponent<allGameEndManager> ();
+			summary.StartCoroutine(summary.SetInfo ((CmdBaofang.CMD_S_AllGameRoundsEnd)list[0], (TablePlayer[])list[2], (int)list[1]));
 			isLoad = false;
 		}else{
 			// Without the final summary data, the button means ready for the next round.
